@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface IModuleSettingsEditor {
+  /// <summary>
+  /// Implementers draw their own settings inspector.
+  /// </summary>
+  void DrawCustomInspector();
+}

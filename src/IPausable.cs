@@ -1,0 +1,8 @@
+public interface IPausable
+{
+  /// <summary>
+  /// Declared as a pair, OnPause and OnResume.
+  /// </summary>
+  void OnPause();
+  void OnResume();
+}

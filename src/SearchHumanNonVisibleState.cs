@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class SearchHumanNonVisibleState : SearchHumanState
+{
+	#region Methods
+
+	public override void OnBegin() 
+	{ 
+		base.OnBegin(); 
+
+		m_SearchHumanContext.SetVisible(false);
+	}
+
+	#endregion Methods
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Shared context type for the spray minigames. It adds nothing to MinigameContext.
+/// </summary>
+public class SprayContext : MinigameContext
+{
+}
