@@ -84,7 +84,6 @@ public class HelicopterDroppingState : HelicopterState
     // Human must still be set here; it is cleared only in OnHookLiftUp, after the hook is back up.
     m_DropZone.Add(m_HelicopterContext.Human.gameObject, m_DropZoneSpot);
 
-    m_HelicopterContext.Human.OnRescued();
     m_HelicopterContext.Human.SetCurrentState((string)eHumanStateId.RESCUED_STATE);
 
     LiftHookUp();

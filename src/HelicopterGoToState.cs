@@ -120,7 +120,7 @@ public class HelicopterGoToState : HelicopterState
     {
       if (m_HintsIfContainsHuman.Count > 0)
       {
-        VOController.Instance.PlayRandomVONotSameTwiceInARow(m_HintsIfContainsHuman.ToArray(), ref m_LastIdleHintIndexIfContainsHuman, queueIfVOisPlaying:true, onVOEnded:OnVOHintEnded);
+        VOController.Instance.PlayRandomVONotSameTwiceInARow(m_HintsIfContainsHuman.ToArray(), ref m_LastIdleHintIndexIfContainsHuman, queueVO:true, forceVO:false, onQueuedVoEnded:OnVOHintEnded);
       }
       else
       {
@@ -131,7 +131,7 @@ public class HelicopterGoToState : HelicopterState
     {
       if (m_HintsIfContainsMorbot.Count > 0)
       {
-        VOController.Instance.PlayRandomVONotSameTwiceInARow(m_HintsIfContainsMorbot.ToArray(), ref m_LastIdleHintIndexIfContainsMorbot, queueIfVOisPlaying:true, onVOEnded:OnVOHintEnded);
+        VOController.Instance.PlayRandomVONotSameTwiceInARow(m_HintsIfContainsMorbot.ToArray(), ref m_LastIdleHintIndexIfContainsMorbot, queueVO:true, forceVO:false, onQueuedVoEnded:OnVOHintEnded);
       }
       else
       {
@@ -142,7 +142,7 @@ public class HelicopterGoToState : HelicopterState
     {
       if (m_HintsIfContainsIfMustGrabMorbot.Count > 0)
       {
-        VOController.Instance.PlayRandomVONotSameTwiceInARow(m_HintsIfContainsIfMustGrabMorbot.ToArray(), ref m_LastIdleHintIndexIfMustGrabMorbot, queueIfVOisPlaying:true, onVOEnded:OnVOHintEnded);
+        VOController.Instance.PlayRandomVONotSameTwiceInARow(m_HintsIfContainsIfMustGrabMorbot.ToArray(), ref m_LastIdleHintIndexIfMustGrabMorbot, queueVO:true, forceVO:false, onQueuedVoEnded:OnVOHintEnded);
       }
       else
       {
@@ -153,7 +153,7 @@ public class HelicopterGoToState : HelicopterState
     {
       if (m_HintsIfContainsIfMustGrabHuman.Count > 0)
       {
-        VOController.Instance.PlayRandomVONotSameTwiceInARow(m_HintsIfContainsIfMustGrabHuman.ToArray(), ref m_LastIdleHintIndexIfMustGrabHuman, queueIfVOisPlaying:true, onVOEnded:OnVOHintEnded);
+        VOController.Instance.PlayRandomVONotSameTwiceInARow(m_HintsIfContainsIfMustGrabHuman.ToArray(), ref m_LastIdleHintIndexIfMustGrabHuman, queueVO:true, forceVO:false, onQueuedVoEnded:OnVOHintEnded);
       }
       else
       {

@@ -173,7 +173,7 @@ public class HumanContext : Context
 		// exists.
 		if(!VOController.IsInstanceNull && !VOController.Instance.IsVOPlaying)
 		{
-			// Voice tables only have FEMALE and MALE keys, so any other Theme throws
+			// Voice tables only have Female and Male keys, so any other Theme throws
 			// KeyNotFoundException. ToArray copies the shared static list on every call.
 			VOController.Instance.PlayRandomVO( m_HelpVOs[m_HumanBuilder.Theme].ToArray(), null );
 		}
@@ -214,7 +214,7 @@ public class HumanContext : Context
 	public void PlayCoughSFX()
 	{
 		// Coughs ignore the voice check, so they can play over a voice line. A Theme other than
-		// FEMALE or MALE throws here too.
+		// Female or Male throws here too.
 		AudioManager.Instance.PlayRandomSFX( m_CoughtSFXs[m_HumanBuilder.Theme].ToArray(), false, 0f );
 	}
 
@@ -258,10 +258,10 @@ public class HumanContext : Context
 	//======================================================
 	private static Dictionary<HumanBuilder.eThemeKeys, List<VOController.sVOInfo>> m_HelpVOs = new Dictionary<HumanBuilder.eThemeKeys, List<VOController.sVOInfo>>()
 	{
-		{ HumanBuilder.eThemeKeys.FEMALE, new List<VOController.sVOInfo>()
+		{ HumanBuilder.eThemeKeys.Female, new List<VOController.sVOInfo>()
 			{new VOController.sVOInfo("HINT_CIV_01_F"), new VOController.sVOInfo("HINT_CIV_02_F"), new VOController.sVOInfo("HINT_CIV_06_F"), new VOController.sVOInfo("HINT_CIV_08_F")} 
 		},
-		{ HumanBuilder.eThemeKeys.MALE, new List<VOController.sVOInfo>()
+		{ HumanBuilder.eThemeKeys.Male, new List<VOController.sVOInfo>()
 			{new VOController.sVOInfo("HINT_CIV_01_M"), new VOController.sVOInfo("HINT_CIV_02_M"), new VOController.sVOInfo("HINT_CIV_06_M"), new VOController.sVOInfo("HINT_CIV_08_M")} 
 		}
 	};
@@ -271,10 +271,10 @@ public class HumanContext : Context
 	//======================================================
 	private static Dictionary<HumanBuilder.eThemeKeys, List<VOController.sVOInfo>> m_StrandedVOs = new Dictionary<HumanBuilder.eThemeKeys, List<VOController.sVOInfo>>()
 	{
-		{ HumanBuilder.eThemeKeys.FEMALE, new List<VOController.sVOInfo>()
+		{ HumanBuilder.eThemeKeys.Female, new List<VOController.sVOInfo>()
 			{new VOController.sVOInfo("HINT_CIV_03_F"), new VOController.sVOInfo("HINT_CIV_04_F"), new VOController.sVOInfo("HINT_CIV_05_F"), new VOController.sVOInfo("HINT_CIV_07_F")} 
 		},
-		{ HumanBuilder.eThemeKeys.MALE, new List<VOController.sVOInfo>()
+		{ HumanBuilder.eThemeKeys.Male, new List<VOController.sVOInfo>()
 			{new VOController.sVOInfo("HINT_CIV_03_M"), new VOController.sVOInfo("HINT_CIV_04_M"), new VOController.sVOInfo("HINT_CIV_05_M"), new VOController.sVOInfo("HINT_CIV_07_M")} 
 		}
 	};
@@ -285,10 +285,10 @@ public class HumanContext : Context
 	//======================================================
 	private static Dictionary<HumanBuilder.eThemeKeys, List<VOController.sVOInfo>> m_HurtVOs = new Dictionary<HumanBuilder.eThemeKeys, List<VOController.sVOInfo>>()
 	{
-		{ HumanBuilder.eThemeKeys.FEMALE, new List<VOController.sVOInfo>()
+		{ HumanBuilder.eThemeKeys.Female, new List<VOController.sVOInfo>()
 			{new VOController.sVOInfo("HINT_CIV_09_F"), new VOController.sVOInfo("HINT_CIV_10_F")} 
 		},
-		{ HumanBuilder.eThemeKeys.MALE, new List<VOController.sVOInfo>()
+		{ HumanBuilder.eThemeKeys.Male, new List<VOController.sVOInfo>()
 			{new VOController.sVOInfo("HINT_CIV_09_M"), new VOController.sVOInfo("HINT_CIV_10_M")} 
 		}
 	};
@@ -299,12 +299,12 @@ public class HumanContext : Context
 	//======================================================
 	private static Dictionary<HumanBuilder.eThemeKeys, List<VOController.sVOInfo>> m_StuckFireVOs = new Dictionary<HumanBuilder.eThemeKeys, List<VOController.sVOInfo>>()
 	{
-		{ HumanBuilder.eThemeKeys.FEMALE, new List<VOController.sVOInfo>()
+		{ HumanBuilder.eThemeKeys.Female, new List<VOController.sVOInfo>()
 			{new VOController.sVOInfo("HINT_CIV_01_F"), new VOController.sVOInfo("HINT_CIV_02_F"), new VOController.sVOInfo("HINT_CIV_03_F"), 
 				new VOController.sVOInfo("HINT_CIV_05_F"), new VOController.sVOInfo("HINT_CIV_06_F"), new VOController.sVOInfo("HINT_CIV_07_F"), 
 				new VOController.sVOInfo("HINT_CIV_08_F"), new VOController.sVOInfo("HINT_CIV_09_F")} 
 		},
-		{ HumanBuilder.eThemeKeys.MALE, new List<VOController.sVOInfo>()
+		{ HumanBuilder.eThemeKeys.Male, new List<VOController.sVOInfo>()
 			{ new VOController.sVOInfo("HINT_CIV_01_M"), new VOController.sVOInfo("HINT_CIV_02_M"), new VOController.sVOInfo("HINT_CIV_03_M"), 
 				new VOController.sVOInfo("HINT_CIV_05_M"), new VOController.sVOInfo("HINT_CIV_06_M"), new VOController.sVOInfo("HINT_CIV_07_M"), 
 				new VOController.sVOInfo("HINT_CIV_08_M"), new VOController.sVOInfo("HINT_CIV_09_M")} 
@@ -317,12 +317,12 @@ public class HumanContext : Context
 	//======================================================
 	private static Dictionary<HumanBuilder.eThemeKeys, List<VOController.sVOInfo>> m_ThanksVOs = new Dictionary<HumanBuilder.eThemeKeys, List<VOController.sVOInfo>>()
 	{
-		{ HumanBuilder.eThemeKeys.FEMALE, new List<VOController.sVOInfo>()
+		{ HumanBuilder.eThemeKeys.Female, new List<VOController.sVOInfo>()
 			{
 				new VOController.sVOInfo("HINT_CIV_11_F"), new VOController.sVOInfo("HINT_CIV_12_F")
 			} 
 		},
-		{ HumanBuilder.eThemeKeys.MALE, new List<VOController.sVOInfo>()
+		{ HumanBuilder.eThemeKeys.Male, new List<VOController.sVOInfo>()
 			{
 				new VOController.sVOInfo("HINT_CIV_11_M"), new VOController.sVOInfo("HINT_CIV_12_M")
 			} 
@@ -334,10 +334,10 @@ public class HumanContext : Context
 	//======================================================
 	private static Dictionary<HumanBuilder.eThemeKeys, List<VOController.sVOInfo>> m_ThanksLadderLiftVOs = new Dictionary<HumanBuilder.eThemeKeys, List<VOController.sVOInfo>>()
 	{
-		{ HumanBuilder.eThemeKeys.FEMALE, new List<VOController.sVOInfo>()
+		{ HumanBuilder.eThemeKeys.Female, new List<VOController.sVOInfo>()
 			{ new VOController.sVOInfo("HINT_CIV_14_F") }
 		},
-		{ HumanBuilder.eThemeKeys.MALE, new List<VOController.sVOInfo>()
+		{ HumanBuilder.eThemeKeys.Male, new List<VOController.sVOInfo>()
 			{ new VOController.sVOInfo("HINT_CIV_13_M") }
 		}
 	};
@@ -347,10 +347,10 @@ public class HumanContext : Context
 	//======================================================
 	private static Dictionary<HumanBuilder.eThemeKeys, List<string>> m_CoughtSFXs = new Dictionary<HumanBuilder.eThemeKeys, List<string>>()
 	{
-		{ HumanBuilder.eThemeKeys.FEMALE, new List<string>()
+		{ HumanBuilder.eThemeKeys.Female, new List<string>()
 			{ "TRBGRH_CS_CivilianCough_Female_1", "TRBGRH_CS_CivilianCough_Female_2", "TRBGRH_CS_CivilianCough_Female_3" } 
 		},
-		{ HumanBuilder.eThemeKeys.MALE, new List<string>()
+		{ HumanBuilder.eThemeKeys.Male, new List<string>()
 			{ "TRBGRH_HL_MaleCivilianCough_1", "TRBGRH_HL_MaleCivilianCough_2", "TRBGRH_HL_MaleCivilianCough_3" } 
 		}
 	};

@@ -89,10 +89,10 @@ public class LiftController : MinigameController
 
 	protected virtual void OnInitCompleted ()
 	{
-		// The human count per mission comes from configuration, 5 by default.
+		// The human count per mission comes from configuration, the whole pool by default.
 		string missionCountKey = Singleton<MissionManager>.Instance.CurrentMissionInfo + HUMAN_COUNT_KEY_SUFFIX;
 		
-		m_HumanController.Spawn(eHumanStateId.NEED_HELP_STATE, ConfigurationManager.Instance.GetIntValue (missionCountKey, 5));
+		m_HumanController.Spawn(eHumanStateId.NEED_HELP_STATE, ConfigurationManager.Instance.GetIntValue (missionCountKey, m_HumanController.HumansCount));
 		
 		m_ProgressionBar.Init (m_HumanController.HumansCount);
 		

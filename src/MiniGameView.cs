@@ -10,7 +10,7 @@ using System.Collections.Generic;
 
 #region
 
-using GameEnums;
+using static GameEnums;
 using RescueBots.Progression;
 
 #endregion

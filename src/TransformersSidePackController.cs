@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TransformersArrival.Constants;
-using TransformersArrival.Enums;
 using TelraTia.UI;
 using TelraTia.Extensions;
 

@@ -243,7 +243,10 @@ namespace RescueBots.Progression
             {
                 // Only a missing save fills the mission list here; a loaded save keeps the
                 // missions it stored.
-                ReplenishActiveMissions();
+                if (ReplenishActiveMissions())
+                {
+                    Save();
+                }
             }
         }
 

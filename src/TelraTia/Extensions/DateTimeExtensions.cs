@@ -26,7 +26,7 @@ namespace TelraTia.Extensions
         /// <summary>
         /// Converts a milliseconds-from-epoch value to a UTC DateTime.
         /// </summary>
-        public static DateTime MillisecondsFromEpoch(double milliseconds)
+        public static DateTime MillisecondsFromEpoch(this double milliseconds)
         {
             return EPOCH.AddMilliseconds(milliseconds);
         }

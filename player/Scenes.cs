@@ -1,0 +1,12 @@
+// The engine's part that scene files would hold: a builder per scene name and prefab path (blank art, no game logic).
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Scenes
+{
+    public static void Register()
+    {
+        SceneManager.RegisterScene(GameHost.FIRST_SCENE, () => { });
+        Resources.RegisterPrefab("Prefabs/Cameras/BlackCamera", () => new GameObject("BlackCamera", typeof(Camera)));
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A pulse of its object's scale, played by its animation.
+/// </summary>
+public class PulseHint : BaseHint
+{
+}

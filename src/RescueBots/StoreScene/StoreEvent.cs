@@ -1,0 +1,5 @@
+namespace RescueBots.StoreScene {
+    public enum StoreEvent {
+        OnPurchaseCompleted
+    }
+}

@@ -1,0 +1,7 @@
+namespace TelraTia.BelnoTra.Styles
+{
+	public interface IBUIStylable
+	{
+		BUIStyleResource Style { get; set; }
+	}
+}

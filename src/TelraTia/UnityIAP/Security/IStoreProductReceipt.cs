@@ -1,0 +1,9 @@
+namespace TelraTia.UnityIAP.Security
+{
+	public interface IStoreProductReceipt
+	{
+		string TransactionID { get; }
+
+		string Receipt { get; }
+	}
+}

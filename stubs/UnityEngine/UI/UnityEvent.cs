@@ -1,0 +1,37 @@
+// Stand-in for the Unity engine's UnityEngine.Events: UnityAction delegates and UnityEvent listener lists that Invoke calls in order.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        private readonly List<Delegate> m_Calls = new List<Delegate>();
+
+        protected void Add(Delegate call) { m_Calls.Add(call); }
+        protected void Remove(Delegate call) { m_Calls.Remove(call); }
+        protected Delegate[] Calls { get { return m_Calls.ToArray(); } }
+        public void RemoveAllListeners() { m_Calls.Clear(); }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) { Add(call); }
+        public void RemoveListener(UnityAction call) { Remove(call); }
+        public void Invoke() { foreach (UnityAction a in Calls) a(); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) { Add(call); }
+        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in Calls) a(arg0); }
+    }
+}
