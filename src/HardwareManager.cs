@@ -385,9 +385,9 @@ public class HardwareManager
 		m_HardwareLocale = DEFAULT_LOCALE;
 		m_HardwareLanguage = DEFAULT_LANGUAGE;
 
-		// Android-only Java call; the defaults above are overwritten by its result.
+		// Android-only Java call; the defaults above are kept when it gives no locale.
 		AndroidJavaClass OptionManager = new AndroidJavaClass("com.HardwareManager.LandanoHardwareManager");
-		m_HardwareLocale = OptionManager.CallStatic<string>("GetHardwareLocale");
+		m_HardwareLocale = OptionManager.CallStatic<string>("GetHardwareLocale") ?? DEFAULT_LOCALE;
 
 		string[] parts = m_HardwareLocale.Split('_');
 

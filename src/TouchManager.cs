@@ -28,6 +28,11 @@ public class TouchManager : SingletonComponent<TouchManager>
         set { m_IsHandlingTouches = value; }
     }
 
+    private static bool IsFlowBusy
+    {
+        get { return !FlowManager.IsInstanceNull && FlowManager.Instance.IsBusy; }
+    }
+
     [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
     private static void CreateInstance()
     {
@@ -79,7 +84,7 @@ public class TouchManager : SingletonComponent<TouchManager>
         Behaviour behaviour = button as Behaviour;
         TouchEvent evt = new TouchEvent { fingerId = MOUSE_FINGER_ID, tapCount = 1, phase = TouchPhase.Began };
 
-        if (!m_IsHandlingTouches || button == null || (behaviour != null && !behaviour.isActiveAndEnabled))
+        if (!m_IsHandlingTouches || IsFlowBusy || button == null || (behaviour != null && !behaviour.isActiveAndEnabled))
         {
             return false;
         }
@@ -106,7 +111,7 @@ public class TouchManager : SingletonComponent<TouchManager>
 
     private void Update()
     {
-        if (!m_IsHandlingTouches)
+        if (!m_IsHandlingTouches || IsFlowBusy)
         {
             return;
         }

@@ -402,8 +402,6 @@ public class TransformationView : View
         m_HintStartPosition.y = m_SliderMirroredPosition.localPosition.y;
         m_HintStartPosition.y += HINT_Y_OFFSET;
 
-        m_HintTargetPosition.y += HINT_Y_OFFSET;
-
-        m_PathHint.StartHint(m_HintStartPosition, m_HintTargetPosition);
+        m_PathHint.StartHint(m_HintStartPosition, m_HintTargetPosition + new Vector3(0f, HINT_Y_OFFSET, 0f));
     }
 }

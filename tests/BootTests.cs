@@ -13,8 +13,10 @@ public class BootTests
         string data = PlayerProcess.NewDataFolder();
 
         string first = PlayerProcess.Run(data, "wait 1\nquit\n", seed: 1);
-        Assert.Contains("[ModuleInitializer] SwrveInitializer: success", first);
-        Assert.Contains("[ModuleInitializer] LegalRequirementsInitializer: success", first);
+        foreach (string module in new[] { "Swrve", "Amplitude", "AppLovin", "Chartboost", "AdvertisementHelper", "LegalRequirements", "MoreApps" })
+        {
+            Assert.Contains("[ModuleInitializer] " + module + "Initializer: success", first);
+        }
         Assert.Equal("active missions: AVALANCHE M1 [LIFT]", PlayerProcess.Line(first, "active missions:"));
 
         string prefs = Path.Combine(data, "PlayerPrefs.json");

@@ -1,5 +1,4 @@
 using System;
-using TelraTia.View;
 using ChartboostSDK;
 using UnityEngine;
 using Landano.Advertisements;

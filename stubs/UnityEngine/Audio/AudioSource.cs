@@ -10,6 +10,16 @@ namespace UnityEngine
         public int channels { get; private set; } = 1;
         public int frequency { get; private set; } = 44100;
 
+        // A placeholder .wav is a bare header: its data size gives the clip's length; the sound itself is blank.
+        internal void ReadHeader(string file)
+        {
+            byte[] h = System.IO.File.ReadAllBytes(file);
+            if (h.Length < 44 || System.Text.Encoding.ASCII.GetString(h, 0, 4) != "RIFF") return;
+            channels = System.BitConverter.ToInt16(h, 22);
+            frequency = System.BitConverter.ToInt32(h, 24);
+            samples = System.BitConverter.ToInt32(h, 40) / System.Math.Max(1, channels * System.BitConverter.ToInt16(h, 34) / 8);
+        }
+
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
             return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };

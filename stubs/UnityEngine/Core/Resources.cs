@@ -155,6 +155,7 @@ namespace UnityEngine
             {
                 art = (Object)Cloner.Create(blank);
                 art.name = name;
+                if (art is AudioClip clip) clip.ReadHeader(file);
                 s_Assets[key] = art;
             }
             return art;

@@ -5,7 +5,8 @@ using UnityEngine.SceneManagement;
 namespace TelraTia.BelnoTra.Views.Dialogs
 {
 	/// <summary>
-	/// Collects a dialog's texts and handlers and opens the dialog prompt view with them.
+	/// Collects a dialog's texts, handlers and extra flow parameters and opens the dialog view
+	/// (FlowAction, the dialog prompt unless set) with them.
 	/// </summary>
 	public class DialogBuilder
 	{
@@ -19,6 +20,7 @@ namespace TelraTia.BelnoTra.Views.Dialogs
 			public const string IS_LOCALIZED = "IS_LOCALIZED";
 			public const string IS_CANCEL_BUTTON_ENABLED = "IS_CANCEL_BUTTON_ENABLED";
 			public const string IS_CONFIRM_BUTTON_ENABLED = "IS_CONFIRM_BUTTON_ENABLED";
+			public const string IS_CLOSE_BUTTON_ACTIVE = "IS_CLOSE_BUTTON_ACTIVE";
 			public const string TITLE = "TITLE";
 			public const string MESSAGE = "MESSAGE";
 			public const string CANCEL_BUTTON = "NO_BUTTON";
@@ -28,7 +30,11 @@ namespace TelraTia.BelnoTra.Views.Dialogs
 			public const string CLOSED = "CLOSED_ACTION";
 		}
 
+		public string FlowAction { get; set; } = DIALOG_PROMPT_ACTION;
+		public Dictionary<string, object> FlowParameters { get; } = new Dictionary<string, object>();
+
 		public bool IsLocalized { get; set; }
+		public bool IsCloseButtonActive { get; set; }
 		public string TitleText { get; set; }
 		public string MessageText { get; set; }
 		public string CancelButtonText { get; set; }
@@ -43,7 +49,7 @@ namespace TelraTia.BelnoTra.Views.Dialogs
 		/// </summary>
 		public void ShowDialog()
 		{
-			Dictionary<string, object> parameters = new Dictionary<string, object>();
+			Dictionary<string, object> parameters = new Dictionary<string, object>(FlowParameters);
 			parameters.Add(Keys.IS_LOCALIZED, IsLocalized);
 			parameters.Add(Keys.TITLE, TitleText);
 			parameters.Add(Keys.MESSAGE, MessageText);
@@ -51,11 +57,12 @@ namespace TelraTia.BelnoTra.Views.Dialogs
 			parameters.Add(Keys.CONFIRM_BUTTON, ConfirmButtonText);
 			parameters.Add(Keys.IS_CANCEL_BUTTON_ENABLED, !string.IsNullOrEmpty(CancelButtonText));
 			parameters.Add(Keys.IS_CONFIRM_BUTTON_ENABLED, !string.IsNullOrEmpty(ConfirmButtonText));
+			parameters.Add(Keys.IS_CLOSE_BUTTON_ACTIVE, IsCloseButtonActive);
 			parameters.Add(Keys.CANCELLED, Cancelled);
 			parameters.Add(Keys.CONFIRMED, Confirmed);
 			parameters.Add(Keys.CLOSED, Closed);
 
-			SingletonComponent<FlowManager>.Instance.TriggerAction(DIALOG_PROMPT_ACTION, parameters, null, LoadSceneMode.Additive);
+			SingletonComponent<FlowManager>.Instance.TriggerAction(FlowAction, parameters, null, LoadSceneMode.Additive);
 		}
 	}
 }

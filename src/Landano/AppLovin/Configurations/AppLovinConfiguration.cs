@@ -1,6 +1,6 @@
 using Landano.Advertisements.Configurations;
 
-namespace Landano.AppLovin
+namespace Landano.AppLovin.Configurations
 {
 	/// <summary>
 	/// Loaded under the key "AppLovin"; only the base ad wrapper keys.

@@ -2,11 +2,17 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public static class Scenes
+public static partial class Scenes
 {
     public static void Register()
     {
-        SceneManager.RegisterScene(GameHost.FIRST_SCENE, () => { });
+        SceneManager.RegisterScene(GameHost.FIRST_SCENE, () => new GameObject("FlowManager", typeof(FlowManager)));
         Resources.RegisterPrefab("Prefabs/Cameras/BlackCamera", () => new GameObject("BlackCamera", typeof(Camera)));
+        RegisterStartScenes();
+        RegisterMissionScenes();
     }
+
+    static partial void RegisterStartScenes();
+
+    static partial void RegisterMissionScenes();
 }

@@ -1,0 +1,54 @@
+namespace Landano.Localization
+{
+	/// <summary>
+	/// The languages the game can be shown in, as the device reports them.
+	/// </summary>
+	public enum SystemLanguage
+	{
+		Afrikaans,
+		Arabic,
+		Basque,
+		Belarusian,
+		Bulgarian,
+		Catalan,
+		Chinese,
+		Czech,
+		Danish,
+		Dutch,
+		English,
+		Estonian,
+		Faroese,
+		Finnish,
+		French,
+		German,
+		Greek,
+		Hebrew,
+		Hugarian,
+		Icelandic,
+		Indonesian,
+		Italian,
+		Japanese,
+		Korean,
+		Latvian,
+		Lithuanian,
+		Norwegian,
+		Polish,
+		Portuguese,
+		Romanian,
+		Russian,
+		SerboCroatian,
+		Slovak,
+		Slovenian,
+		Spanish,
+		Swedish,
+		Thai,
+		Turkish,
+		Ukrainian,
+		Vietnamese,
+		ChineseSimplified,
+		ChineseTraditional,
+		Hindi,
+		Malay,
+		Unknown
+	}
+}
