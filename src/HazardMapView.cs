@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// View of the hazard map: a HazardButton for each hazard of the current mission. The hazard just
 /// played gets its payoff first; once every hazard is completed the mission is completed and the
-/// disaster map opens.
+/// disaster map opens. Back leaves the mission for the disaster map.
 /// </summary>
 public class HazardMapView : View
 {
@@ -12,6 +12,14 @@ public class HazardMapView : View
 	protected List<HazardButton> m_HazardButtons = new List<HazardButton>();
 	[SerializeField]
 	protected HazardMapPayoffController m_PayoffController;
+	[SerializeField]
+	protected UIButton m_BackButton;
+
+	protected override void Awake()
+	{
+		base.Awake();
+		m_BackButton.ButtonFiredResponse += OnBackButtonFired;
+	}
 
 	protected override void StartOpeningSequence()
 	{
@@ -41,6 +49,14 @@ public class HazardMapView : View
 		}
 
 		ShowHazardButtons();
+	}
+
+	protected virtual void OnBackButtonFired()
+	{
+		if (FlowManager.Instance.TriggerAction("GO_TO_MAIN_MENU"))
+		{
+			m_BackButton.ButtonFiredResponse -= OnBackButtonFired;
+		}
 	}
 
 	protected virtual void ShowHazardButtons()

@@ -25,6 +25,10 @@ public class MainMenuIntroState : MainMenuState
 		{
 			m_VosDone = true;
 		}
+		else if( m_Context.Panels.Count == 0 )
+		{
+			CodyVOPlayer( false );
+		}
 		else
 		{
 			// The guide speaks only after the last panel has finished showing; during payoff the
@@ -42,7 +46,10 @@ public class MainMenuIntroState : MainMenuState
 		m_IntroTimer.Stop();
 		m_IntroTimer.m_OnDone = null;
 
-		m_Context.Panels[ m_Context.Panels.Count - 1 ].PanelAnimationComplete -= CodyVOPlayer;
+		if( m_Context.Panels.Count > 0 )
+		{
+			m_Context.Panels[ m_Context.Panels.Count - 1 ].PanelAnimationComplete -= CodyVOPlayer;
+		}
 	}
 
 	protected virtual void ShowPanels()
