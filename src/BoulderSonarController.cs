@@ -328,7 +328,7 @@ public class BoulderSonarController : MinigameController
     {
         // Hides the area and re-arms the hint, then smashes with m_IsSendingProbe set so the fist
         // landing sends the next probe.
-        m_ProjectionController.HideArea();
+        m_ProjectionController.HideArea(false);
         m_HintTimer.Start();
 
         m_Boulder.Smash();

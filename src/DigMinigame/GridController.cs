@@ -8,6 +8,8 @@ namespace DigMinigame
 	{
 		public const int MAX_COLUMNS = 9;
 		public const int MAX_ROWS = 6;
+		public static int m_TileColumns { get { return MAX_COLUMNS; } }
+		public static int m_TileRows { get { return MAX_ROWS; } }
 
 		[SerializeField]
 		protected Transform m_GridContainer;

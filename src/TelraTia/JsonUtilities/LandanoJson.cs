@@ -140,7 +140,7 @@ namespace TelraTia.JsonUtilities
 				}
 				writer.WriteEndArray();
 			}
-			else if (value is double number && Math.Floor(number) == number && Math.Abs(number) < 1e15)
+			else if (value is double number && System.Math.Floor(number) == number && System.Math.Abs(number) < 1e15)
 			{
 				writer.WriteValue((long)number);
 			}

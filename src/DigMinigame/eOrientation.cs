@@ -1,0 +1,11 @@
+namespace DigMinigame
+{
+    public enum eOrientation
+    {
+        NORTH,
+        SOUTH,
+        EAST,
+        WEST,
+        NONE
+    }
+}

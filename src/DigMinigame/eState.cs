@@ -1,0 +1,8 @@
+namespace DigMinigame
+{
+    public enum eState
+    {
+        IDLE,
+        MOVING
+    }
+}

@@ -1,0 +1,3 @@
+namespace TelraTia.Animations2D
+{
+}
