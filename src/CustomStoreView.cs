@@ -429,7 +429,7 @@ public class CustomStoreView : StoreView
         {
             // If the current disaster's level is higher than the number of bots available, the
             // player goes back to the disaster map instead of character selection.
-            if (DisasterManager.Instance.CurrentDisaster.Level > GenericFunctions.GetNumberOfBotsAvailable())
+            if (MissionManager.Instance.CurrentMission.BotRequirement > RescueBots.Utilities.StoreUtilities.GetNumberOfBotsAvailable())
             {
                 FlowManager.Instance.TriggerAction(GameConstants.DISASTER_MAP_KEY, null,
                     null, UnityEngine.SceneManagement.LoadSceneMode.Additive);

@@ -56,7 +56,7 @@ public class MeteorController : MonoBehaviour
 
 	public virtual void Init()
 	{
-		// AddRange appends, so calling Init twice registers each meteor twice.
+		m_HazardMeteors.Clear();
 		m_HazardMeteors.AddRange(GetComponentsInChildren<HazardMeteor>(true));
 		int id = 0;
 		foreach(HazardMeteor meteor in m_HazardMeteors)

@@ -24,12 +24,15 @@ public static partial class Scenes
     }
 }
 
+// The builders of the mission loop's scenes and bots.
 static class MissionBuild
 {
     public const string CHARACTER_PATH = "Prefabs/CharacterSelection/";
     public const string TRANSFORMATION_PATH = "Prefabs/Transformation/";
     public const string MINIGAME_PATH = "Prefabs/Minigames/";
     const int MAX_TEAM = 3;
+    // The final boss asks for six hazards.
+    const int MAX_HAZARDS = 6;
 
     public static void CharacterSelection()
     {
@@ -78,9 +81,9 @@ static class MissionBuild
     {
         GameObject root = Go("HazardMap");
         var buttons = new List<HazardButton>();
-        for (int i = 1; i <= MAX_TEAM; i++)
+        for (int i = 1; i <= MAX_HAZARDS; i++)
         {
-            HazardButton button = Button<HazardButton>("Hazard" + i, root, (i - 2) * 500, 0);
+            HazardButton button = Button<HazardButton>("Hazard" + i, root, (i - 3.5f) * 300, 0);
             Set(button, "m_Sprite", Sprite("Sprite", button.gameObject), "m_PulseHint", Add<PulseHint>(button.gameObject), "m_BackAndIconContainer", Go("Icon", button.gameObject));
             button.gameObject.SetActive(false);
             buttons.Add(button);

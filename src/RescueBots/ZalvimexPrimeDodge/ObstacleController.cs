@@ -185,9 +185,8 @@ namespace RescueBots.ZalvimexPrimeDodge
 
 			if( m_Civilian != null )
 			{
-				// The civilian gets no stop callback, so its passing does not spawn the next
-				// obstacle by itself.
-				m_Civilian.Initialize( m_ObstacleMoveSpeed, m_ObstaclesStopPosition.position.x, m_ObstaclesStartPosition.position.x, m_PlayerLeftExtent, null );
+				// The civilian's stop spawns the next obstacle too, so the chain goes on after it.
+				m_Civilian.Initialize( m_ObstacleMoveSpeed, m_ObstaclesStopPosition.position.x, m_ObstaclesStartPosition.position.x, m_PlayerLeftExtent, SpawnObstacle );
 			}
 			for( int i = 0; i < m_JumpObstacles.Count; i++ )
 			{

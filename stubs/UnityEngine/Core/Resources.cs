@@ -156,6 +156,7 @@ namespace UnityEngine
                 art = (Object)Cloner.Create(blank);
                 art.name = name;
                 if (art is AudioClip clip) clip.ReadHeader(file);
+                else if (art is Video.VideoClip video) video.ReadLength(file);
                 s_Assets[key] = art;
             }
             return art;

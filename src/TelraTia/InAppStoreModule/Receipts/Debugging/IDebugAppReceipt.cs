@@ -2,7 +2,7 @@ using UnityEngine;
 using TelraTia.Diagnostics.Debugging;
 using System.Collections;
 using System.Collections.Generic;
-using TelraTia.InAppStoreModule.Receipts.Constants;
+using TelraTia.InAppStoreModule.Receipts.Debugging.Constants;
 using SimpleJSON;
 
 namespace TelraTia.InAppStoreModule.Receipts.Debugging
