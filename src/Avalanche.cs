@@ -35,7 +35,6 @@ public class Avalanche : MonoBehaviour
 
     public void StartAvalanche()
     {
-        transform.position = m_StartAnchor.position;
         m_Target = m_EndAnchor;
         m_IsMoving = true;
         AudioManager.Instance.PlayLoopingSFX(AVALANCHE_LOOP_ID, SFXConstants.TRBGRH_CR_Avalanche_LOOP);

@@ -8,7 +8,7 @@ public class SprayOutroState : MinigameOutroState {
         base.OnBegin();
         // Outro voice lines are skipped entirely for the MORBOTS disaster; only the base outro
         // runs then.
-        if (DisasterManager.Instance.CurrentDisaster.DisasterType != GameEnums.eDisasterType.MORBOTS) {
+        if (MissionManager.Instance.CurrentDisaster != GameEnums.eDisasterType.MORBOTS) {
             SingletonComponent<CodyController>.Instance.Play(CodyVOs.m_SprayOutroVOs.ToArray(), CodyController.eAnimationType.Idle, true, true);
         }
     }

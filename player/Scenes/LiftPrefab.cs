@@ -14,6 +14,7 @@ static class LiftPrefab
         foreach (string key in Keys)
         {
             string name = key;
+            Scenes.MinigameKeys.Add(name);
             Resources.RegisterPrefab(MissionBuild.MINIGAME_PATH + name, () => Build(name));
         }
     }

@@ -128,7 +128,7 @@ static class MissionBuild
         UIPanel bottom = Panel("PausePanelBottom", root, 0, -300);
         GameObject overlay = Sprite("Overlay", root).gameObject;
         var minigames = new List<ResourceAssetLoader.AssetBundleTable.AssetPath>();
-        foreach (string key in LiftPrefab.Keys)
+        foreach (string key in Scenes.MinigameKeys)
         {
             minigames.Add(new ResourceAssetLoader.AssetBundleTable.AssetPath { key = key, path = MINIGAME_PATH + key });
         }

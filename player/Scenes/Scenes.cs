@@ -1,18 +1,31 @@
 // The engine's part that scene files would hold: a builder per scene name and prefab path (blank art, no game logic).
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public static partial class Scenes
 {
+    // The minigame prefabs that the minigame view's loader knows, "<DISASTER>_<HAZARD>".
+    public static readonly List<string> MinigameKeys = new List<string>();
+
     public static void Register()
     {
         SceneManager.RegisterScene(GameHost.FIRST_SCENE, () => new GameObject("FlowManager", typeof(FlowManager)));
         Resources.RegisterPrefab("Prefabs/Cameras/BlackCamera", () => new GameObject("BlackCamera", typeof(Camera)));
         RegisterStartScenes();
         RegisterMissionScenes();
+        RegisterHookPrefabs();
+        RegisterRacePrefabs();
+        RegisterSearchPrefabs();
     }
 
     static partial void RegisterStartScenes();
 
     static partial void RegisterMissionScenes();
+
+    static partial void RegisterHookPrefabs();
+
+    static partial void RegisterRacePrefabs();
+
+    static partial void RegisterSearchPrefabs();
 }
