@@ -17,6 +17,7 @@ public static partial class Scenes
         RegisterHookPrefabs();
         RegisterRacePrefabs();
         RegisterSearchPrefabs();
+        RegisterStoreScenes();
     }
 
     static partial void RegisterStartScenes();
@@ -28,4 +29,6 @@ public static partial class Scenes
     static partial void RegisterRacePrefabs();
 
     static partial void RegisterSearchPrefabs();
+
+    static partial void RegisterStoreScenes();
 }

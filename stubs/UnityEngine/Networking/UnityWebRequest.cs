@@ -86,7 +86,7 @@ namespace UnityEngine.Networking
 
         private void Send(Uri uri)
         {
-            HttpClientHandler handler = new HttpClientHandler();
+            HttpClientHandler handler = new HttpClientHandler { AllowAutoRedirect = false, UseProxy = false };
             if (certificateHandler != null) handler.ServerCertificateCustomValidationCallback = (m, cert, chain, errors) => certificateHandler.ValidateCertificate(cert.GetRawCertData());
             using (HttpClient client = new HttpClient(handler))
             {

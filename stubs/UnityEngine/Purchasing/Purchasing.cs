@@ -98,7 +98,7 @@ namespace UnityEngine.Purchasing
         internal StandInBilling(ProductCollection products, IStoreListener listener) { this.products = products; m_Listener = listener; }
 
         // Only a test may call this: it marks a product as bought, so it gets a receipt and its purchase succeeds.
-        public static void MarkPaidForTest(string productId) { s_Paid.Add(productId); }
+        internal static void MarkPaidForTest(string productId) { s_Paid.Add(productId); }
 
         internal static bool IsPaid(string productId) { return s_Paid.Contains(productId); }
 
