@@ -18,6 +18,7 @@ public static partial class Scenes
         RegisterRacePrefabs();
         RegisterSearchPrefabs();
         RegisterStoreScenes();
+        RegisterBossScenes();
     }
 
     static partial void RegisterStartScenes();
@@ -31,4 +32,6 @@ public static partial class Scenes
     static partial void RegisterSearchPrefabs();
 
     static partial void RegisterStoreScenes();
+
+    static partial void RegisterBossScenes();
 }

@@ -1,7 +1,6 @@
 // The store's scene (the packs, the buy and back buttons, the intro panels) and the parental age gate's scene (the challenge's texts and its keypad).
 using System.Collections.Generic;
 using ResourceAssetLoader.AssetBundleTable;
-using TelraTia.AgeGates;
 using TelraTia.AgeGates.UI;
 using TelraTia.BelnoTra;
 using TelraTia.Extensions;
@@ -70,7 +69,7 @@ static class StoreBuild
         AgeGateLabels texts = Add<AgeGateLabels>(labels, "m_ChallengePromptText", Add<BUIText>(Go("Prompt", labels)), "m_TitleText", Add<BUIText>(Go("Title", labels)),
             "m_TopTitleText", Add<BUIText>(Go("TopTitle", labels)), "m_MiddleTitleText", Add<BUIText>(Go("MiddleTitle", labels)), "m_UserInputText", Add<BUIText>(Go("Input", labels)));
         Add<AgeGateViewUI>(ui, "m_CloseButton", Key<BUIButton>("Close", ui, "Close"), "m_Keypad", keypad, "m_Labels", texts, "m_KeypadNumbers", numbers);
-        Add<TelraTia.AgeGates.AgeGateView>(root, "m_AgeGate", Add<AgeGate>(root));
+        Add<TelraTia.AgeGates.AgeGateView>(root, "m_AgeGate", Add<TelraTia.AgeGates.AgeGate>(root));
     }
 
     // A button of the gate: its image as the graphic that the challenges tint, and its label beneath.
