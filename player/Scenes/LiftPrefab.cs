@@ -5,8 +5,8 @@ using static Build;
 
 static class LiftPrefab
 {
-    // The disasters whose missions hold a lift: the lift by name, or Blades' vehicle form. The Morbots variant needs
-    // MorbotsLiftController, which is not built yet.
+    // The disasters whose missions hold a lift: the lift by name, or Blades' vehicle form. The Morbots variant is in
+    // MorbotsLiftPrefab.
     public static readonly string[] Keys = { "AVALANCHE_LIFT", "WILDFIRE_LIFT", "EARTHQUAKE_LIFT" };
 
     public static void Register()

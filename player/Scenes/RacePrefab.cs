@@ -15,9 +15,8 @@ public static partial class Scenes
 
 static class RacePrefab
 {
-    // The disasters where a free player's missions ask the race (Chase's vehicle form); the Morbots boss needs
-    // MorbotsRaceController, which is not built here. The avalanche starts only in the passenger pick-up intro, which needs
-    // humans: this one drives in.
+    // The disasters where a free player's missions ask the race (Chase's vehicle form); the Morbots boss's race is in
+    // MorbotsRacePrefab. The avalanche starts only in the passenger pick-up intro, which needs humans: this one drives in.
     static readonly string[] Keys = { "VOLCANO_RACE", "WILDFIRE_RACE", "EARTHQUAKE_RACE", "AVALANCHE_RACE" };
     const string OBSTACLE = "Roadblock";
     static readonly float[] LANES_Y = { -300f, -75f, 150f };

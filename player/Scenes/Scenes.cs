@@ -19,6 +19,8 @@ public static partial class Scenes
         RegisterSearchPrefabs();
         RegisterStoreScenes();
         RegisterBossScenes();
+        RegisterMorbotsLiftPrefab();
+        RegisterMorbotsRacePrefab();
     }
 
     static partial void RegisterStartScenes();
@@ -34,4 +36,8 @@ public static partial class Scenes
     static partial void RegisterStoreScenes();
 
     static partial void RegisterBossScenes();
+
+    static partial void RegisterMorbotsLiftPrefab();
+
+    static partial void RegisterMorbotsRacePrefab();
 }
