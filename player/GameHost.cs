@@ -3,6 +3,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using TelraTia.Utilities.DeepLinks;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -73,6 +74,10 @@ public class GameHost
                 return true;
             case "press":
                 Press(line.Trim().Substring(6).Trim());
+                return true;
+            case "link":
+                DeepLinkRegistry.Open(words[1]);
+                EngineHost.Step();
                 return true;
             case "show":
                 Show();
