@@ -21,6 +21,13 @@ public static partial class Scenes
         RegisterBossScenes();
         RegisterMorbotsLiftPrefab();
         RegisterMorbotsRacePrefab();
+        RegisterDigPrefabs();
+        RegisterSonarPrefabs();
+        RegisterLadderPrefabs();
+        RegisterSprayPrefabs();
+        RegisterLaserPrefabs();
+        RegisterNitroPrefabs();
+        RegisterZalvimexPrefabs();
     }
 
     static partial void RegisterStartScenes();
@@ -40,4 +47,18 @@ public static partial class Scenes
     static partial void RegisterMorbotsLiftPrefab();
 
     static partial void RegisterMorbotsRacePrefab();
+
+    static partial void RegisterDigPrefabs();
+
+    static partial void RegisterSonarPrefabs();
+
+    static partial void RegisterLadderPrefabs();
+
+    static partial void RegisterSprayPrefabs();
+
+    static partial void RegisterLaserPrefabs();
+
+    static partial void RegisterNitroPrefabs();
+
+    static partial void RegisterZalvimexPrefabs();
 }

@@ -42,7 +42,7 @@ namespace UnityEngine
                 foreach (AssemblyName name in entry.GetReferencedAssemblies())
                     try { Assembly.Load(name); } catch (Exception) { }
             List<MethodInfo> methods = new List<MethodInfo>();
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (Assembly a in Messages.Assemblies)
             {
                 string n = a.GetName().Name;
                 if (a.IsDynamic || n.StartsWith("System") || n.StartsWith("Microsoft") || n.StartsWith("Newtonsoft") || n.StartsWith("xunit") || n == "netstandard" || n == "mscorlib") continue;

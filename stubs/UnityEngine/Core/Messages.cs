@@ -87,17 +87,23 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
+        // The assemblies that run beside this engine: those of its own load context (all of them, in a plain process).
+        public static IEnumerable<Assembly> Assemblies
+        {
+            get { return System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(Messages).Assembly).Assemblies; }
+        }
+
         public static Type FindType(string name)
         {
             if (string.IsNullOrEmpty(name)) return null;
             if (s_Types.TryGetValue(name, out Type t)) return t;
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (Assembly a in Assemblies)
             {
                 t = a.GetType(name);
                 if (t != null) break;
             }
             if (t == null && name.IndexOf('.') < 0)
-                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                foreach (Assembly a in Assemblies)
                 {
                     foreach (Type x in SafeTypes(a)) if (x.Name == name && typeof(ScriptableObject).IsAssignableFrom(x)) { t = x; break; }
                     if (t != null) break;
