@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using DigMinigame;
 using UnityEngine;
 using static Build;
+using static MinigameBuild;
 
 public static partial class Scenes
 {
@@ -18,12 +19,7 @@ public static partial class Scenes
             Resources.RegisterPrefab(DigPrefab.TILE_PATH + tileType, () => DigPrefab.TileTemplate(tileType));
         }
         Resources.RegisterPrefab(DigPrefab.BOULDER_PATH, DigPrefab.Boulder);
-        foreach (string key in DigPrefab.Keys)
-        {
-            string name = key;
-            MinigameKeys.Add(name);
-            Resources.RegisterPrefab(MissionBuild.MINIGAME_PATH + name, () => DigPrefab.Build(name));
-        }
+        MinigameBuild.Register(DigPrefab.Keys, DigPrefab.Build);
     }
 }
 
@@ -62,7 +58,7 @@ static class DigPrefab
         Add<GridController>(grid, "m_TileDimension", new Vector2(SIZE, SIZE), "m_TilesPerType", tilesPerType);
         ResourceAssetLoader.Loader loader = Add<ResourceAssetLoader.Loader>(Go("BoulderLoader", controller),
             "m_AssetPathList", new[] { new ResourceAssetLoader.AssetBundleTable.AssetPath { key = "Boulder", path = BOULDER_PATH } });
-        GPSArrow arrow = Add<GPSArrow>(Go("GPSArrow", root), "m_ArrowContainer", Go("Arrow", root), "m_GameCamera", cameraObject.GetComponent<Camera>());
+        GPSArrow arrow = Arrow(root, cameraObject);
 
         DigMinigameController dig;
         if (avalanche)
@@ -187,18 +183,7 @@ static class DigPrefab
     // A human waiting at the garage: its states and a puppet with the help clips.
     static HumanContext Human(GameObject parent)
     {
-        GameObject human = Go("Human", parent);
-        Add<TextMesh>(human).text = "";
-        Add<HumanBuilder>(Go("Builder", human));
-        GameObject puppet = Go("Puppet", human);
-        Anim(Go("Body", puppet), "Help", 1f, "Idle", 1f);
-        var pair = new PuppetAnimation.DirectionAnimPair { Key = PuppetAnimation.eDirections.EAST };
-        Set(pair, "m_Value", new PuppetAnimation.DirectionalAnimContainer { m_AnimationPuppetName = "Body" });
-        var animations = new PuppetAnimation.DirectionalAnimDictionary();
-        Set(animations, "m_KeyValuePairList", new[] { pair });
-        animations.OnAfterDeserialize();
-        Add<PuppetAnimation.AnimationController>(puppet, "m_DirectionalAnimations", animations);
-        Add<NotSpawnedState>(Go("NotSpawned", human), "m_HumanStateId", "NOT_SPAWNED_STATE");
+        GameObject human = MinigameBuild.Human(parent, false, "Help", 1f, "Idle", 1f);
         Add<NeedHelpState>(Go("NeedHelp", human), "m_HumanStateId", "NEED_HELP_STATE", "m_StartAnimationClipId", "Help", "m_LoopingAnimationClipId", "Idle");
         Add<RescuedState>(Go("Rescued", human), "m_HumanStateId", "RESCUED_STATE", "m_HideOnStart", true);
         return Add<HumanContext>(human);

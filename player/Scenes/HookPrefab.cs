@@ -5,17 +5,13 @@
 using System.Collections.Generic;
 using UnityEngine;
 using static Build;
+using static MinigameBuild;
 
 public static partial class Scenes
 {
     static partial void RegisterHookPrefabs()
     {
-        foreach (string key in HookPrefab.Keys)
-        {
-            string name = key;
-            MinigameKeys.Add(name);
-            Resources.RegisterPrefab(MissionBuild.MINIGAME_PATH + name, () => HookPrefab.Build(name));
-        }
+        MinigameBuild.Register(HookPrefab.Keys, HookPrefab.Build);
     }
 }
 
@@ -31,10 +27,7 @@ static class HookPrefab
     {
         bool volcano = name == "VOLCANO_HOOK";
         GameObject root = Go(name);
-        MinigameContext context = Add<MinigameContext>(root);
-        Add<HookIntroState>(Go("Intro", root));
-        Add<MinigameActiveState>(Go("Active", root));
-        Add<HookOutroState>(Go("Outro", root));
+        MinigameContext context = Shell<HookIntroState, HookOutroState>(root);
 
         GameObject blades = Go("BladeHook", root, -700, -250);
         Animation body = Anim(Go("Body", blades), "IdleToAction", 1f, "ActionCycle", 1f, "Win", 1f);
@@ -57,14 +50,10 @@ static class HookPrefab
         }
         Add<DropZone>(dropZone, "m_DropZoneSpots", spots);
 
-        GameObject bar = Go("ProgressionBar", root, 900, 480);
-        GameObject objective = Go("Objective", bar);
-        Add<MeshRenderer>(Go("Mesh", objective));
-        Add<ProgressionBar>(bar, "m_ObjectiveIcon", Add<ObjectiveIcon>(objective), "m_BarRightEnd", BarPart(bar, "Right"),
-            "m_BarMiddle", BarPart(bar, "Middle"), "m_BarLeftEnd", BarPart(bar, "Left"));
+        ProgressionBar bar = Bar(root, false, false);
 
         GameObject controllerObject = Go("Controller", root);
-        HookController controller = volcano ? Add<VolcanoHookController>(controllerObject, "m_HumanController", Humans(root)) : Add<CratesHookController>(controllerObject);
+        HookController controller = volcano ? Add<VolcanoHookController>(controllerObject, "m_HumanController", WavingHumans<VolcanoHookNeedHelpState>(root, true, 650, 820, -380)) : Add<CratesHookController>(controllerObject);
         BladeHookContext bladeHook = Add<BladeHookContext>(blades, "m_HookController", controller, "m_BodyAnimation", body, "m_ArmAnimation", arm,
             "m_HookContainer", container.transform, "m_Hook", hook, "m_LineRenderer", cord);
         Set(bladeHook, "m_ArmController", Add<HookArmController>(arm.gameObject, "m_Animation", arm, "m_AnimationName", "HookAim", "m_MinAngle", -90f,
@@ -76,7 +65,7 @@ static class HookPrefab
         State<BladeHookCatchState>(blades, "m_BladeHookStateId", "CATCH_STATE");
         State<BladeHookReelState>(blades, "m_BladeHookStateId", "REEL_STATE");
         State<BladeHookOutroState>(blades, "m_BladeHookStateId", "OUTRO_STATE");
-        Set(controller, "m_MinigameContext", context, "m_BladeHookContext", bladeHook, "m_ProgressionBar", bar.GetComponent<ProgressionBar>(),
+        Set(controller, "m_MinigameContext", context, "m_BladeHookContext", bladeHook, "m_ProgressionBar", bar,
             "m_Hookables", hookables, "m_DropZone", dropZone.GetComponent<DropZone>());
         Set(context, "m_MinigameController", controller);
         return root;
@@ -134,38 +123,5 @@ static class HookPrefab
         {
             Set(context, "m_HandTapHint", Add<HandTapHint>(Go("HandHint", hookable)));
         }
-    }
-
-    // The two humans stranded on the volcano: a puppet with the help clips, the builder, a collider, their states and a
-    // blank text that lists them on the console's screen.
-    static HumansController Humans(GameObject root)
-    {
-        GameObject humans = Go("Humans", root);
-        GameObject human = Go("Human", humans);
-        Add<BoxCollider2D>(human).size = new Vector2(60, 100);
-        Add<MinigameTargettableObject>(human);
-        Add<TextMesh>(human).text = "";
-        Add<HumanBuilder>(Go("Builder", human));
-        GameObject puppet = Go("Puppet", human);
-        Anim(Go("Body", puppet), "Help", 1f, "Idle", 1f, "Wave", 0.5f);
-        var pair = new PuppetAnimation.DirectionAnimPair { Key = PuppetAnimation.eDirections.EAST };
-        Set(pair, "m_Value", new PuppetAnimation.DirectionalAnimContainer { m_AnimationPuppetName = "Body" });
-        var animations = new PuppetAnimation.DirectionalAnimDictionary();
-        Set(animations, "m_KeyValuePairList", new[] { pair });
-        animations.OnAfterDeserialize();
-        Add<PuppetAnimation.AnimationController>(puppet, "m_DirectionalAnimations", animations);
-        Add<NotSpawnedState>(Go("NotSpawned", human), "m_HumanStateId", "NOT_SPAWNED_STATE");
-        Add<VolcanoHookNeedHelpState>(Go("NeedHelp", human), "m_HumanStateId", "NEED_HELP_STATE", "m_StartAnimationClipId", "Help",
-            "m_LoopingAnimationClipId", "Idle", "m_EndAnimationClipId", "Wave");
-        Add<RescuedState>(Go("Rescued", human), "m_HumanStateId", "RESCUED_STATE");
-        return Add<HumansController>(humans, "m_BaseHumanContext", Add<HumanContext>(human),
-            "m_SpawnAnchors", new[] { Go("Anchor1", humans, 650, -380).transform, Go("Anchor2", humans, 820, -380).transform });
-    }
-
-    static LandanoSprite BarPart(GameObject bar, string name)
-    {
-        GameObject part = Go(name, bar);
-        Add<MeshRenderer>(part);
-        return Add<LandanoSprite>(part);
     }
 }

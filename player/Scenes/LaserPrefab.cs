@@ -6,13 +6,13 @@ using System.Collections.Generic;
 using RescueBots.BumblebeeLaser;
 using UnityEngine;
 using static Build;
+using static MinigameBuild;
 
 public static partial class Scenes
 {
     static partial void RegisterLaserPrefabs()
     {
-        MinigameKeys.Add(LaserPrefab.KEY);
-        Resources.RegisterPrefab(MissionBuild.MINIGAME_PATH + LaserPrefab.KEY, LaserPrefab.Build);
+        MinigameBuild.Register(LaserPrefab.KEY, LaserPrefab.Build);
         Resources.RegisterPrefab(LaserPrefab.PROJECTILE, LaserPrefab.Projectile);
     }
 }
@@ -53,15 +53,7 @@ static class LaserPrefab
             "m_LaserCenter", Go("Center", laserRoot, 0, -500).transform, "m_BotFlipper", Add<Flipper>(body), "m_MinAngle", 0f, "m_MaxAngle", 180f);
         Add<LaserOutro>(Go("Outro", root), "m_BotAnimator", bodyAnimator, "m_ArmController", arm, "m_EndVOs", new[] { "PAYOFF_MG_BB_01" });
 
-        GameObject bar = Go("ProgressionBar", root, 900, 480);
-        GameObject objective = Go("Objective", bar);
-        Add<MeshRenderer>(Go("Mesh", objective));
-        // What a success lights, with a blank text so that the console's screen ("show") lists each lit icon.
-        GameObject lit = Go("Lit", objective);
-        Add<TextMesh>(lit).text = "";
-        lit.SetActive(false);
-        ProgressionBar progression = Add<ProgressionBar>(bar, "m_ObjectiveIcon", Add<ObjectiveIcon>(objective, "m_SucceedObject", lit), "m_BarRightEnd", BarPart(bar, "Right"),
-            "m_BarMiddle", BarPart(bar, "Middle"), "m_BarLeftEnd", BarPart(bar, "Left"));
+        ProgressionBar progression = Bar(root, true, false);
 
         // Bumblebee's states, with the hand that shows how to aim while he idles.
         GameObject laserContextObject = Go("LaserContext", root);
@@ -121,12 +113,5 @@ static class LaserPrefab
         Animator animator = Add<Animator>(go);
         animator.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = list.ToArray() };
         return animator;
-    }
-
-    static LandanoSprite BarPart(GameObject bar, string name)
-    {
-        GameObject part = Go(name, bar);
-        Add<MeshRenderer>(part);
-        return Add<LandanoSprite>(part);
     }
 }

@@ -4,13 +4,13 @@
 // 1920x1080 level seen whole, one world unit a pixel).
 using UnityEngine;
 using static Build;
+using static MinigameBuild;
 
 public static partial class Scenes
 {
     static partial void RegisterMorbotsLiftPrefab()
     {
-        MinigameKeys.Add(MorbotsLiftPrefab.KEY);
-        Resources.RegisterPrefab(MissionBuild.MINIGAME_PATH + MorbotsLiftPrefab.KEY, MorbotsLiftPrefab.Build);
+        MinigameBuild.Register(MorbotsLiftPrefab.KEY, MorbotsLiftPrefab.Build);
     }
 }
 
@@ -21,26 +21,12 @@ static class MorbotsLiftPrefab
     public static GameObject Build()
     {
         GameObject root = Go(KEY);
-        MinigameContext context = Add<MinigameContext>(root);
-        Add<LiftIntroState>(Go("Intro", root));
-        Add<MinigameActiveState>(Go("Active", root));
-        Add<LiftOutroState>(Go("Outro", root));
+        MinigameContext context = Shell<LiftIntroState, LiftOutroState>(root);
 
         GameObject cameraObject = Go("Camera", root);
-        MiniGameCameraHandler cameraHandler = Add<MiniGameCameraHandler>(cameraObject, "m_Camera", Camera(cameraObject),
-            "m_BottomLeftLimit", Go("BottomLeft", root, -960, -540).transform, "m_TopRightLimit", Go("TopRight", root, 960, 540).transform);
+        MiniGameCameraHandler cameraHandler = CameraHandler(cameraObject, root);
 
-        GameObject helicopter = Go("Helicopter", root, -400, 100);
-        Transform hook = Go("Hook", helicopter, 0, -50).transform;
-        LineRenderer cord = Add<LineRenderer>(helicopter);
-        cord.positionCount = 2;
-        BoxCollider2D proximity = Box(Go("Proximity", helicopter), 300, 500);
-        BoxCollider2D precision = Box(Go("Precision", helicopter), 150, 400);
-        Add<HelicopterIntroState>(Go("IntroState", helicopter), "m_HelicopterStateId", "INTRO_STATE",
-            "m_InitAnchor", Go("IntroStart", root, -1100, 100).transform, "m_TargetAnchor", Go("IntroTarget", root, -400, 100).transform);
-        Add<HelicopterIdleState>(Go("IdleState", helicopter), "m_HelicopterStateId", "IDLE_STATE");
-        Add<HelicopterGoToState>(Go("GoToState", helicopter), "m_HelicopterStateId", "GOTO_STATE", "m_TargetObject", Go("Target", root),
-            "m_Animation", Anim(helicopter, "FrontAnim", 0.5f, "Back Anim", 0.5f));
+        GameObject helicopter = Helicopter(root);
         Add<HelicopterLiftingMorbotState>(Go("LiftingState", helicopter), "m_HelicopterStateId", "LIFTING_STATE");
         Add<HelicopterDroppingMorbotState>(Go("DroppingState", helicopter), "m_HelicopterStateId", "DROPPING_STATE");
         Add<HelicopterOutroMorbotState>(Go("OutroState", helicopter), "m_HelicopterStateId", "OUTRO_STATE", "m_TargetAnchor", Go("OutroTarget", root, 0, 100).transform,
@@ -49,25 +35,15 @@ static class MorbotsLiftPrefab
         GameObject morbots = Go("Morbots", root);
         MorbotsLiftContext[] hurt = { Morbot(morbots, 0, -300), Morbot(morbots, 400, -300) };
 
-        GameObject dropZone = Go("DropZone", root, -600, -300);
-        Add<DropZone>(dropZone, "m_Collider", Box(dropZone, 300, 300, 0),
-            "m_DropZoneSpots", new[] { Add<DropZoneSpot>(Go("Spot1", dropZone, -60, -40)), Add<DropZoneSpot>(Go("Spot2", dropZone, 60, -40)) });
+        DropZone dropZone = DropZone(root);
 
-        GameObject bar = Go("ProgressionBar", root, 900, 480);
-        GameObject objective = Go("Objective", bar);
-        Add<MeshRenderer>(Go("Mesh", objective));
-        Add<ProgressionBar>(bar, "m_ObjectiveIcon", Add<ObjectiveIcon>(objective), "m_BarRightEnd", BarPart(bar, "Right"),
-            "m_BarMiddle", BarPart(bar, "Middle"), "m_BarLeftEnd", BarPart(bar, "Left"));
-        GPSArrow arrow = Add<GPSArrow>(Go("GPSArrow", root), "m_ArrowContainer", Go("Arrow", root), "m_GameCamera", cameraObject.GetComponent<Camera>());
+        ProgressionBar bar = Bar(root, false, false);
+        GPSArrow arrow = Arrow(root, cameraObject);
 
-        MorbotsLiftController lift = Add<MorbotsLiftController>(Go("Controller", root), "m_MinigameContext", context, "m_ProgressionBar", bar.GetComponent<ProgressionBar>(),
-            "m_DropZone", dropZone.GetComponent<DropZone>(), "m_MiniGameCameraHandler", cameraHandler, "m_GPSArrow", arrow, "m_Morbots", hurt,
+        MorbotsLiftController lift = Add<MorbotsLiftController>(Go("Controller", root), "m_MinigameContext", context, "m_ProgressionBar", bar,
+            "m_DropZone", dropZone, "m_MiniGameCameraHandler", cameraHandler, "m_GPSArrow", arrow, "m_Morbots", hurt,
             "m_Heatwave", Heatwave(root), "m_Chase", Chase(root), "m_ChasePatrolPath", Path(Go("PatrolPath", root), new Vector3(-300, -200, 0), new Vector3(300, -200, 0)));
-        Set(lift, "m_HelicopterContext", Add<HelicopterContext>(helicopter, "m_LiftController", lift, "m_ProximityCollider", proximity,
-            "m_PrecisionCollider", precision, "m_Hook", hook.gameObject, "m_HookIdleAnchor", Go("HookIdle", helicopter, 0, -50).transform,
-            "m_HookLiftedAnchor", Go("HookLifted", helicopter, 0, -80).transform, "m_HookDroppedAnchor", Go("HookDropped", helicopter, 0, -250).transform,
-            "m_HumanAnchor", Go("MorbotAnchor", hook.gameObject).transform, "m_HelpingTarget", Go("HelpingTarget", root), "m_LineRenderer", cord,
-            "m_HookCordAnchor", hook, "m_HelicopterCordAnchor", helicopter.transform));
+        Set(lift, "m_HelicopterContext", HelicopterContext(root, helicopter, lift, "MorbotAnchor"));
         Set(context, "m_MinigameController", lift);
         return root;
     }
@@ -136,12 +112,5 @@ static class MorbotsLiftPrefab
         iTweenPath path = Add<iTweenPath>(go);
         path.nodes.AddRange(nodes);
         return path;
-    }
-
-    static LandanoSprite BarPart(GameObject bar, string name)
-    {
-        GameObject part = Go(name, bar);
-        Add<MeshRenderer>(part);
-        return Add<LandanoSprite>(part);
     }
 }

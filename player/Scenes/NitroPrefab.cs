@@ -6,6 +6,7 @@ using UnityEngine.Playables;
 using TelraTia.LandanoAnimations;
 using BumblebeeVehicle;
 using static Build;
+using static MinigameBuild;
 
 public static partial class Scenes
 {
@@ -22,12 +23,7 @@ static class NitroPrefab
 
     public static void Register()
     {
-        foreach (string key in Keys)
-        {
-            string name = key;
-            Scenes.MinigameKeys.Add(name);
-            Resources.RegisterPrefab(MissionBuild.MINIGAME_PATH + name, () => Build(name));
-        }
+        MinigameBuild.Register(Keys, Build);
     }
 
     static GameObject Build(string name)
@@ -44,8 +40,7 @@ static class NitroPrefab
             "m_Civilans", new[] { New(typeof(NitroOutroState.CivilianAnimationData), "m_HumanBuilder", builder, "m_AnimationName", "Cheer", "m_AnimationDelayTime", 0.2f) });
 
         GameObject cameraObject = Go("Camera", root);
-        Add<MiniGameCameraHandler>(cameraObject, "m_Camera", Camera(cameraObject),
-            "m_BottomLeftLimit", Go("BottomLeft", root, -960, -540).transform, "m_TopRightLimit", Go("TopRight", root, 960, 540).transform);
+        CameraHandler(cameraObject, root);
 
         // The boost button, pressed by name; the rapid-tap hint shows over it.
         GameObject hint = Go("RapidTapHintObject", root, 700, -400);
@@ -76,15 +71,7 @@ static class NitroPrefab
             "m_ThreatEdgePosition", Go("Edge", threat, 200, 0).transform, "m_AnimationName", "Run", "m_StartPosition", Go("ThreatStart", root, -1300, -200).transform,
             "m_EndPosition", Go("ThreatEnd", root, -750, -200).transform, "m_CarPosition", car.transform, "m_LoopingSFX", Clip("Threat", 1f));
 
-        GameObject bar = Go("ProgressionBar", root, 900, 480);
-        GameObject objective = Go("Objective", bar);
-        Add<MeshRenderer>(Go("Mesh", objective));
-        // What a success lights, with a blank text so that the console's screen ("show") lists each lit icon.
-        GameObject lit = Go("Lit", objective);
-        Add<TextMesh>(lit).text = "";
-        lit.SetActive(false);
-        Add<ProgressionBar>(bar, "m_ObjectiveIcon", Add<ObjectiveIcon>(objective, "m_SucceedObject", lit), "m_BarRightEnd", Sprite("Right", bar),
-            "m_BarMiddle", Sprite("Middle", bar), "m_BarLeftEnd", Sprite("Left", bar));
+        ProgressionBar bar = Bar(root, true, true);
 
         GameObject background = Go("Background", root);
         GameObject clouds = Go("Clouds", background);
@@ -101,7 +88,7 @@ static class NitroPrefab
 
         BumblebeeVehicleController controller = Add<BumblebeeVehicleController>(Go("Controller", root), "m_MinigameContext", context,
             "m_SpeedController", speed, "m_NitroController", nitroController, "m_Car", bumblebeeCar, "m_ThreatController", threatController,
-            "m_ProgressBar", bar.GetComponent<ProgressionBar>(), "m_BackgroundController", layout,
+            "m_ProgressBar", bar, "m_BackgroundController", layout,
             "m_TextureScrollers", new[] { Add<TextureScrollingComponent>(road, "m_Renderer", road.GetComponent<MeshRenderer>()) },
             "m_BumblebeeAnimator", Animated(carVisual, "NitroCollect", 0.4f, "Bump", 0.4f, "Idle", 1f), "m_NitroCollectAnimation", "NitroCollect",
             "m_BumpAnimation", "Bump", "m_IdleAnimation", "Idle", "m_SpeedLines", lines, "m_RotateUpdates", new[] { Add<RotateUpdate>(wheel) },

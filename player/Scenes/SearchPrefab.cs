@@ -3,6 +3,7 @@
 // (a 1920x1080 level seen whole, one world unit a pixel).
 using UnityEngine;
 using static Build;
+using static MinigameBuild;
 
 public static partial class Scenes
 {
@@ -11,12 +12,7 @@ public static partial class Scenes
 
     static partial void RegisterSearchPrefabs()
     {
-        foreach (string key in SEARCH_KEYS)
-        {
-            string name = key;
-            MinigameKeys.Add(name);
-            Resources.RegisterPrefab(MissionBuild.MINIGAME_PATH + name, () => SearchPrefab.Build(name));
-        }
+        MinigameBuild.Register(SEARCH_KEYS, SearchPrefab.Build);
     }
 }
 
@@ -29,14 +25,10 @@ static class SearchPrefab
     public static GameObject Build(string name)
     {
         GameObject root = Go(name);
-        MinigameContext context = Add<MinigameContext>(root);
-        Add<SearchIntro>(Go("Intro", root));
-        Add<MinigameActiveState>(Go("Active", root));
-        Add<SearchOutro>(Go("Outro", root));
+        MinigameContext context = Shell<SearchIntro, SearchOutro>(root);
 
         GameObject cameraObject = Go("Camera", root);
-        Add<MiniGameCameraHandler>(cameraObject, "m_Camera", Camera(cameraObject),
-            "m_BottomLeftLimit", Go("BottomLeft", root, -960, -540).transform, "m_TopRightLimit", Go("TopRight", root, 960, 540).transform);
+        CameraHandler(cameraObject, root);
 
         GameObject chase = Go("Chase", root, 0, -420);
         Animation body = Anim(Go("Body", chase), "idle", 1f);
@@ -78,16 +70,12 @@ static class SearchPrefab
         }
         HumansController humansController = Add<HumansController>(humans, "m_BaseHumanContext", Human(humans), "m_SpawnAnchors", anchors);
 
-        GameObject bar = Go("ProgressionBar", root, 900, 480);
-        GameObject objective = Go("Objective", bar);
-        Add<MeshRenderer>(Go("Mesh", objective));
-        Add<ProgressionBar>(bar, "m_ObjectiveIcon", Add<ObjectiveIcon>(objective), "m_BarRightEnd", BarPart(bar, "Right"),
-            "m_BarMiddle", BarPart(bar, "Middle"), "m_BarLeftEnd", BarPart(bar, "Left"));
+        ProgressionBar bar = Bar(root, false, false);
         GameObject hintObject = Go("Hand", root);
         hintObject.SetActive(false);
 
         SearchController search = Add<SearchController>(Go("Controller", root), "m_MinigameContext", context, "m_VfxHandler", Add<SearchVFXHandler>(Go("VFX", root)),
-            "m_ProgressionBar", bar.GetComponent<ProgressionBar>(), "m_SearchContext", chaseContext, "m_HumanController", humansController,
+            "m_ProgressionBar", bar, "m_SearchContext", chaseContext, "m_HumanController", humansController,
             "m_Hint", Add<TapHint>(Go("Hint", root), "m_HintObject", hintObject));
         Set(context, "m_MinigameController", search);
         return root;
@@ -120,12 +108,5 @@ static class SearchPrefab
         Add<MoveState>(Go("Move", human), "m_HumanStateId", "MOVE_STATE", "m_NextState", "RESCUED_STATE");
         Add<RescuedState>(Go("Rescued", human), "m_HumanStateId", "RESCUED_STATE", "m_HideOnStart", true);
         return Add<HumanContext>(human, "m_WaistAnchor", Go("Waist", human, 0, 50).transform);
-    }
-
-    static LandanoSprite BarPart(GameObject bar, string name)
-    {
-        GameObject part = Go(name, bar);
-        Add<MeshRenderer>(part);
-        return Add<LandanoSprite>(part);
     }
 }

@@ -5,17 +5,13 @@
 using System.Collections.Generic;
 using UnityEngine;
 using static Build;
+using static MinigameBuild;
 
 public static partial class Scenes
 {
     static partial void RegisterSonarPrefabs()
     {
-        foreach (string key in SonarPrefab.Keys)
-        {
-            string name = key;
-            MinigameKeys.Add(name);
-            Resources.RegisterPrefab(MissionBuild.MINIGAME_PATH + name, () => SonarPrefab.Build(name));
-        }
+        MinigameBuild.Register(SonarPrefab.Keys, SonarPrefab.Build);
         Resources.RegisterPrefab("Prefabs/SonarMiniGame/Probe", SonarPrefab.Probe);
         Resources.RegisterPrefab("Prefabs/common/Lightning", SonarPrefab.Lightning);
     }
@@ -61,8 +57,7 @@ static class SonarPrefab
         if (volcano)
         {
             GameObject cameraObject = Go("GameCamera", root);
-            Add<MiniGameCameraHandler>(cameraObject, "m_Camera", Camera(cameraObject),
-                "m_BottomLeftLimit", Go("BottomLeft", root, -960, -540).transform, "m_TopRightLimit", Go("TopRight", root, 960, 540).transform);
+            CameraHandler(cameraObject, root);
             GameObject eventGo = Go("DropEvent", root);
             GameObject container = Go("Blades", eventGo);
             boulderParent = container;
@@ -130,15 +125,7 @@ static class SonarPrefab
         GameObject hintGo = Go("HandTapHint", root);
         HandTapHint hint = Add<HandTapHint>(hintGo, "m_HintObject", Go("Hand", hintGo));
 
-        GameObject bar = Go("ProgressionBar", root, 900, 480);
-        GameObject objective = Go("Objective", bar);
-        Add<MeshRenderer>(Go("Mesh", objective));
-        // What a powered generator lights, with a blank text so that the console's screen ("show") lists each lit icon.
-        GameObject lit = Go("Lit", objective);
-        Add<TextMesh>(lit).text = "";
-        lit.SetActive(false);
-        ProgressionBar progression = Add<ProgressionBar>(bar, "m_ObjectiveIcon", Add<ObjectiveIcon>(objective, "m_SucceedObject", lit), "m_BarRightEnd", Sprite("Right", bar),
-            "m_BarMiddle", Sprite("Middle", bar), "m_BarLeftEnd", Sprite("Left", bar));
+        ProgressionBar progression = Bar(root, true, true);
 
         // The grid: S -(B1)- A - G1, A -(B2)- G2.
         GameObject grid = Go("Grid", root);

@@ -3,6 +3,7 @@
 // to the other two), the tap hint and the minigame's camera (a 1920x1080 level seen whole, one world unit a pixel).
 using UnityEngine;
 using static Build;
+using static MinigameBuild;
 
 public static partial class Scenes
 {
@@ -11,12 +12,7 @@ public static partial class Scenes
 
     static partial void RegisterSprayPrefabs()
     {
-        foreach (string key in SPRAY_KEYS)
-        {
-            string name = key;
-            MinigameKeys.Add(name);
-            Resources.RegisterPrefab(MissionBuild.MINIGAME_PATH + name, () => SprayPrefab.Build(name));
-        }
+        MinigameBuild.Register(SPRAY_KEYS, SprayPrefab.Build);
     }
 }
 
@@ -41,8 +37,7 @@ static class SprayPrefab
         Add<SprayOutroState>(Go("Outro", root));
 
         GameObject cameraObject = Go("Camera", root);
-        Add<MiniGameCameraHandler>(cameraObject, "m_Camera", Camera(cameraObject),
-            "m_BottomLeftLimit", Go("BottomLeft", root, -960, -540).transform, "m_TopRightLimit", Go("TopRight", root, 960, 540).transform);
+        CameraHandler(cameraObject, root);
 
         GameObject heatwave = Go("Heatwave", root, -1100, -400);
         Animation animation = Anim(heatwave, "Intro", 3f, "Idle", 1f, "Spray", 1f, "Payoff", 1f);

@@ -9,6 +9,7 @@ using RescueBots.ZalvimexPrimeDodge;
 using TelraTia.LandanoAnimations;
 using UnityEngine;
 using static Build;
+using static MinigameBuild;
 using DodgeObstacle = RescueBots.ZalvimexPrimeDodge.Obstacle;
 using SmashObstacle = LorreLin.Obstacle;
 
@@ -32,32 +33,22 @@ static class ZalvimexPrefab
 
     public static void Register()
     {
-        foreach (string key in DodgeKeys)
-        {
-            string name = key;
-            Scenes.MinigameKeys.Add(name);
-            Resources.RegisterPrefab(MissionBuild.MINIGAME_PATH + name, () => Dodge(name));
-        }
-        Scenes.MinigameKeys.Add(SMASH);
-        Resources.RegisterPrefab(MissionBuild.MINIGAME_PATH + SMASH, Smash);
+        MinigameBuild.Register(DodgeKeys, Dodge);
+        MinigameBuild.Register(SMASH, Smash);
     }
 
     static GameObject Dodge(string name)
     {
         GameObject root = Go(name);
-        MinigameContext context = Add<MinigameContext>(root);
-        Add<DodgeIntro>(Go("Intro", root));
-        Add<MinigameActiveState>(Go("Active", root));
-        Add<DodgeOutro>(Go("Outro", root));
+        MinigameContext context = Shell<DodgeIntro, DodgeOutro>(root);
 
         GameObject cameraObject = Go("Camera", root);
-        Add<MiniGameCameraHandler>(cameraObject, "m_Camera", Camera(cameraObject),
-            "m_BottomLeftLimit", Go("BottomLeft", root, -960, -540).transform, "m_TopRightLimit", Go("TopRight", root, 960, 540).transform);
+        CameraHandler(cameraObject, root);
         GameObject background = Sprite("Background", root).gameObject;
         TextureScrollingComponent scrolling = Add<TextureScrollingComponent>(background, "m_Renderer", background.GetComponent<Renderer>());
         LevelLayoutController layout = Add<LevelLayoutController>(Go("Layout", root));
 
-        ProgressionBar progress = Bar(root);
+        ProgressionBar progress = Bar(root, true, true);
 
         GameObject hero = Go("Prime", root, HERO_X, 0);
         Sprite("Sprite", hero);
@@ -131,15 +122,11 @@ static class ZalvimexPrefab
     static GameObject Smash()
     {
         GameObject root = Go(SMASH);
-        MinigameContext context = Add<MinigameContext>(root);
-        Add<SmashIntroState>(Go("Intro", root));
-        Add<MinigameActiveState>(Go("Active", root));
-        Add<MinigameOutroState>(Go("Outro", root));
+        MinigameContext context = Shell<SmashIntroState, MinigameOutroState>(root);
 
         GameObject cameraObject = Go("Camera", root);
-        Add<MiniGameCameraHandler>(cameraObject, "m_Camera", Camera(cameraObject),
-            "m_BottomLeftLimit", Go("BottomLeft", root, -960, -540).transform, "m_TopRightLimit", Go("TopRight", root, 960, 540).transform);
-        ProgressionBar progress = Bar(root);
+        CameraHandler(cameraObject, root);
+        ProgressionBar progress = Bar(root, true, true);
 
         // The vehicle drives in from below the screen and out over its top.
         GameObject vehicle = Go("Vehicle", root, 0, -700);
@@ -197,7 +184,7 @@ static class ZalvimexPrefab
 
         ZalvimexSmashController smash = Add<ZalvimexSmashController>(Go("Controller", root), "m_MinigameContext", context, "m_Character", character,
             "m_TransitionController", transition, "m_TouchHandler", touch, "m_Spawner", spawner, "m_ProgressBar", progress, "m_Warnings", warning,
-            "m_HidePoint", hide.transform, "m_HumanController", Humans(root), "m_LeftLane", Go("LeftLane", root, LANES_X[0], VEHICLE_Y).transform,
+            "m_HidePoint", hide.transform, "m_HumanController", WavingHumans<NeedHelpState>(root, false, -800, 800, -200), "m_LeftLane", Go("LeftLane", root, LANES_X[0], VEHICLE_Y).transform,
             "m_CentreLane", Go("CentreLane", root, LANES_X[1], VEHICLE_Y).transform, "m_RightLane", Go("RightLane", root, LANES_X[2], VEHICLE_Y).transform,
             "m_HitSFX", Clip("Hit", 0.3f));
         Set(context, "m_MinigameController", smash);
@@ -210,41 +197,5 @@ static class ZalvimexPrefab
         GameObject sign = Go(name, parent, x, 450);
         return (Warning)New(typeof(Warning), "m_Parent", sign, "m_Sprites", new[] { Sprite("Sprite", sign) }, "m_FadeTime", 0.2f,
             "m_AnimationCurve", AnimationCurve.Linear(0, 0, 1, 1));
-    }
-
-    // The two people waiting for help beside the road: the builder, their states and a blank text that lists them on the console's screen.
-    static HumansController Humans(GameObject root)
-    {
-        GameObject humans = Go("Humans", root);
-        GameObject human = Go("Human", humans);
-        Add<TextMesh>(human).text = "";
-        Add<HumanBuilder>(Go("Builder", human));
-        GameObject puppet = Go("Puppet", human);
-        Anim(Go("Body", puppet), "Help", 1f, "Idle", 1f, "Wave", 0.5f);
-        var pair = new PuppetAnimation.DirectionAnimPair { Key = PuppetAnimation.eDirections.EAST };
-        Set(pair, "m_Value", new PuppetAnimation.DirectionalAnimContainer { m_AnimationPuppetName = "Body" });
-        var animations = new PuppetAnimation.DirectionalAnimDictionary();
-        Set(animations, "m_KeyValuePairList", new[] { pair });
-        animations.OnAfterDeserialize();
-        Add<PuppetAnimation.AnimationController>(puppet, "m_DirectionalAnimations", animations);
-        Add<NotSpawnedState>(Go("NotSpawned", human), "m_HumanStateId", "NOT_SPAWNED_STATE");
-        Add<NeedHelpState>(Go("NeedHelp", human), "m_HumanStateId", "NEED_HELP_STATE", "m_StartAnimationClipId", "Help",
-            "m_LoopingAnimationClipId", "Idle", "m_EndAnimationClipId", "Wave");
-        Add<RescuedState>(Go("Rescued", human), "m_HumanStateId", "RESCUED_STATE");
-        return Add<HumansController>(humans, "m_BaseHumanContext", Add<HumanContext>(human),
-            "m_SpawnAnchors", new[] { Go("Anchor1", humans, -800, -200).transform, Go("Anchor2", humans, 800, -200).transform });
-    }
-
-    // The progression bar: an icon per success, with a blank text so that the console's screen ("show") lists each lit icon.
-    static ProgressionBar Bar(GameObject root)
-    {
-        GameObject bar = Go("ProgressionBar", root, 900, 480);
-        GameObject objective = Go("Objective", bar);
-        Add<MeshRenderer>(Go("Mesh", objective));
-        GameObject lit = Go("Lit", objective);
-        Add<TextMesh>(lit).text = "";
-        lit.SetActive(false);
-        return Add<ProgressionBar>(bar, "m_ObjectiveIcon", Add<ObjectiveIcon>(objective, "m_SucceedObject", lit), "m_BarRightEnd", Sprite("Right", bar),
-            "m_BarMiddle", Sprite("Middle", bar), "m_BarLeftEnd", Sprite("Left", bar));
     }
 }
