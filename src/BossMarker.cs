@@ -93,7 +93,7 @@ public class BossMarker : MonoBehaviour
 		inlay = Instantiate<LandanoSprite>(m_Inlay, m_Inlay.transform);
 		inlay.transform.localPosition = SPRITE_CLONE_POSITION;
 
-		LandanoSprite origional = m_CompletedIcon.GetComponentInChildren<LandanoSprite>();
+		LandanoSprite origional = m_CompletedIcon.GetComponentInChildren<LandanoSprite>(true);
 
 		iconSprite = Instantiate<LandanoSprite>(origional, origional.transform);
 
