@@ -20,12 +20,13 @@ public static partial class Scenes
         }
         Resources.RegisterPrefab(DigPrefab.BOULDER_PATH, DigPrefab.Boulder);
         MinigameBuild.Register(DigPrefab.Keys, DigPrefab.Build);
+        MorbotsDigPrefab.Register();
     }
 }
 
 static class DigPrefab
 {
-    // The disasters where Boulder's vehicle form has a minigame (the Morbots' needs their patrol: not built here).
+    // The disasters where Boulder's vehicle form has a minigame; the Morbots. dig is in MorbotsDigPrefab.
     public static readonly string[] Keys = { "VOLCANO_DIG", "WILDFIRE_DIG", "AVALANCHE_DIG" };
     public const string TILE_PATH = "Prefabs/Minigames/Dig/Tile_";
     public const string BOULDER_PATH = "Prefabs/Minigames/Dig/Boulder";

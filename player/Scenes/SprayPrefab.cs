@@ -13,6 +13,7 @@ public static partial class Scenes
     static partial void RegisterSprayPrefabs()
     {
         MinigameBuild.Register(SPRAY_KEYS, SprayPrefab.Build);
+        MorbotsSprayPrefab.Register();
     }
 }
 

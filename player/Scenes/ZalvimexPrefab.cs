@@ -18,6 +18,7 @@ public static partial class Scenes
     static partial void RegisterZalvimexPrefabs()
     {
         ZalvimexPrefab.Register();
+        MorbotsDodgePrefab.Register();
     }
 }
 
