@@ -256,4 +256,55 @@ static class MinigameBuild
             "m_MovingObject", Add<MovingObject>(obstacle), "m_BulletTimeZone", Add<BulletTimeZone>(zone, "m_Collider", zoneCollider));
         return obstacle;
     }
+
+    // Heatwave on the right with his spray, idle until the intro ends (the Morbots lift and dig prefabs).
+    public static HeatwaveSprayContext Heatwave(GameObject root)
+    {
+        GameObject heatwave = Go("Heatwave", root, 800, -350);
+        Animation animation = Anim(Go("Body", heatwave), "Idle", 1f, "Spray", 1f, "Payoff", 1f);
+        State<HeatwaveSprayIdleState>(heatwave, "m_HeatwaveSprayStateId", "IDLE_STATE", "m_Animation", "Idle");
+        State<HeatwaveSpraySprayingState>(heatwave, "m_HeatwaveSprayStateId", "SPRAYING_STATE", "m_Animation", "Spray");
+        State<HeatwaveSprayMorbotPayoffState>(heatwave, "m_HeatwaveSprayStateId", "PAYOFF_STATE", "m_Animation", "Payoff");
+        return Add<HeatwaveSprayContext>(heatwave, "m_Target", Sprite("SprayTarget", heatwave), "m_Animation", animation,
+            "m_SprayParticles", new[] { Particles("Spray", heatwave) });
+    }
+
+    // Chase at the bottom with his searchlight, as the Search prefab holds him, to patrol (the Morbots lift and dig
+    // prefabs); with outro, also his outro state (the dig's).
+    public static ChaseSearchContext Chase(GameObject root, bool outro = false)
+    {
+        GameObject chase = Go("Chase", root, -200, -420);
+        Animation body = Anim(Go("Body", chase), "idle", 1f);
+        Go("Ch_Body_01_child", body.gameObject, 0, 60);
+        Go("Ch_BodyLights_01_child", body.gameObject, 0, 80);
+        Animation arm = Anim(Go("Arm", chase), "ArmLift", 1f, "Sweep", 1f);
+        Go("Null_Right_LowArm_child", arm.gameObject, 40, 0);
+        GameObject projectionCamera = Go("ProjectionCamera", root, -200, -100);
+        Camera projection = Add<Camera>(projectionCamera);
+        projection.orthographic = true;
+        CircleCollider2D lightCollider = Add<CircleCollider2D>(projectionCamera);
+        SearchLight searchLight = Add<SearchLight>(Go("SearchLight", chase), "m_StartAnchorPoint", Go("LightStart", chase).transform, "m_ProjectionCamera", projection,
+            "m_LightMaskGameObject", Go("LightMask", projectionCamera), "m_LightCollider", lightCollider,
+            "m_LensFlare", Add<LensFlare>(Go("LensFlare", root)), "m_LightCone", Go("LightCone", chase).transform);
+        State<ChaseSearchIntroState>(chase, "m_ChaseSearchStateId", "INTRO_STATE");
+        State<ChaseSearchIdleState>(chase, "m_ChaseSearchStateId", "IDLE_STATE");
+        if (outro)
+        {
+            State<ChaseSearchOutroState>(chase, "m_ChaseSearchStateId", "OUTRO_STATE");
+        }
+        ChaseSearchContext chaseContext = Add<ChaseSearchContext>(chase, "m_UnderGroundProjection", Add<MeshRenderer>(Go("Projection", root, -200, -100)),
+            "m_ProjectionCamera", projection, "m_ProjectionCameraCollider", lightCollider, "m_BodyAnimation", body, "m_ArmAnimation", arm,
+            "m_SearchLight", searchLight, "m_PatrolAnchor", Go("PatrolAnchor", root).transform);
+        Set(chaseContext, "m_ArmController", Add<SearchArmController>(arm.gameObject, "m_Animation", arm, "m_AnimationName", "Sweep", "m_ChaseSearchContext", chaseContext,
+            "m_Position1OffSet", new Vector3(0, 20, 0), "m_Position2OffSet", new Vector3(10, 30, 0), "m_Position3OffSet", new Vector3(20, 20, 0)));
+        return chaseContext;
+    }
+
+    // An iTween path through the given nodes.
+    public static iTweenPath Path(GameObject go, params Vector3[] nodes)
+    {
+        iTweenPath path = Add<iTweenPath>(go);
+        path.nodes.AddRange(nodes);
+        return path;
+    }
 }

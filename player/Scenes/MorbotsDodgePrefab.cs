@@ -30,21 +30,7 @@ static class MorbotsDodgePrefab
         LevelLayoutController layout = Add<LevelLayoutController>(Go("Layout", root));
         ProgressionBar progress = Bar(root, true, true);
 
-        GameObject hero = Go("Prime", root, HERO_X, 0);
-        Sprite("Sprite", hero);
-        GameObject slideScale = Go("SlideScale", hero);
-        // The hero's box, 100 wide and 300 high from its feet; a slide scales it to 225.
-        GameObject body = Go("Body", slideScale, 0, 150);
-        BoxCollider heroCollider = Add<BoxCollider>(body);
-        heroCollider.size = new Vector3(100, 300, 10);
-        Animator animator = Add<Animator>(hero);
-        animator.runtimeAnimatorController = Clips(("BotRunCycle", 0.5f, true), ("BotJump", 1f, false), ("BotJumpEnd", 0.2f, false),
-            ("BotSlideCycle", 0.5f, true), ("BotSlideStart", 0.2f, false), ("BotSlideToRun", 0.2f, false), ("BotSlideJump", 0.5f, false),
-            ("BotSlideJumpStart", 0.2f, false), ("BotSlideJumpEnd", 0.2f, false), ("BotObstacle", 0.5f, false), ("Payoff", 2f, false));
-        LandanoAnimator primeAnimator = Add<LandanoAnimator>(hero, "m_Animator", animator);
-        GameObject trail = Go("Trail", hero);
-        TrailRenderer trailRenderer = Add<TrailRenderer>(trail);
-        trail.SetActive(false);
+        ZalvimexPrefab.DodgeHero hero = ZalvimexPrefab.Hero(root);
 
         // The Morbot: its body (the animator) lowers to the bottom anchor for a low shot; the shots leave from the anchor on it.
         GameObject morbot = Go("Morbot", root, 700, 0);
@@ -68,21 +54,15 @@ static class MorbotsDodgePrefab
         GameObject hintObject = Go("SwipeHint", root);
         MorbotObstacleController controller = Add<MorbotObstacleController>(obstacles, "m_ProgressBar", progress,
             "m_ObstaclesStartPosition", Go("ObstaclesStart", root, 1100, 0).transform, "m_ObstaclesStopPosition", Go("ObstaclesStop", root, -1100, 0).transform,
-            "m_PlayerCollider", heroCollider, "m_JumpObstacles", new System.Collections.Generic.List<Obstacle>(),
+            "m_PlayerCollider", hero.Collider, "m_JumpObstacles", new System.Collections.Generic.List<Obstacle>(),
             "m_SlideObstacles", new System.Collections.Generic.List<Obstacle>(), "m_Morbot", boss,
             "m_SwipeHint", Add<DynamicHandPathHint>(hintObject, "m_Hand", Go("Hand", hintObject).transform),
             "m_TopSwipeHintAnchor", Go("HintTop", root, HERO_X, 300).transform, "m_BottomSwipeHintAnchor", Go("HintBottom", root, HERO_X, -300).transform);
 
-        State<ZalvimexPrimeDodgeIdleState>(hero, "m_ZalvimexPrimeDodgeState", "IDLE_STATE", "m_ObstacleController", controller);
-        State<ZalvimexPrimeDodgeJumpState>(hero, "m_ZalvimexPrimeDodgeState", "JUMP_STATE", "m_PlayerTransform", hero.transform);
-        State<ZalvimexPrimeDodgeSlideState>(hero, "m_ZalvimexPrimeDodgeState", "SLIDE_STATE", "m_Trail", trailRenderer);
-        State<ZalvimexPrimeDodgeEndState>(hero, "m_ZalvimexPrimeDodgeState", "END_STATE");
-        ZalvimexPrimeDodgeContext prime = Add<ZalvimexPrimeDodgeContext>(hero, "m_PlayerTransform", hero.transform, "m_PrimeAnimator", primeAnimator,
-            "m_PrimeHitAnimationCurve", AnimationCurve.Linear(0, 0, 1, 1), "m_SlideScaleTransform", slideScale.transform);
-        Set(controller, "m_ZalvimexPrimeContext", prime);
+        ZalvimexPrimeDodgeContext prime = ZalvimexPrefab.HeroStates(hero, controller);
 
         // The outro: the hero runs past the Morbot, sliding into it from x 300; the Morbot is pushed off to the right.
-        Set(root.transform.Find("Outro").GetComponent<MorbotDodgeOutro>(), "m_ZalvimexPrimeAnimator", primeAnimator, "m_Morbot", boss,
+        Set(root.transform.Find("Outro").GetComponent<MorbotDodgeOutro>(), "m_ZalvimexPrimeAnimator", hero.Animator, "m_Morbot", boss,
             "m_ZalvimexPrimeTarget", Go("PrimeTarget", root, 1400, 0).transform, "m_MorbotTarget", Go("MorbotTarget", root, 1300, -200).transform,
             "m_ZalvimexSlideTarget", Go("SlideTarget", root, 300, 0).transform);
 

@@ -51,6 +51,39 @@ static class ZalvimexPrefab
 
         ProgressionBar progress = Bar(root, true, true);
 
+        DodgeHero hero = Hero(root);
+
+        GameObject obstacles = Go("Obstacles", root);
+        GameObject hintObject = Go("SwipeHint", root);
+        ObstacleController controller = Add<ObstacleController>(obstacles, "m_ProgressBar", progress,
+            "m_ObstaclesStartPosition", Go("ObstaclesStart", root, 1100, 0).transform, "m_ObstaclesStopPosition", Go("ObstaclesStop", root, -1100, 0).transform,
+            "m_PlayerCollider", hero.Collider, "m_JumpObstacles", new[] { Obstacle<DodgeObstacle>("Barrier", obstacles, 50, 100) },
+            "m_SlideObstacles", new[] { Obstacle<DodgeObstacle>("Beam", obstacles, 425, 350) }, "m_Civilian", Civilian(obstacles),
+            "m_SwipeHint", Add<DynamicHandPathHint>(hintObject, "m_Hand", Go("Hand", hintObject).transform),
+            "m_TopSwipeHintAnchor", Go("HintTop", root, HERO_X, 300).transform, "m_BottomSwipeHintAnchor", Go("HintBottom", root, HERO_X, -300).transform);
+
+        ZalvimexPrimeDodgeContext prime = HeroStates(hero, controller);
+
+        DodgeController dodge = Add<DodgeController>(Go("Controller", root), "m_MinigameContext", context, "m_ZalvimexPrimeDodgeContext", prime,
+            "m_ObstacleController", controller, "m_LayoutController", layout, "m_ScrollingTexture", scrolling);
+        Set(context, "m_MinigameController", dodge);
+        return root;
+    }
+
+    // The hero at (HERO_X, 0) and the pieces of it that its states and the controllers are given.
+    internal struct DodgeHero
+    {
+        public GameObject Hero;
+        public GameObject SlideScale;
+        public BoxCollider Collider;
+        public LandanoAnimator Animator;
+        public TrailRenderer Trail;
+    }
+
+    // The hero (also the Morbots dodge's): its sprite, its box under the slide scale, its animator with the bot's clips, and
+    // its trail, hidden.
+    internal static DodgeHero Hero(GameObject root)
+    {
         GameObject hero = Go("Prime", root, HERO_X, 0);
         Sprite("Sprite", hero);
         GameObject slideScale = Go("SlideScale", hero);
@@ -66,28 +99,21 @@ static class ZalvimexPrefab
         GameObject trail = Go("Trail", hero);
         TrailRenderer trailRenderer = Add<TrailRenderer>(trail);
         trail.SetActive(false);
+        return new DodgeHero { Hero = hero, SlideScale = slideScale, Collider = heroCollider, Animator = primeAnimator, Trail = trailRenderer };
+    }
 
-        GameObject obstacles = Go("Obstacles", root);
-        GameObject hintObject = Go("SwipeHint", root);
-        ObstacleController controller = Add<ObstacleController>(obstacles, "m_ProgressBar", progress,
-            "m_ObstaclesStartPosition", Go("ObstaclesStart", root, 1100, 0).transform, "m_ObstaclesStopPosition", Go("ObstaclesStop", root, -1100, 0).transform,
-            "m_PlayerCollider", heroCollider, "m_JumpObstacles", new[] { Obstacle<DodgeObstacle>("Barrier", obstacles, 50, 100) },
-            "m_SlideObstacles", new[] { Obstacle<DodgeObstacle>("Beam", obstacles, 425, 350) }, "m_Civilian", Civilian(obstacles),
-            "m_SwipeHint", Add<DynamicHandPathHint>(hintObject, "m_Hand", Go("Hand", hintObject).transform),
-            "m_TopSwipeHintAnchor", Go("HintTop", root, HERO_X, 300).transform, "m_BottomSwipeHintAnchor", Go("HintBottom", root, HERO_X, -300).transform);
-
+    // The hero's states and context (also the Morbots dodge's), the context given to the obstacle controller.
+    internal static ZalvimexPrimeDodgeContext HeroStates(DodgeHero dodgeHero, Component controller)
+    {
+        GameObject hero = dodgeHero.Hero;
         State<ZalvimexPrimeDodgeIdleState>(hero, "m_ZalvimexPrimeDodgeState", "IDLE_STATE", "m_ObstacleController", controller);
         State<ZalvimexPrimeDodgeJumpState>(hero, "m_ZalvimexPrimeDodgeState", "JUMP_STATE", "m_PlayerTransform", hero.transform);
-        State<ZalvimexPrimeDodgeSlideState>(hero, "m_ZalvimexPrimeDodgeState", "SLIDE_STATE", "m_Trail", trailRenderer);
+        State<ZalvimexPrimeDodgeSlideState>(hero, "m_ZalvimexPrimeDodgeState", "SLIDE_STATE", "m_Trail", dodgeHero.Trail);
         State<ZalvimexPrimeDodgeEndState>(hero, "m_ZalvimexPrimeDodgeState", "END_STATE");
-        ZalvimexPrimeDodgeContext prime = Add<ZalvimexPrimeDodgeContext>(hero, "m_PlayerTransform", hero.transform, "m_PrimeAnimator", primeAnimator,
-            "m_PrimeHitAnimationCurve", AnimationCurve.Linear(0, 0, 1, 1), "m_SlideScaleTransform", slideScale.transform);
+        ZalvimexPrimeDodgeContext prime = Add<ZalvimexPrimeDodgeContext>(hero, "m_PlayerTransform", hero.transform, "m_PrimeAnimator", dodgeHero.Animator,
+            "m_PrimeHitAnimationCurve", AnimationCurve.Linear(0, 0, 1, 1), "m_SlideScaleTransform", dodgeHero.SlideScale.transform);
         Set(controller, "m_ZalvimexPrimeContext", prime);
-
-        DodgeController dodge = Add<DodgeController>(Go("Controller", root), "m_MinigameContext", context, "m_ZalvimexPrimeDodgeContext", prime,
-            "m_ObstacleController", controller, "m_LayoutController", layout, "m_ScrollingTexture", scrolling);
-        Set(context, "m_MinigameController", dodge);
-        return root;
+        return prime;
     }
 
     static AnimationClip AnimClip(string name, float length, bool loop = false)
