@@ -31,8 +31,7 @@ public class BootTests
     [Fact]
     public void AnUnreadableSaveStartsTheProgressionAgain()
     {
-        string data = PlayerProcess.NewDataFolder();
-        File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), "{\"" + PROGRESSION_KEY + "\": \"{not json\"}");
+        string data = PlayerProcess.NewDataFolder("{\"" + PROGRESSION_KEY + "\": \"{not json\"}");
 
         string output = PlayerProcess.Run(data, "quit\n");
 

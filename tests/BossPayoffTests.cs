@@ -1,19 +1,15 @@
-using System.IO;
 using System.Linq;
 using Xunit;
 
 public class BossPayoffTests
 {
     // The first boss, asking only Zalvimex Prime's smash; the test marks him paid.
-    const string SAVE = "{\"RescueBots_Progression\": \"{\\\"CompletedCount\\\":5,\\\"BossCountdown\\\":-1,\\\"LastCompletedDisaster\\\":\\\"AVALANCHE\\\","
-        + "\\\"ActiveMissions\\\":[{\\\"MissionType\\\":\\\"RescueBots.Progression.MissionData\\\",\\\"DisasterType\\\":\\\"MORBOTS\\\","
-        + "\\\"MissionId\\\":\\\"BF6\\\",\\\"Requirements\\\":[\\\"SMASH\\\"]}]}\"}";
+    static readonly string SAVE = PlayerProcess.FirstBossSave("SMASH");
 
     [Fact]
     public void BeatingTheBossPlaysTheBossMarkerPayoffOnTheDisasterMap()
     {
-        string data = PlayerProcess.NewDataFolder();
-        File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), SAVE);
+        string data = PlayerProcess.NewDataFolder(SAVE);
         string drives = string.Join("wait 3.2\n", Enumerable.Repeat("drag 960 240 560 240 0.5\nwait 3.2\ndrag 560 240 960 240 0.5\n", 4));
 
         string output = PaidPlayer.Run(data, "wait 12\ntap 1560 640\nwait 13\npress Hazard1\nwait 2\ndrag 1660 840 1660 240 0.5\nwait 3.1\n"

@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 /// <summary>
@@ -9,17 +8,14 @@ using Xunit;
 public class BossTests
 {
     // Five missions done: the first boss is due, the one active mission.
-    const string FIRST_BOSS = "{\"RescueBots_Progression\": \"{\\\"CompletedCount\\\":5,\\\"BossCountdown\\\":-1,\\\"LastCompletedDisaster\\\":\\\"AVALANCHE\\\","
-        + "\\\"ActiveMissions\\\":[{\\\"MissionType\\\":\\\"RescueBots.Progression.MissionData\\\",\\\"DisasterType\\\":\\\"MORBOTS\\\","
-        + "\\\"MissionId\\\":\\\"BF6\\\",\\\"Requirements\\\":[\\\"LIFT\\\",\\\"RACE\\\"]}]}\"}";
+    static readonly string FIRST_BOSS = PlayerProcess.FirstBossSave("LIFT", "RACE");
     // A press of a hazard button before the hazard map is open marks the time: 1 s after the tap, 4 s into the video.
     const string NOT_YET = "press: no active object named Hazard1";
 
     [Fact]
     public void TheBossButtonPlaysTheIntroVideoThenRollsOutToTheBossHazards()
     {
-        string data = PlayerProcess.NewDataFolder();
-        File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), FIRST_BOSS);
+        string data = PlayerProcess.NewDataFolder(FIRST_BOSS);
 
         string output = PlayerProcess.Run(data, "wait 12\ntap 1560 640\nwait 1\npress Hazard1\nwait 5\npress Hazard1\nwait 6\nshow\npress Hazard1\nquit\n");
         string[] marks = output.Split(NOT_YET);

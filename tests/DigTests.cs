@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -22,14 +21,13 @@ public class DigTests
 
     static string Play(string commands)
     {
-        string data = PlayerProcess.NewDataFolder();
-        File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), SAVE);
+        string data = PlayerProcess.NewDataFolder(SAVE);
         return PaidPlayer.Run(data, TO_DIG + commands + "quit\n", "BOULDER");
     }
 
     static int Undug(string screen)
     {
-        return screen.Split('\n').Count(line => line.Contains(GROUND) && line.Contains("/Ground"));
+        return PlayerProcess.CountLines(screen, GROUND, "/Ground");
     }
 
     [Fact]
@@ -37,7 +35,7 @@ public class DigTests
     {
         // Down the first column, then right along the bottom row to the end tile.
         string output = Play("show\ndrag 701 864 280 216 1\nwait 12\nshow\ndrag 280 216 1316 216 2\nwait 30\npress Hazard2\n");
-        string[] screens = output.Split("[MiniGame/PausePanel/Pause]");
+        string[] screens = PlayerProcess.MinigameScreens(output);
 
         Assert.Contains("[Amplitude] logEvent Minigame.Selected {Minigame: Dig, Disaster: Volcano}", output);
         Assert.Equal(3, screens.Length);
@@ -55,7 +53,7 @@ public class DigTests
     {
         // The end tile, a blocking tile, and off the grid; then the tile under the start tile, at (617, 734).
         string output = Play("tap 1316 216\ntap 746 734\ntap 100 100\nwait 4\nshow\ntap 617 734\nwait 4\nshow\n");
-        string[] screens = output.Split("[MiniGame/PausePanel/Pause]");
+        string[] screens = PlayerProcess.MinigameScreens(output);
 
         Assert.Equal(3, screens.Length);
         Assert.Equal(46, Undug(screens[1]));

@@ -45,8 +45,7 @@ public class FlowTests
     [Fact]
     public void APlayerOfTheOldVersionIsWelcomedBackOnceThenRunsAsAReturningUser()
     {
-        string data = PlayerProcess.NewDataFolder();
-        File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), "{\"Disaster_FTUX_Active\": 1}");
+        string data = PlayerProcess.NewDataFolder("{\"Disaster_FTUX_Active\": 1}");
 
         string first = PlayerProcess.Run(data, "wait 3\nshow\npress Confirm\nwait 12\nquit\n");
         Assert.Contains("DialogPrompt/Message \"Welcome back! Your rescue bots are waiting for you.\"", first);

@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 /// <summary>
@@ -19,8 +18,7 @@ public class HookTests
 
     static string Play(string commands)
     {
-        string data = PlayerProcess.NewDataFolder();
-        File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), SECOND_MISSION);
+        string data = PlayerProcess.NewDataFolder(SECOND_MISSION);
         return PlayerProcess.Run(data, TO_HOOK + commands);
     }
 
@@ -28,7 +26,7 @@ public class HookTests
     public void HookingEveryFlobsterCompletesTheHookOnTheHazardMap()
     {
         string output = Play("show\n" + CATCH_ALL + "show\nwait 10\npress Hazard1\nquit\n");
-        string[] screens = output.Split("[MiniGame/PausePanel/Pause]");
+        string[] screens = PlayerProcess.MinigameScreens(output);
 
         Assert.Contains("[Amplitude] logEvent Minigame.Selected {Minigame: Hook, Disaster: Volcano}", output);
         Assert.Equal(3, screens.Length);
@@ -47,7 +45,7 @@ public class HookTests
     public void AMissReelsBackEmptyAndTheHookThrowsAgain()
     {
         string output = Play("tap 1400 900\nwait 2\nshow\ntap 1160 240\nwait 2\nshow\nquit\n");
-        string[] screens = output.Split("[MiniGame/PausePanel/Pause]");
+        string[] screens = PlayerProcess.MinigameScreens(output);
 
         Assert.Equal(3, screens.Length);
         Assert.DoesNotContain("/DropZone/Spot", screens[1]);

@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 /// <summary>
@@ -23,8 +22,7 @@ public class LadderTests
 
     static string Play(string commands)
     {
-        string data = PlayerProcess.NewDataFolder();
-        File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), THIRD_MISSION);
+        string data = PlayerProcess.NewDataFolder(THIRD_MISSION);
         return PaidPlayer.Run(data, TO_LADDER + commands, "HEATWAVE");
     }
 
@@ -32,7 +30,7 @@ public class LadderTests
     public void LadderingEveryHumanDownCompletesTheLadderOnTheHazardMap()
     {
         string output = Play("show\n" + RESCUE_2 + "show\n" + RESCUE_1 + "drag 1530 640 1560 640 3\nshow\nwait 10\npress Hazard1\nquit\n");
-        string[] screens = output.Split("[MiniGame/PausePanel/Pause]");
+        string[] screens = PlayerProcess.MinigameScreens(output);
 
         Assert.Contains("press Heatwave: fired", output);
         Assert.Contains("[Amplitude] logEvent Minigame.Selected {Minigame: Ladder, Disaster: Volcano}", output);
@@ -54,7 +52,7 @@ public class LadderTests
     public void ALadderReleasedShortOfTheWindowComesBackEmptyAndReachesItAfter()
     {
         string output = Play("drag 1130 440 1160 440 3\nwait 4\nshow\n" + RESCUE_2 + "show\nquit\n");
-        string[] screens = output.Split("[MiniGame/PausePanel/Pause]");
+        string[] screens = PlayerProcess.MinigameScreens(output);
 
         Assert.Equal(3, screens.Length);
         Assert.Contains(LEVEL + "Humans/Anchor2/Human \"\"", screens[1]);

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -10,9 +9,7 @@ using Xunit;
 /// </summary>
 public class LaserTests
 {
-    const string FIRST_BOSS = "{\"RescueBots_Progression\": \"{\\\"CompletedCount\\\":5,\\\"BossCountdown\\\":-1,\\\"LastCompletedDisaster\\\":\\\"AVALANCHE\\\","
-        + "\\\"ActiveMissions\\\":[{\\\"MissionType\\\":\\\"RescueBots.Progression.MissionData\\\",\\\"DisasterType\\\":\\\"MORBOTS\\\","
-        + "\\\"MissionId\\\":\\\"BF6\\\",\\\"Requirements\\\":[\\\"LASER\\\",\\\"LIFT\\\"]}]}\"}";
+    static readonly string FIRST_BOSS = PlayerProcess.FirstBossSave("LASER", "LIFT");
     // A finger held above Bumblebee for 30 s, lifted every 5 s.
     const string HOLD_ABOVE = "drag 960 1000 961 1000 5\ndrag 960 1000 961 1000 5\ndrag 960 1000 961 1000 5\n"
         + "drag 960 1000 961 1000 5\ndrag 960 1000 961 1000 5\ndrag 960 1000 961 1000 5\n";
@@ -22,8 +19,7 @@ public class LaserTests
 
     static string Play(string commands, params string[] paid)
     {
-        string data = PlayerProcess.NewDataFolder();
-        File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), FIRST_BOSS);
+        string data = PlayerProcess.NewDataFolder(FIRST_BOSS);
         return PaidPlayer.Run(data, TO_LASER + commands, paid);
     }
 
@@ -31,7 +27,7 @@ public class LaserTests
     public void HoldingTheBeamOnTheProjectilesDestroysSixAndEndsOnTheHazardMap()
     {
         string output = Play("show\n" + HOLD_ABOVE + "show\nwait 8\npress Hazard1\nquit\n", "BUMBLEBEE");
-        string[] screens = output.Split("[MiniGame/PausePanel/Pause]");
+        string[] screens = PlayerProcess.MinigameScreens(output);
 
         Assert.Contains("[Amplitude] logEvent Minigame.Selected {Minigame: Laser, Disaster: Morbots}", output);
         Assert.Equal(3, screens.Length);

@@ -62,7 +62,7 @@ public class MissionLoopTests
     public void LiftCarriesAHumanToTheDropZone()
     {
         string output = PlayerProcess.Run(PlayerProcess.NewDataFolder(), TO_LIFT + "show\n" + LIFT_FIRST + "show\n" + DROP_FIRST + "show\nquit\n");
-        string[] screens = output.Split("[MiniGame/PausePanel/Pause]");
+        string[] screens = PlayerProcess.MinigameScreens(output);
 
         Assert.Equal(4, screens.Length);
         Assert.Contains("/AVALANCHE_LIFT/Humans/Anchor1/Human", screens[1]);

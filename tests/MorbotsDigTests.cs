@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -10,26 +9,23 @@ using Xunit;
 /// </summary>
 public class MorbotsDigTests
 {
-    const string FIRST_BOSS = "{\"RescueBots_Progression\": \"{\\\"CompletedCount\\\":5,\\\"BossCountdown\\\":-1,\\\"LastCompletedDisaster\\\":\\\"AVALANCHE\\\","
-        + "\\\"ActiveMissions\\\":[{\\\"MissionType\\\":\\\"RescueBots.Progression.MissionData\\\",\\\"DisasterType\\\":\\\"MORBOTS\\\","
-        + "\\\"MissionId\\\":\\\"BF6\\\",\\\"Requirements\\\":[\\\"DIG\\\",\\\"LIFT\\\"]}]}\"}";
+    static readonly string FIRST_BOSS = PlayerProcess.FirstBossSave("DIG", "LIFT");
     // The boss's button, the video and the roll-out, the dig, a vehicle's slider, the intro.
     const string TO_DIG = "wait 12\ntap 1560 640\nwait 13\npress Hazard1\nwait 2\ndrag 1660 840 1660 240 0.5\nwait 10\n";
     const string GROUND = "/MORBOTS_DIG/Controller/Grid/Tile_";
 
     static int Undug(string screen)
     {
-        return screen.Split('\n').Count(line => line.Contains(GROUND) && line.Contains("/Ground"));
+        return PlayerProcess.CountLines(screen, GROUND, "/Ground");
     }
 
     [Fact]
     public void DiggingToTheEndTilePlaysTheOutroAndCompletesTheDigOnTheHazardMap()
     {
-        string data = PlayerProcess.NewDataFolder();
-        File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), FIRST_BOSS);
+        string data = PlayerProcess.NewDataFolder(FIRST_BOSS);
         string output = PaidPlayer.Run(data, TO_DIG + "show\ndrag 701 864 280 216 1\nwait 12\ndrag 280 216 1316 216 2\nwait 6\nshow\n"
             + "wait 30\npress Hazard1\npress Hazard2\nquit\n", "BOULDER");
-        string[] screens = output.Split("[MiniGame/PausePanel/Pause]");
+        string[] screens = PlayerProcess.MinigameScreens(output);
 
         Assert.Contains("[Amplitude] logEvent Minigame.Selected {Minigame: Dig, Disaster: Morbots}", output);
         Assert.Equal(3, screens.Length);

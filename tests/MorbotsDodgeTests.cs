@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -10,9 +9,7 @@ using Xunit;
 /// </summary>
 public class MorbotsDodgeTests
 {
-    const string SAVE = "{\"RescueBots_Progression\": \"{\\\"CompletedCount\\\":5,\\\"BossCountdown\\\":-1,\\\"LastCompletedDisaster\\\":\\\"AVALANCHE\\\","
-        + "\\\"ActiveMissions\\\":[{\\\"MissionType\\\":\\\"RescueBots.Progression.MissionData\\\",\\\"DisasterType\\\":\\\"MORBOTS\\\","
-        + "\\\"MissionId\\\":\\\"BF6\\\",\\\"Requirements\\\":[\\\"DODGE\\\"]}]}\"}";
+    static readonly string SAVE = PlayerProcess.FirstBossSave("DODGE");
     // The Morbots button (world 600, 100), the video, the dodge on the hazard map, the slider; then up to the first shot.
     const string TO_DODGE = "wait 12\ntap 1560 640\nwait 13\npress Hazard1\nwait 2\ndrag 1660 240 1660 840 0.5\nwait 2.8\nwait 1.17\n";
     const string UP = "drag 960 400 960 700 0.2\n";
@@ -21,14 +18,13 @@ public class MorbotsDodgeTests
 
     static string Play(string commands)
     {
-        string data = PlayerProcess.NewDataFolder();
-        File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), SAVE);
+        string data = PlayerProcess.NewDataFolder(SAVE);
         return PaidPlayer.Run(data, TO_DODGE + commands, "ZALVIMEX_PRIME");
     }
 
     static int Lit(string screen)
     {
-        return screen.Split('\n').Count(line => line.Contains(LIT) && line.Contains("/Lit"));
+        return PlayerProcess.CountLines(screen, LIT, "/Lit");
     }
 
     [Fact]

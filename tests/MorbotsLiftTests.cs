@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 /// <summary>
@@ -9,9 +8,7 @@ using Xunit;
 /// </summary>
 public class MorbotsLiftTests
 {
-    const string FIRST_BOSS = "{\"RescueBots_Progression\": \"{\\\"CompletedCount\\\":5,\\\"BossCountdown\\\":-1,\\\"LastCompletedDisaster\\\":\\\"AVALANCHE\\\","
-        + "\\\"ActiveMissions\\\":[{\\\"MissionType\\\":\\\"RescueBots.Progression.MissionData\\\",\\\"DisasterType\\\":\\\"MORBOTS\\\","
-        + "\\\"MissionId\\\":\\\"BF6\\\",\\\"Requirements\\\":[\\\"LIFT\\\",\\\"RACE\\\"]}]}\"}";
+    static readonly string FIRST_BOSS = PlayerProcess.FirstBossSave("LIFT", "RACE");
     const string TO_LIFT = "wait 12\ntap 1560 640\nwait 13\npress Hazard1\nwait 2\ndrag 1660 240 1660 840 0.5\nwait 4\n";
     // The helicopter (at world -400, 100 after its intro) over the first morbot, to the hole, over the second, to the hole.
     const string CARRY_BOTH = "drag 560 640 960 540 1\nwait 5\nshow\ndrag 960 540 360 540 1\nwait 6\ndrag 360 540 1360 540 1\nwait 5\n"
@@ -20,11 +17,10 @@ public class MorbotsLiftTests
     [Fact]
     public void TheHelicopterCarriesEveryMorbotToTheHoleAndTheLiftIsCompletedOnTheHazardMap()
     {
-        string data = PlayerProcess.NewDataFolder();
-        File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), FIRST_BOSS);
+        string data = PlayerProcess.NewDataFolder(FIRST_BOSS);
 
         string output = PlayerProcess.Run(data, TO_LIFT + "show\n" + CARRY_BOTH + "wait 10\npress Hazard1\npress Hazard2\nquit\n");
-        string[] screens = output.Split("[MiniGame/PausePanel/Pause]");
+        string[] screens = PlayerProcess.MinigameScreens(output);
 
         Assert.Contains("[Amplitude] logEvent Minigame.Selected {Minigame: Lift, Disaster: Morbots}", output);
         Assert.Equal(4, screens.Length);

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -10,9 +9,7 @@ using Xunit;
 /// </summary>
 public class MorbotsRaceTests
 {
-    const string FIRST_BOSS = "{\"RescueBots_Progression\": \"{\\\"CompletedCount\\\":5,\\\"BossCountdown\\\":-1,\\\"LastCompletedDisaster\\\":\\\"AVALANCHE\\\","
-        + "\\\"ActiveMissions\\\":[{\\\"MissionType\\\":\\\"RescueBots.Progression.MissionData\\\",\\\"DisasterType\\\":\\\"MORBOTS\\\","
-        + "\\\"MissionId\\\":\\\"BF6\\\",\\\"Requirements\\\":[\\\"LIFT\\\",\\\"RACE\\\"]}]}\"}";
+    static readonly string FIRST_BOSS = PlayerProcess.FirstBossSave("LIFT", "RACE");
     // The boss's button, the video and the roll-out; the race is the second hazard; its slider goes from top to bottom.
     const string TO_RACE = "wait 12\ntap 1560 640\nwait 12\npress Hazard2\nwait 2\ndrag 1660 840 1660 240 0.5\n";
     const string UP = "drag 960 500 960 540 0.1\n";
@@ -23,14 +20,13 @@ public class MorbotsRaceTests
 
     static int LitIcons(string screen)
     {
-        return screen.Split('\n').Count(line => line.Contains(LIT) && line.Contains("/Lit"));
+        return PlayerProcess.CountLines(screen, LIT, "/Lit");
     }
 
     [Fact]
     public void SwipesDodgeTheMorbotsShotsAndTheRaceEndsOnTheHazardMap()
     {
-        string data = PlayerProcess.NewDataFolder();
-        File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), FIRST_BOSS);
+        string data = PlayerProcess.NewDataFolder(FIRST_BOSS);
 
         string output = PlayerProcess.Run(data, TO_RACE + DODGE_ALL + "wait 1.5\nshow\nwait 8\nshow\npress Hazard2\npress Hazard1\nquit\n");
 

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -12,9 +11,7 @@ using Xunit;
 /// </summary>
 public class MorbotsSprayTests
 {
-    const string FIRST_BOSS = "{\"RescueBots_Progression\": \"{\\\"CompletedCount\\\":5,\\\"BossCountdown\\\":-1,\\\"LastCompletedDisaster\\\":\\\"AVALANCHE\\\","
-        + "\\\"ActiveMissions\\\":[{\\\"MissionType\\\":\\\"RescueBots.Progression.MissionData\\\",\\\"DisasterType\\\":\\\"MORBOTS\\\","
-        + "\\\"MissionId\\\":\\\"BF6\\\",\\\"Requirements\\\":[\\\"SPRAY\\\",\\\"LIFT\\\"]}]}\"}";
+    static readonly string FIRST_BOSS = PlayerProcess.FirstBossSave("SPRAY", "LIFT");
     const string TO_SPRAY = "wait 12\ntap 1560 640\nwait 13\npress Hazard1\nwait 2\ndrag 1660 240 1660 840 0.5\nwait 4\n";
     // A finger held on each line in turn (the first touch on a morbot waits a moment before it sprays: 6 s are enough).
     const string ROUND = "drag 1260 240 1360 240 6\nwait 0.5\ndrag 1260 490 1360 490 6\nwait 0.5\ndrag 1260 740 1360 740 6\nwait 0.5\n";
@@ -32,11 +29,10 @@ public class MorbotsSprayTests
     [Fact]
     public void HeatwaveStunsEveryMorbotAndTheSprayIsCompletedOnTheHazardMap()
     {
-        string data = PlayerProcess.NewDataFolder();
-        File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), FIRST_BOSS);
+        string data = PlayerProcess.NewDataFolder(FIRST_BOSS);
 
         string output = PaidPlayer.Run(data, TO_SPRAY + "show\n" + Rounds(2) + "show\n" + Rounds(3) + "wait 10\npress Hazard1\npress Hazard2\nquit\n", "HEATWAVE");
-        string[] screens = output.Split("[MiniGame/PausePanel/Pause]");
+        string[] screens = PlayerProcess.MinigameScreens(output);
 
         Assert.Contains("[Amplitude] logEvent Minigame.Selected {Minigame: Spray, Disaster: Morbots}", output);
         Assert.Equal(3, screens.Length);

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -23,8 +22,7 @@ public class NitroTests
 
     static string Play(string commands, params string[] paid)
     {
-        string data = PlayerProcess.NewDataFolder();
-        File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), PREFS);
+        string data = PlayerProcess.NewDataFolder(PREFS);
         return PaidPlayer.Run(data, TO_NITRO + commands, paid);
     }
 
@@ -35,14 +33,14 @@ public class NitroTests
 
     static int LitIcons(string screen)
     {
-        return screen.Split('\n').Count(line => line.Contains(LIT) && line.Contains("/Lit"));
+        return PlayerProcess.CountLines(screen, LIT, "/Lit");
     }
 
     [Fact]
     public void BoostingAndTappingFiveNitrosCompletesTheNitroOnTheHazardMap()
     {
         string output = Play(Steps(BOOST_AND_TAP_NITRO, 120) + "show\n" + Steps(BOOST_AND_TAP_NITRO, 96) + "show\nwait 8\npress Hazard2\npress Hazard1\nquit\n", "BUMBLEBEE");
-        string[] screens = output.Split("[MiniGame/PausePanel/Pause]");
+        string[] screens = PlayerProcess.MinigameScreens(output);
 
         Assert.Contains("press Bumblebee: fired", output);
         Assert.Contains("[Amplitude] logEvent Minigame.Selected {Minigame: Nitro, Disaster: Volcano}", output);
@@ -62,7 +60,7 @@ public class NitroTests
     public void ANitroNotTappedFliesPastAndComesBack()
     {
         string output = Play(Steps(BOOST_ONLY, 90) + "show\n" + Steps(BOOST_AND_TAP_NITRO, 40) + "show\nquit\n", "BUMBLEBEE");
-        string[] screens = output.Split("[MiniGame/PausePanel/Pause]");
+        string[] screens = PlayerProcess.MinigameScreens(output);
 
         Assert.Equal(3, screens.Length);
         Assert.Equal(0, LitIcons(screens[1]));

@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 
 /// <summary>
 /// Runs the start program in its own process, as a player starts the game: each run is a fresh boot.
@@ -35,6 +36,43 @@ static class PlayerProcess
         string path = Path.Combine(Path.GetTempPath(), "rescue-tests", Path.GetRandomFileName());
         Directory.CreateDirectory(path);
         return path;
+    }
+
+    /// <summary>
+    /// A data folder whose saved preferences (PlayerPrefs.json) are already the given JSON.
+    /// </summary>
+    public static string NewDataFolder(string savedPrefs)
+    {
+        string path = NewDataFolder();
+        File.WriteAllText(Path.Combine(path, "PlayerPrefs.json"), savedPrefs);
+        return path;
+    }
+
+    /// <summary>
+    /// Saved preferences whose active mission is the first boss (five missions done), asking the given hazards.
+    /// </summary>
+    public static string FirstBossSave(params string[] hazards)
+    {
+        return "{\"RescueBots_Progression\": \"{\\\"CompletedCount\\\":5,\\\"BossCountdown\\\":-1,\\\"LastCompletedDisaster\\\":\\\"AVALANCHE\\\","
+            + "\\\"ActiveMissions\\\":[{\\\"MissionType\\\":\\\"RescueBots.Progression.MissionData\\\",\\\"DisasterType\\\":\\\"MORBOTS\\\","
+            + "\\\"MissionId\\\":\\\"BF6\\\",\\\"Requirements\\\":[" + string.Join(",", hazards.Select(hazard => "\\\"" + hazard + "\\\"")) + "]}]}\"}";
+    }
+
+    /// <summary>
+    /// What the program printed, cut at each `show` made during a minigame (its pause button is on screen): the
+    /// text before the first such screen, then one piece a screen.
+    /// </summary>
+    public static string[] MinigameScreens(string output)
+    {
+        return output.Split("[MiniGame/PausePanel/Pause]");
+    }
+
+    /// <summary>
+    /// How many lines of a screen name an object under path whose own path also holds part.
+    /// </summary>
+    public static int CountLines(string screen, string path, string part)
+    {
+        return screen.Split('\n').Count(line => line.Contains(path) && line.Contains(part));
     }
 
     public static string Line(string output, string prefix)

@@ -32,7 +32,7 @@ public class RaceTests
 
     static int LitIcons(string screen)
     {
-        return screen.Split('\n').Count(line => line.Contains(LIT) && line.Contains("/Lit"));
+        return PlayerProcess.CountLines(screen, LIT, "/Lit");
     }
 
     [Fact]
@@ -59,7 +59,7 @@ public class RaceTests
     {
         // No swipe for the second obstacle, which flashes in the car's lane: it hits the car. The third is dodged.
         string output = PlayerProcess.Run(SecondMissionPlayer(), TO_RACE + "wait 16.4\nshow\n" + UP + "wait 2.5\nshow\nquit\n");
-        string[] screens = output.Split("[MiniGame/PausePanel/Pause]");
+        string[] screens = PlayerProcess.MinigameScreens(output);
 
         Assert.Equal(3, screens.Length);
         Assert.Equal(1, LitIcons(screens[1]));

@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 /// <summary>
@@ -22,8 +21,7 @@ public class SearchTests
 
     static string Play(string commands)
     {
-        string data = PlayerProcess.NewDataFolder();
-        File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), "{\"RescueBots_Progression\": \"" + PROGRESSION.Replace("'", "\\\"") + "\"}");
+        string data = PlayerProcess.NewDataFolder("{\"RescueBots_Progression\": \"" + PROGRESSION.Replace("'", "\\\"") + "\"}");
         return PlayerProcess.Run(data, TO_SEARCH + commands + "quit\n");
     }
 
@@ -31,7 +29,7 @@ public class SearchTests
     public void FindingEveryHumanCompletesTheSearchBackOnTheHazardMap()
     {
         string output = Play("show\n" + string.Join("show\n", FIND) + "wait 6\npress Hazard1\npress Hazard2\n");
-        string[] screens = output.Split("[MiniGame/PausePanel/Pause]");
+        string[] screens = PlayerProcess.MinigameScreens(output);
 
         Assert.Contains("[Amplitude] logEvent Minigame.Selected {Minigame: Search, Disaster: Wildfire}", output);
         Assert.Equal(6, screens.Length);
@@ -51,7 +49,7 @@ public class SearchTests
     public void ALightSweptPastTheHumansFindsNoneOnlyAHeldOneFinds()
     {
         string output = Play("drag 100 680 1900 680 1\nwait 5\nshow\n" + FIND[2] + "show\n");
-        string[] screens = output.Split("[MiniGame/PausePanel/Pause]");
+        string[] screens = PlayerProcess.MinigameScreens(output);
 
         Assert.Equal(3, screens.Length);
         for (int human = 1; human <= 5; human++)

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -22,15 +21,14 @@ public class SonarTests
 
     static string Play(string commands)
     {
-        string data = PlayerProcess.NewDataFolder();
-        File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), MISSION);
+        string data = PlayerProcess.NewDataFolder(MISSION);
         return PaidPlayer.Run(data, TO_SONAR + commands + "quit\n", "BOULDER");
     }
 
     static int[] LitIcons(string output)
     {
-        return output.Split("[MiniGame/PausePanel/Pause]").Skip(1)
-            .Select(screen => screen.Split('\n').Count(line => line.Contains(LIT) && line.Contains("/Lit"))).ToArray();
+        return PlayerProcess.MinigameScreens(output).Skip(1)
+            .Select(screen => PlayerProcess.CountLines(screen, LIT, "/Lit")).ToArray();
     }
 
     [Fact]

@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 /// <summary>
@@ -21,8 +20,7 @@ public class SprayTests
 
     static string Play(string disaster, string button, string commands)
     {
-        string data = PlayerProcess.NewDataFolder();
-        File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), PROGRESSION.Replace("{0}", disaster));
+        string data = PlayerProcess.NewDataFolder(PROGRESSION.Replace("{0}", disaster));
         return PaidPlayer.Run(data, TO_SPRAY.Replace("{0}", button) + commands, "HEATWAVE");
     }
 
@@ -38,7 +36,7 @@ public class SprayTests
     public void PuttingOutEveryFireCompletesTheSprayBackOnTheHazardMap()
     {
         string output = Play("EARTHQUAKE", "960", "show\n" + FIRE2 + "show\n" + FIRE1 + "show\n" + FIRE3 + "wait 8\npress Hazard1\npress Hazard2\nquit\n");
-        string[] screens = output.Split("[MiniGame/PausePanel/Pause]");
+        string[] screens = PlayerProcess.MinigameScreens(output);
 
         Assert.Contains("[Amplitude] logEvent Minigame.Selected {Minigame: Spray, Disaster: Earthquake}", output);
         Assert.Equal(4, screens.Length);
@@ -55,7 +53,7 @@ public class SprayTests
     public void AFirePutOutBesideTheBurningSourceFlaresUpAgain()
     {
         string output = Play("WILDFIRE", "660", FIRE1 + "show\nwait 20\nshow\nquit\n");
-        string[] screens = output.Split("[MiniGame/PausePanel/Pause]");
+        string[] screens = PlayerProcess.MinigameScreens(output);
 
         Assert.Contains("[Amplitude] logEvent Minigame.Selected {Minigame: Spray, Disaster: Wildfire}", output);
         Assert.Equal(3, screens.Length);

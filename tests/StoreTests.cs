@@ -63,8 +63,7 @@ public class StoreTests
 
     static string SavedPlayer()
     {
-        string data = PlayerProcess.NewDataFolder();
-        File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), SAVE);
+        string data = PlayerProcess.NewDataFolder(SAVE);
         return data;
     }
 

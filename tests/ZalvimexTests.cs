@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -25,9 +24,7 @@ public class ZalvimexTests
     const string LIT = "VOLCANO_DODGE/ProgressionBar/Objective";
     const string CIVILIANS = "VOLCANO_DODGE/Obstacles/Civilian/TapHint";
 
-    const string SMASH_SAVE = "{\"RescueBots_Progression\": \"{\\\"CompletedCount\\\":5,\\\"BossCountdown\\\":-1,\\\"LastCompletedDisaster\\\":\\\"AVALANCHE\\\","
-        + "\\\"ActiveMissions\\\":[{\\\"MissionType\\\":\\\"RescueBots.Progression.MissionData\\\",\\\"DisasterType\\\":\\\"MORBOTS\\\","
-        + "\\\"MissionId\\\":\\\"BF6\\\",\\\"Requirements\\\":[\\\"SMASH\\\",\\\"LIFT\\\"]}]}\"}";
+    static readonly string SMASH_SAVE = PlayerProcess.FirstBossSave("SMASH", "LIFT");
     // The Morbots button (world 600, 100), the smash on the hazard map, the slider; the vehicle drives in to the centre lane.
     const string TO_SMASH = "wait 12\ntap 1560 640\nwait 13\npress Hazard1\nwait 2\ndrag 1660 840 1660 240 0.5\nwait 3.1\n";
     // The vehicle (screen y 240) from the centre lane to the left one and back, each as the rocks near it.
@@ -36,14 +33,13 @@ public class ZalvimexTests
 
     static string Play(string commands)
     {
-        string data = PlayerProcess.NewDataFolder();
-        File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), SAVE);
+        string data = PlayerProcess.NewDataFolder(SAVE);
         return PaidPlayer.Run(data, TO_DODGE + commands, "ZALVIMEX_PRIME");
     }
 
     static int Count(string screen, string path, string end = "")
     {
-        return screen.Split('\n').Count(line => line.Contains(path) && line.Contains(end));
+        return PlayerProcess.CountLines(screen, path, end);
     }
 
     [Fact]
@@ -78,8 +74,7 @@ public class ZalvimexTests
     [Fact]
     public void DrivingOutOfTheRocksLaneDodgesEightPatternsAndCompletesTheSmash()
     {
-        string data = PlayerProcess.NewDataFolder();
-        File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), SMASH_SAVE);
+        string data = PlayerProcess.NewDataFolder(SMASH_SAVE);
         string drives = string.Join("wait 3.2\n", Enumerable.Repeat(TO_LEFT + "wait 3.2\n" + TO_CENTRE, 4));
         string output = PaidPlayer.Run(data, TO_SMASH + drives + "wait 1\nshow\nwait 6\npress Hazard1\npress Hazard2\nquit\n", "ZALVIMEX_PRIME");
 
