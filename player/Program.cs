@@ -4,7 +4,7 @@ using System.IO;
 
 public static class Program
 {
-    const string USAGE = "usage: Player [--data DIR] [--seed N] [SCRIPT]   (commands from SCRIPT or standard input)";
+    const string USAGE = "usage: Player [--data DIR] [--seed N] [--network wifi|carrier|none] [--server URL] [SCRIPT]   (commands from SCRIPT or standard input)";
 
     public static int Main(string[] args)
     {
@@ -17,6 +17,8 @@ public static class Program
             {
                 case "--data": dataPath = args[++i]; break;
                 case "--seed": seed = int.Parse(args[++i]); break;
+                case "--network": UnityEngine.Application.internetReachability = Network(args[++i]); break;
+                case "--server": UnityEngine.Networking.UnityWebRequest.Server = args[++i]; break;
                 case "-h": case "--help": Console.WriteLine(USAGE); return 0;
                 default: script = args[i]; break;
             }
@@ -28,5 +30,16 @@ public static class Program
             host.Run(reader);
         }
         return 0;
+    }
+
+    static UnityEngine.NetworkReachability Network(string name)
+    {
+        switch (name)
+        {
+            case "wifi": return UnityEngine.NetworkReachability.ReachableViaLocalAreaNetwork;
+            case "carrier": return UnityEngine.NetworkReachability.ReachableViaCarrierDataNetwork;
+            case "none": return UnityEngine.NetworkReachability.NotReachable;
+            default: throw new ArgumentException("--network takes wifi, carrier or none, not " + name);
+        }
     }
 }

@@ -26,7 +26,8 @@ namespace UnityEngine
         public static bool isPlaying { get { return true; } }
         public static string version { get { return "1.0.0"; } }
         public static string identifier { get { return "com.standin.game"; } }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
+        // The device's network, as the host says (a phone on wifi unless told otherwise).
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
 

@@ -1,4 +1,6 @@
-// Stand-in for the Unity engine's UnityWebRequest family: requests to loopback go through System.Net.Http for real; any other host fails at once with a network error.
+// Stand-in for the Unity engine's UnityWebRequest family: requests to loopback go through System.Net.Http for real; a request to any other host
+// goes to the host's loopback server (Server) keeping its path and query, as the device's name service would send it there, or without one fails at
+// once as an unreachable host does.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -47,6 +49,9 @@ namespace UnityEngine.Networking
 
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
 
+        // The loopback server that the game's other hosts resolve to; null: they are unreachable.
+        public static string Server { get; set; }
+
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerBuffer() }; }
 
         public string url { get; set; }
@@ -66,7 +71,11 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             Uri uri;
-            if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !IsLoopback(uri)) Fail("Cannot resolve destination host");
+            if (Uri.TryCreate(url, UriKind.Absolute, out uri) && !IsLoopback(uri) && Server != null && Application.internetReachability != NetworkReachability.NotReachable)
+            {
+                uri = new Uri(new Uri(Server), uri.PathAndQuery);
+            }
+            if (uri == null || !IsLoopback(uri)) Fail("Cannot resolve destination host");
             else
             {
                 try { Send(uri); }
