@@ -153,7 +153,8 @@ public class GameHost
         bool button = transform.GetComponent<IButton>() != null || transform.GetComponent<Selectable>() != null;
         if (text != null || button)
         {
-            Print((button ? "[" + path + "]" : path) + (text != null ? " \"" + text + "\"" : ""));
+            Toggle toggle = transform.GetComponent<Toggle>();
+            Print((button ? "[" + path + "]" : path) + (text != null ? " \"" + text + "\"" : "") + (toggle != null ? (toggle.isOn ? " on" : " off") : ""));
         }
         for (int i = 0; i < transform.childCount; i++)
         {

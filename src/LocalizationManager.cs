@@ -81,7 +81,8 @@ public class LocalizationManager : Singleton<LocalizationManager>
     }
 
     /// <summary>
-    /// Shows the texts of the language from now on and keeps the choice for the next runs.
+    /// Shows the texts of the language from now on, the texts on screen too, and keeps the choice
+    /// for the next runs.
     /// </summary>
     public void ChangeLanguageTo(SystemLanguage language, string customLocale)
     {
@@ -90,6 +91,10 @@ public class LocalizationManager : Singleton<LocalizationManager>
         SaveManager.Instance.Save(LANGUAGE_SAVE_KEY, m_Language);
         SaveManager.Instance.Save(LOCALE_SAVE_KEY, m_CustomLocale);
         LoadStrings();
+        foreach (TelraTia.BelnoTra.BUIText text in Object.FindObjectsOfType<TelraTia.BelnoTra.BUIText>())
+        {
+            text.Localize();
+        }
     }
 
     protected override void Initialize()

@@ -56,7 +56,7 @@ namespace TelraTia.BelnoTra
 			Localize();
 		}
 
-		private void Localize()
+		public void Localize()
 		{
 			if (!string.IsNullOrEmpty(m_LocalizationKey))
 			{

@@ -53,6 +53,7 @@ namespace TelraTia.Initialization
 			if (m_PendingModules == 0)
 			{
 				InitializeGame();
+				Telemetry.TelemetryEvents.Launch();
 			}
 		}
 
