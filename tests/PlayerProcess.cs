@@ -1,6 +1,10 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 
 /// <summary>
 /// Runs the start program in its own process, as a player starts the game: each run is a fresh boot.
@@ -8,6 +12,46 @@ using System.Linq;
 static class PlayerProcess
 {
     public static string Run(string dataPath, string commands, int seed = 1)
+    {
+        using (Process process = Start(dataPath, "--seed", seed.ToString()))
+        {
+            process.StandardInput.Write(commands);
+            process.StandardInput.Close();
+            string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
+            process.WaitForExit();
+            return output;
+        }
+    }
+
+    /// <summary>
+    /// Plays the commands before up to a parental age gate, answers its multiplication as a grown-up would, reading
+    /// it from the screen (the question is random), then plays the commands after and quits. Options go to the
+    /// program (--network none...).
+    /// </summary>
+    public static string RunThroughGate(string dataPath, string before, string after, params string[] options)
+    {
+        var output = new StringBuilder();
+        using (Process process = Start(dataPath, options))
+        {
+            process.StandardInput.AutoFlush = true;
+            process.ErrorDataReceived += (sender, e) => { lock (output) { output.AppendLine(e.Data); } };
+            process.BeginErrorReadLine();
+            process.StandardInput.Write(before + "show\n");
+            Match question = Regex.Match(ReadUntil(process, output, " = ?\""), "Prompt \"(\\d+) x (\\d+) = \\?\"");
+            foreach (char digit in (int.Parse(question.Groups[1].Value) * int.Parse(question.Groups[2].Value)).ToString())
+            {
+                process.StandardInput.Write("press Key" + digit + "\n");
+            }
+            process.StandardInput.Write(after + "quit\n");
+            process.StandardInput.Close();
+            string rest = process.StandardOutput.ReadToEnd();
+            process.WaitForExit();
+            lock (output) { output.Append(rest); }
+        }
+        return output.ToString();
+    }
+
+    static Process Start(string dataPath, params string[] options)
     {
         string player = typeof(GameHost).Assembly.Location;
         var info = new ProcessStartInfo("dotnet")
@@ -17,17 +61,29 @@ static class PlayerProcess
             RedirectStandardError = true,
             UseShellExecute = false,
         };
-        foreach (string arg in new[] { "exec", "--runtimeconfig", Path.ChangeExtension(player, ".runtimeconfig.json"), player, "--data", dataPath, "--seed", seed.ToString() })
+        foreach (string arg in new[] { "exec", "--runtimeconfig", Path.ChangeExtension(player, ".runtimeconfig.json"), player, "--data", dataPath }.Concat(options))
         {
             info.ArgumentList.Add(arg);
         }
-        using (Process process = Process.Start(info))
+        return Process.Start(info);
+    }
+
+    // The output line that holds the text, read as the program prints it (the run fails after a minute without it).
+    static string ReadUntil(Process process, StringBuilder output, string text)
+    {
+        while (true)
         {
-            process.StandardInput.Write(commands);
-            process.StandardInput.Close();
-            string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
-            process.WaitForExit();
-            return output;
+            Task<string> read = process.StandardOutput.ReadLineAsync();
+            if (!read.Wait(TimeSpan.FromMinutes(1)) || read.Result == null)
+            {
+                process.Kill();
+                throw new Exception("no line with " + text + " in:\n" + output);
+            }
+            lock (output) { output.AppendLine(read.Result); }
+            if (read.Result.Contains(text))
+            {
+                return read.Result;
+            }
         }
     }
 

@@ -31,7 +31,7 @@ static class SettingsBuild
             "m_VoiceoversToggle", Add<Toggle>(Go("Voiceovers", root, 100f, 100f)), "m_AdvertisementsToggle", Add<Toggle>(Go("Ads", root, 300f, 100f)),
             "m_ResetButton", Button<UIButton>("Reset", root, -300f, -200f));
         Button<EULAButton>("EULA", root, -100f, -200f);
-        Button<ActionUIButton>("Store", root, 100f, -200f, "m_ActionKey", "GO_TO_STORE");
+        Button<ActionUIButton>("StoreButton", root, 100f, -200f, "m_ActionKey", "GO_TO_STORE");
         Button<ActionUIButton>("Close", root, 850f, 450f, "m_ActionKey", "CLOSE");
     }
 
