@@ -6,7 +6,7 @@ namespace TelraTia.Initialization
 {
 	/// <summary>
 	/// The game's start: after the first scene has loaded, the asset at Resources "GameInitializer"
-	/// runs its module initializers in order, then, once each has reported, InitializeGame.
+	/// runs its module initializers in order, then, once each has reported, InitializeGame and the launch telemetry.
 	/// </summary>
 	public abstract class GameInitializer : ScriptableObject
 	{
