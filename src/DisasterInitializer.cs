@@ -36,6 +36,11 @@ public class DisasterInitializer : GameInitializer
     StoreEventNotifications.PurchaseSucceededWithCrossPromo = null;
 
     SettingsConfiguration.ResetHandler = new ResetHandler(GameResetAndRestart);
+    UserPreferences.MobileDataEnabledKey = "MobileDataEnabled";
+    UserPreferences.MusicEnabledKey = "MusicEnabled";
+    UserPreferences.SoundEffectsEnabledKey = "SoundEffectsEnabled";
+    UserPreferences.VoiceoversEnabledKey = "VoiceoversEnabled";
+    UserPreferences.Load();
 
     // Setup the callbacks needed for the advertisement helper
     AdvertisementHelper.IsFreeLoopCompleted = IsFreeLoopCompleted;
