@@ -1,13 +1,56 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 
 /// <summary>
 /// Runs the start program in its own process, as a player starts the game: each run is a fresh boot.
 /// </summary>
 static class PlayerProcess
 {
-    public static string Run(string dataPath, string commands, int seed = 1)
+    public static string Run(string dataPath, string commands, int seed = 1, params string[] options)
+    {
+        using (Process process = Process.Start(Info(dataPath, seed, options)))
+        {
+            process.StandardInput.Write(commands);
+            process.StandardInput.Close();
+            string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
+            process.WaitForExit();
+            return output;
+        }
+    }
+
+    /// <summary>
+    /// Runs toGate, which opens a parental age gate, reads the gate's multiplication from the screen, answers it and
+    /// runs the rest: what the program printed.
+    /// </summary>
+    public static string RunPastGate(string dataPath, string toGate, string rest, params string[] options)
+    {
+        var output = new StringBuilder();
+        using (Process player = Process.Start(Info(dataPath, 1, options)))
+        {
+            player.StandardInput.AutoFlush = true;
+            player.ErrorDataReceived += (sender, e) => { lock (output) { output.AppendLine(e.Data); } };
+            player.BeginErrorReadLine();
+            player.StandardInput.Write(toGate + "show\n");
+            Match question = Regex.Match(ReadUntil(player, output, " = ?\""), "Prompt \"(\\d+) x (\\d+) = \\?\"");
+            foreach (char digit in (int.Parse(question.Groups[1].Value) * int.Parse(question.Groups[2].Value)).ToString())
+            {
+                player.StandardInput.Write("press Key" + digit + "\n");
+            }
+            player.StandardInput.Write(rest);
+            player.StandardInput.Close();
+            string tail = player.StandardOutput.ReadToEnd();
+            player.WaitForExit();
+            lock (output) { output.Append(tail); }
+        }
+        return output.ToString();
+    }
+
+    static ProcessStartInfo Info(string dataPath, int seed, string[] options)
     {
         string player = typeof(GameHost).Assembly.Location;
         var info = new ProcessStartInfo("dotnet")
@@ -17,17 +60,29 @@ static class PlayerProcess
             RedirectStandardError = true,
             UseShellExecute = false,
         };
-        foreach (string arg in new[] { "exec", "--runtimeconfig", Path.ChangeExtension(player, ".runtimeconfig.json"), player, "--data", dataPath, "--seed", seed.ToString() })
+        foreach (string arg in new[] { "exec", "--runtimeconfig", Path.ChangeExtension(player, ".runtimeconfig.json"), player, "--data", dataPath, "--seed", seed.ToString() }.Concat(options))
         {
             info.ArgumentList.Add(arg);
         }
-        using (Process process = Process.Start(info))
+        return info;
+    }
+
+    // The output line that holds the text, read as the program prints it (the run fails after a minute without it).
+    static string ReadUntil(Process process, StringBuilder output, string text)
+    {
+        while (true)
         {
-            process.StandardInput.Write(commands);
-            process.StandardInput.Close();
-            string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
-            process.WaitForExit();
-            return output;
+            Task<string> read = process.StandardOutput.ReadLineAsync();
+            if (!read.Wait(TimeSpan.FromMinutes(1)) || read.Result == null)
+            {
+                process.Kill();
+                throw new Exception("no line with " + text + " in:\n" + output);
+            }
+            lock (output) { output.AppendLine(read.Result); }
+            if (read.Result.Contains(text))
+            {
+                return read.Result;
+            }
         }
     }
 

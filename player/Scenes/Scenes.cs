@@ -28,6 +28,7 @@ public static partial class Scenes
         RegisterLaserPrefabs();
         RegisterNitroPrefabs();
         RegisterZalvimexPrefabs();
+        RegisterMoreAppsScenes();
     }
 
     static partial void RegisterStartScenes();
@@ -61,4 +62,6 @@ public static partial class Scenes
     static partial void RegisterNitroPrefabs();
 
     static partial void RegisterZalvimexPrefabs();
+
+    static partial void RegisterMoreAppsScenes();
 }
