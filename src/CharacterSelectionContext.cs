@@ -311,7 +311,7 @@ public class CharacterSelectionContext : Context
 			CodyController.Instance.Stop(false);
 
 			Dictionary<string, object> lData = new Dictionary<string, object>();
-			lData.Add("StorePack", characterButton.BotName);
+			lData.Add("Item", characterButton.BotType.ToString());
 
 			FlowManager.Instance.TriggerAction("GO_TO_STORE", lData, null, LoadSceneMode.Single);
 		}

@@ -147,7 +147,7 @@ public class CustomStoreView : StoreView
 
         if (parameters.ContainsKey("Item"))
         {
-            m_StoreItemSelected = parameters["Item"] as string;
+            m_StoreItemSelected = m_CurrentScreenPack = parameters["Item"] as string;
         }
         else
         {

@@ -28,7 +28,7 @@ public class LandanoCommonDeepLinkHandler : TelraTia.Utilities.DeepLinks.IDeepLi
     }
     
     const string GO_TO_STORE_ACTION = "GO_TO_STORE";
-    const string PACK_NAME_KEY = "PACK_NAME";
+    const string PACK_NAME_KEY = "Item";
     const string URL_FORMAT = "{0}://{1}";
     const char SLASH = '/';
     static readonly char[] SPLIT_CHARS = new char[]{SLASH};
@@ -162,8 +162,7 @@ public class LandanoCommonDeepLinkHandler : TelraTia.Utilities.DeepLinks.IDeepLi
     {
         Dictionary<string, object> actionParameters = new Dictionary<string, object>();
         actionParameters.Add(PACK_NAME_KEY, pack);
-        // The pack goes in under PACK_NAME, and unlike TriggerAction this action name is not
-        // upper-cased.
+        // Unlike TriggerAction, this action name is not upper-cased.
         SingletonComponent<FlowManager>.Instance.TriggerAction(GO_TO_STORE_ACTION, actionParameters, null, LoadSceneMode.Additive);
     }
     

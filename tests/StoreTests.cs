@@ -2,8 +2,8 @@ using Xunit;
 
 /// <summary>
 /// The store, from the start program's start: a player past the first two missions (the save says so) sees the paid
-/// bots locked in character selection; a tap on one opens the store, buy opens the parental age gate, and only a
-/// passed gate sends the purchase to the billing stand-in, which answers unpaid. The gate's question is random, so
+/// bots locked in character selection; a tap on one opens the store on that bot's pack, buy opens the parental age
+/// gate, and only a passed gate sends the purchase of that pack to the billing stand-in, which answers unpaid. The gate's question is random, so
 /// the passing test reads it from the screen and answers it in the same run.
 /// </summary>
 public class StoreTests
@@ -13,7 +13,7 @@ public class StoreTests
     // The VOLCANO button stands at world (-600, 100); Boulder is a paid bot.
     const string TO_GATE = "wait 12\ntap 360 640\nwait 4\npress Boulder\nwait 5\npress Buy\nwait 2\n";
     const string TO_STORE = "[Flow] action GO_TO_STORE: CHARACTER_SELECTION -> STORE";
-    const string PURCHASE = "Purchasing stand-in: purchase of UNLOCK_ALL";
+    const string PURCHASE = "Purchasing stand-in: purchase of ";
 
     [Fact]
     public void APassedAgeGateSendsThePurchaseToTheBillingWhichDeclinesItAndTheBotStaysLocked()
@@ -21,10 +21,19 @@ public class StoreTests
         string text = PlayerProcess.RunPastGate(SavedPlayer(), TO_GATE, "wait 2\npress Back\nwait 4\npress Boulder\nwait 3\nquit\n");
 
         Assert.Contains("[Flow] action SUCCESS: AGE_GATE_POPUP -> STORE", text);
-        Assert.Contains(PURCHASE + " failed: unpaid", text);
+        Assert.Contains(PURCHASE + "BOULDER failed: unpaid", text);
         Assert.Contains("[Flow] action GO_TO_CHARACTER_SELECTION: STORE -> CHARACTER_SELECTION", text);
         // Still locked: its portrait leads to the store again.
         Assert.NotEqual(text.IndexOf(TO_STORE), text.LastIndexOf(TO_STORE));
+    }
+
+    [Fact]
+    public void ALinkOpensTheStoreOnItsPack()
+    {
+        string text = PlayerProcess.RunPastGate(PlayerProcess.NewDataFolder(), "wait 12\nlink landano://OpenStoreToPack/HEATWAVE\nwait 8\npress Buy\nwait 2\n", "wait 2\nquit\n");
+
+        Assert.Contains("[Flow] action GO_TO_STORE: MAIN_MENU -> STORE", text);
+        Assert.Contains(PURCHASE + "HEATWAVE failed: unpaid", text);
     }
 
     [Fact]
