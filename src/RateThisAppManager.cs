@@ -1,3 +1,4 @@
+using TelraTia.BelnoTra.Views.Dialogs;
 using UnityEngine;
 
 /// <summary>
@@ -9,10 +10,14 @@ public class RateThisAppManager : SingletonComponent<RateThisAppManager>
 	private const string RATED_KEY = "RateThisApp_Rated";
 	private const string PROMPT_ACTION = "GO_TO_RATE_THIS_APP";
 	private const string STORE_PAGE_URL = "market://details?id=";
+	private const string CLOSE_ACTION = "CLOSE";
+	private const string MESSAGE_TEXT = "RATE_THIS_APP_MSG";
+	private const string RATE_BUTTON_TEXT = "RATE_THIS_APP_BUTTON_MSG";
+	private const string CANCEL_BUTTON_TEXT = "CANCEL_BUTTON_MSG";
 
 	/// <summary>
-	/// True when the prompt opens; it is a view over the current one, which regains focus when
-	/// the prompt closes.
+	/// True when the prompt opens; it is a dialog over the current view, which regains focus when
+	/// the prompt closes. Rate closes it and opens the store page; cancel only closes it.
 	/// </summary>
 	public bool TriggerPopup()
 	{
@@ -20,7 +25,22 @@ public class RateThisAppManager : SingletonComponent<RateThisAppManager>
 		{
 			return false;
 		}
-		return SingletonComponent<FlowManager>.Instance.TriggerAction(PROMPT_ACTION);
+		DialogBuilder dialogBuilder = new DialogBuilder();
+		dialogBuilder.FlowAction = PROMPT_ACTION;
+		dialogBuilder.IsLocalized = true;
+		dialogBuilder.MessageText = MESSAGE_TEXT;
+		dialogBuilder.ConfirmButtonText = RATE_BUTTON_TEXT;
+		dialogBuilder.CancelButtonText = CANCEL_BUTTON_TEXT;
+		dialogBuilder.Confirmed += Close;
+		dialogBuilder.Confirmed += HandleRateItPressed;
+		dialogBuilder.Cancelled += Close;
+		dialogBuilder.ShowDialog();
+		return true;
+	}
+
+	private static void Close()
+	{
+		SingletonComponent<FlowManager>.Instance.TriggerAction(CLOSE_ACTION);
 	}
 
 	public void HandleRateItPressed()

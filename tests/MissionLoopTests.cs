@@ -18,6 +18,8 @@ public class MissionLoopTests
     const string DROP_FIRST = "drag 960 540 360 540 1\nwait 6\n";
     const string CARRY_SECOND = "drag 360 540 1360 540 1\nwait 5\ndrag 1360 540 360 540 1\nwait 10\n";
     const string TO_LIFT = CHOOSE + EQUIP_AND_PLAY + PICK_LIFT + TRANSFORM;
+    // The whole mission, to the hazard map's return to the disaster map.
+    internal const string FIRST_MISSION = TO_LIFT + LIFT_FIRST + DROP_FIRST + CARRY_SECOND;
 
     [Fact]
     public void ChoosingTheDisasterOpensCharacterSelectionWithBladesOnly()
@@ -85,7 +87,7 @@ public class MissionLoopTests
     {
         string data = PlayerProcess.NewDataFolder();
 
-        string output = PlayerProcess.Run(data, TO_LIFT + LIFT_FIRST + DROP_FIRST + CARRY_SECOND + "wait 10\nquit\n");
+        string output = PlayerProcess.Run(data, FIRST_MISSION + "wait 10\nquit\n");
         Assert.Contains("[Flow] action GO_TO_HAZARD_MAP: MINI_GAME -> HAZARD_MAP", output);
         Assert.Contains("[Amplitude] logEvent Disaster.Completed {Disaster: Avalanche", output);
         Assert.Contains("[Flow] action GO_TO_MAIN_MENU: HAZARD_MAP -> MAIN_MENU", output);
