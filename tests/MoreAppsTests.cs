@@ -27,6 +27,21 @@ public class MoreAppsTests
     }
 
     [Fact]
+    public void ANextStartTakesTheImagesThatTheServerDidNotChangeFromTheCache()
+    {
+        using (var server = new LoopbackServer(LoopbackServer.MoreAppsImages()))
+        {
+            string data = PlayerProcess.NewDataFolder();
+            PlayerProcess.Run(data, "wait 12\nquit\n", 1, "--server", server.Url);
+            server.Requests.Clear();
+
+            Assert.Contains(BUTTON, PlayerProcess.Run(data, "wait 12\nshow\nquit\n", 1, "--server", server.Url));
+            Assert.Contains("HEAD /CachedMoreApps/MainMenu/app1/button.png", server.Requests);
+            Assert.DoesNotContain("GET /CachedMoreApps/MainMenu/app1/button.png", server.Requests);
+        }
+    }
+
+    [Fact]
     public void OfflineWithoutAServerOrOnADownloadErrorTheButtonStaysHidden()
     {
         using (var server = new LoopbackServer(LoopbackServer.MoreAppsImages()))
