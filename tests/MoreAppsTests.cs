@@ -3,8 +3,7 @@ using Xunit;
 
 /// <summary>
 /// More Apps on the disaster map: the button's images come from the image server (the program's --server, a
-/// loopback server here); a tap asks the parental gate, and a passed gate opens the web view on the English page
-/// with the game paused and muted until it closes.
+/// loopback server here); a tap asks the parental gate, and a passed gate opens the web view on the English page.
 /// </summary>
 public class MoreAppsTests
 {
