@@ -11,9 +11,9 @@ using System.Threading.Tasks;
 /// </summary>
 static class PlayerProcess
 {
-    public static string Run(string dataPath, string commands, int seed = 1)
+    public static string Run(string dataPath, string commands, int seed = 1, params string[] options)
     {
-        using (Process process = Start(dataPath, "--seed", seed.ToString()))
+        using (Process process = Start(dataPath, new[] { "--seed", seed.ToString() }.Concat(options).ToArray()))
         {
             process.StandardInput.Write(commands);
             process.StandardInput.Close();

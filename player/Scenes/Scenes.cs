@@ -29,6 +29,7 @@ public static partial class Scenes
         RegisterNitroPrefabs();
         RegisterZalvimexPrefabs();
         RegisterSettingsScenes();
+        RegisterMoreAppsScenes();
     }
 
     static partial void RegisterStartScenes();
@@ -64,4 +65,5 @@ public static partial class Scenes
     static partial void RegisterZalvimexPrefabs();
 
     static partial void RegisterSettingsScenes();
+    static partial void RegisterMoreAppsScenes();
 }
