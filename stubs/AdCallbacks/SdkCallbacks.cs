@@ -1,10 +1,15 @@
-// Stand-in helper for the SDK stand-ins: raises their callbacks on a later frame, as the SDKs do from their native side.
+// Stand-in helper for the SDK stand-ins: raises their callbacks on a later frame, as the SDKs do from their native side, and puts a
+// shown ad on the screen as an object with a button named for its network ("<Network>Ad"): a press on it is the player's click; it
+// closes by itself after AD_FRAMES, as a video ad ends.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 internal sealed class SdkCallbacks : MonoBehaviour
 {
+	const int AD_FRAMES = 150;
+
 	static SdkCallbacks s_Pump;
 	readonly List<KeyValuePair<int, Action>> m_Queue = new List<KeyValuePair<int, Action>>();
 	int m_Frame;
@@ -24,6 +29,34 @@ internal sealed class SdkCallbacks : MonoBehaviour
 	public static void Log(string sdk, string text)
 	{
 		Debug.Log("[" + sdk + "] " + text);
+	}
+
+	/// <summary>
+	/// Shows the ad; returns the action that closes it (once: onClosed runs on the first close only).
+	/// </summary>
+	public static Action ShowAd(string sdk, string ad, Action onClick, Action onClosed)
+	{
+		var go = new GameObject(sdk + "Ad");
+		DontDestroyOnLoad(go);
+		go.AddComponent<Text>().text = sdk + " " + ad;
+		go.AddComponent<Button>().onClick.AddListener(() =>
+		{
+			Log(sdk, "clicked " + ad);
+			onClick();
+		});
+		Log(sdk, "showing " + ad);
+		Action close = () =>
+		{
+			if (go != null)
+			{
+				Destroy(go);
+				go = null;
+				Log(sdk, "closed " + ad);
+				onClosed();
+			}
+		};
+		Later(AD_FRAMES, close);
+		return close;
 	}
 
 	void Update()

@@ -1,11 +1,10 @@
 // Stand-in for the AppLovin SDK: keeps the loaded zones, prints each call and sends the SDK's event strings to the listener object on later frames (no network).
+// A shown ad is on the screen (AppLovinAd); a click on it sends CLICKED.
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class AppLovin
 {
-	const int ShowFrames = 3;
-
 	static readonly HashSet<string> s_Interstitials = new HashSet<string>();
 	static readonly HashSet<string> s_Rewarded = new HashSet<string>();
 	static string s_SdkKey, s_Listener;
@@ -28,8 +27,6 @@ public static class AppLovin
 
 	public static bool HasPreloadedInterstitial(string zoneId) { return s_Interstitials.Contains(zoneId ?? ""); }
 
-	public static bool IsPreloadedInterstitialVideo() { return s_Interstitials.Count > 0; }
-
 	public static bool IsIncentInterstitialReady(string zoneId) { return s_Rewarded.Contains(zoneId ?? ""); }
 
 	public static void PreloadInterstitial(string zoneId)
@@ -50,8 +47,11 @@ public static class AppLovin
 	{
 		SdkCallbacks.Log("AppLovin", "ShowInterstitial " + zoneId);
 		s_Interstitials.Remove(zoneId ?? "");
-		SdkCallbacks.Later(1, () => Send("DISPLAYEDINTER"));
-		SdkCallbacks.Later(1 + ShowFrames, () => Send("HIDDENINTER"));
+		SdkCallbacks.Later(1, () =>
+		{
+			Send("DISPLAYEDINTER");
+			SdkCallbacks.ShowAd("AppLovin", "interstitial " + zoneId, () => Send("CLICKED"), () => Send("HIDDENINTER"));
+		});
 	}
 
 	public static void ShowRewardedInterstitial() { ShowRewardedInterstitialForZoneId(null); }
@@ -60,9 +60,15 @@ public static class AppLovin
 	{
 		SdkCallbacks.Log("AppLovin", "ShowRewardedInterstitial " + zoneId);
 		s_Rewarded.Remove(zoneId ?? "");
-		SdkCallbacks.Later(1, () => Send("DISPLAYEDREWARDED"));
-		SdkCallbacks.Later(1 + ShowFrames, () => Send("REWARDAPPROVED"));
-		SdkCallbacks.Later(1 + ShowFrames, () => Send("HIDDENREWARDED"));
+		SdkCallbacks.Later(1, () =>
+		{
+			Send("DISPLAYEDREWARDED");
+			SdkCallbacks.ShowAd("AppLovin", "rewarded " + zoneId, () => Send("CLICKED"), () =>
+			{
+				Send("REWARDAPPROVED");
+				Send("HIDDENREWARDED");
+			});
+		});
 	}
 
 	static void Send(string appLovinEvent)

@@ -1,4 +1,6 @@
 // Stand-in for the Chartboost SDK: keeps the cached locations, prints each call and raises the delegates on later frames (no network).
+// A shown ad is on the screen (ChartboostAd); a click on it is held: didPauseClickForConfirmation, then on didPassAgeGate(true) the
+// click goes through (didClickInterstitial, the ad's link opens, the ad is dismissed); a failed gate drops it and the ad plays on.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -38,11 +40,10 @@ namespace ChartboostSDK
 
 	public class Chartboost : MonoBehaviour
 	{
-		const int ShowFrames = 3;
-
 		static readonly HashSet<string> s_Interstitials = new HashSet<string>();
 		static readonly HashSet<string> s_RewardedVideos = new HashSet<string>();
 		static bool s_AutoCache = true;
+		static Action s_PausedClick;
 
 		public static event Action<bool> didInitialize;
 		public static event Action<CBLocation> didCacheInterstitial, didClickInterstitial, didCloseInterstitial, didDismissInterstitial;
@@ -72,6 +73,11 @@ namespace ChartboostSDK
 		public static void didPassAgeGate(bool pass)
 		{
 			SdkCallbacks.Log("Chartboost", "didPassAgeGate " + pass);
+			if (pass && s_PausedClick != null)
+			{
+				s_PausedClick();
+			}
+			s_PausedClick = null;
 		}
 
 		public static bool hasInterstitial(CBLocation location) { return s_Interstitials.Contains(location.ToString()); }
@@ -96,17 +102,10 @@ namespace ChartboostSDK
 			SdkCallbacks.Later(1, () =>
 			{
 				s_Interstitials.Remove(location.ToString());
-				if (shouldDisplayInterstitial != null && !shouldDisplayInterstitial(location))
+				if (shouldDisplayInterstitial == null || shouldDisplayInterstitial(location))
 				{
-					return;
+					ShowAd("interstitial", location, false);
 				}
-				SdkCallbacks.Log("Chartboost", "interstitial displayed " + location);
-				SdkCallbacks.Later(ShowFrames, () =>
-				{
-					SdkCallbacks.Log("Chartboost", "interstitial closed " + location);
-					Raise(didCloseInterstitial, location);
-					Raise(didDismissInterstitial, location);
-				});
 			});
 		}
 
@@ -116,18 +115,35 @@ namespace ChartboostSDK
 			SdkCallbacks.Later(1, () =>
 			{
 				s_RewardedVideos.Remove(location.ToString());
-				if (shouldDisplayRewardedVideo != null && !shouldDisplayRewardedVideo(location))
+				if (shouldDisplayRewardedVideo == null || shouldDisplayRewardedVideo(location))
 				{
-					return;
+					ShowAd("rewarded video", location, true);
 				}
-				SdkCallbacks.Log("Chartboost", "rewarded video displayed " + location);
-				SdkCallbacks.Later(ShowFrames, () =>
+			});
+		}
+
+		static void ShowAd(string kind, CBLocation location, bool rewarded)
+		{
+			bool clicked = false;
+			Action close = null;
+			close = SdkCallbacks.ShowAd("Chartboost", kind + " " + location, () =>
+			{
+				s_PausedClick = () =>
 				{
-					SdkCallbacks.Log("Chartboost", "rewarded video completed and closed " + location);
-					if (didCompleteRewardedVideo != null) didCompleteRewardedVideo(location, 1);
-					Raise(didCloseRewardedVideo, location);
-					Raise(didDismissRewardedVideo, location);
-				});
+					Raise(rewarded ? didClickRewardedVideo : didClickInterstitial, location);
+					SdkCallbacks.Log("Chartboost", "opens the link of the " + kind + " " + location);
+					clicked = true;
+					close();
+				};
+				if (didPauseClickForConfirmation != null) didPauseClickForConfirmation();
+			}, () =>
+			{
+				if (!clicked)
+				{
+					if (rewarded && didCompleteRewardedVideo != null) didCompleteRewardedVideo(location, 1);
+					Raise(rewarded ? didCloseRewardedVideo : didCloseInterstitial, location);
+				}
+				Raise(rewarded ? didDismissRewardedVideo : didDismissInterstitial, location);
 			});
 		}
 	}

@@ -1,4 +1,5 @@
 // Stand-in for the Vungle SDK: keeps the loaded placements, prints each call and raises the events on later frames (no network).
+// A shown ad is on the screen (VungleAd); a click on it is only printed.
 using System;
 using System.Collections.Generic;
 
@@ -9,8 +10,6 @@ public class AdFinishedEventArgs : EventArgs
 
 public static class Vungle
 {
-	const int ShowFrames = 3;
-
 	static readonly HashSet<string> s_Loaded = new HashSet<string>();
 	static string s_AppId;
 
@@ -47,11 +46,10 @@ public static class Vungle
 		{
 			if (OnPlayAdEvent != null) OnPlayAdEvent(placementId);
 			if (onAdStartedEvent != null) onAdStartedEvent(placementId);
-		});
-		SdkCallbacks.Later(1 + ShowFrames, () =>
-		{
-			SdkCallbacks.Log("Vungle", "ad finished " + placementId);
-			if (onAdFinishedEvent != null) onAdFinishedEvent(placementId, new AdFinishedEventArgs { IsCompletedView = true });
+			SdkCallbacks.ShowAd("Vungle", placementId, () => { }, () =>
+			{
+				if (onAdFinishedEvent != null) onAdFinishedEvent(placementId, new AdFinishedEventArgs { IsCompletedView = true });
+			});
 		});
 	}
 

@@ -49,7 +49,7 @@ namespace Landano.AppLovin
             if (string.IsNullOrEmpty(adUnit))
                 adUnit = null;
 
-            return global::AppLovin.IsPreloadedInterstitialVideo();
+            return global::AppLovin.HasPreloadedInterstitial(adUnit);
         }
 
         protected override void CreateInstance()

@@ -214,6 +214,7 @@ namespace Landano.Chartboost
             {
                 m_ChartboostInstance = new GameObject("Chartboost");
                 m_ChartboostInstance.AddComponent<ChartboostSDK.Chartboost>();
+                m_ChartboostInstance.AddComponent<ChartboostAgeGate>();
             }
         }
 

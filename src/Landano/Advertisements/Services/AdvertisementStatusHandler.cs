@@ -39,12 +39,15 @@ namespace Landano.Advertisements.Services
                 {
                     if(servicesToCheck.Contains(service.ServiceName) == false)
                     {
-                        break;
+                        continue;
                     }
                 }
 
                 didShow = CheckIfLocationWasServed(location, service);
-                break;
+                if (didShow)
+                {
+                    break;
+                }
             }
 
             return didShow;

@@ -12,6 +12,12 @@ namespace Landano.Advertisements.Swrve
             RegisterService<SwrveWrapper>(MODULE_KEY);
         }
         
+        protected override void CreateInstance()
+        {
+            m_CurrentAdHandler = GetHandlerInstance<SwrveAdHandler>();
+            base.CreateInstance();
+        }
+
         protected override DynamicConfiguration GetWrapperConfiguration()
         {
             return DynamicConfiguration.Create<SwrveAdConfiguration>();
