@@ -1,6 +1,11 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Xunit;
 
 /// <summary>
 /// Runs the start program in its own process, as a player starts the game: each run is a fresh boot.
@@ -29,6 +34,68 @@ static class PlayerProcess
             process.WaitForExit();
             return output;
         }
+    }
+
+    /// <summary>
+    /// Starts the program to take commands as a test reads what it prints (ReadUntil), for answers that depend on the screen;
+    /// Finish sends the last commands and returns all it printed.
+    /// </summary>
+    public static Process Start(string dataPath, StringBuilder output)
+    {
+        string player = typeof(GameHost).Assembly.Location;
+        var info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
+        foreach (string arg in new[] { "exec", "--runtimeconfig", Path.ChangeExtension(player, ".runtimeconfig.json"), player, "--data", dataPath })
+        {
+            info.ArgumentList.Add(arg);
+        }
+        Process process = Process.Start(info);
+        process.StandardInput.AutoFlush = true;
+        process.ErrorDataReceived += (sender, e) => { lock (output) { output.AppendLine(e.Data); } };
+        process.BeginErrorReadLine();
+        return process;
+    }
+
+    // The output line that holds the text, read as the program prints it (the run fails after a minute without it).
+    public static string ReadUntil(Process process, StringBuilder output, string text)
+    {
+        while (true)
+        {
+            Task<string> read = process.StandardOutput.ReadLineAsync();
+            if (!read.Wait(TimeSpan.FromMinutes(1)) || read.Result == null)
+            {
+                process.Kill();
+                throw new Exception("no line with " + text + " in:\n" + output);
+            }
+            lock (output) { output.AppendLine(read.Result); }
+            if (read.Result.Contains(text))
+            {
+                return read.Result;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Reads the parental age gate's question from the screen and types its answer (the question is random).
+    /// </summary>
+    public static void AnswerAgeGate(Process process, StringBuilder output)
+    {
+        process.StandardInput.Write("show\n");
+        Match question = Regex.Match(ReadUntil(process, output, " = ?\""), "Prompt \"(\\d+) x (\\d+) = \\?\"");
+        Assert.True(question.Success);
+        foreach (char digit in (int.Parse(question.Groups[1].Value) * int.Parse(question.Groups[2].Value)).ToString())
+        {
+            process.StandardInput.Write("press Key" + digit + "\n");
+        }
+    }
+
+    public static string Finish(Process process, StringBuilder output, string commands)
+    {
+        process.StandardInput.Write(commands);
+        process.StandardInput.Close();
+        string rest = process.StandardOutput.ReadToEnd();
+        process.WaitForExit();
+        process.Dispose();
+        return output.Append(rest).ToString();
     }
 
     public static string NewDataFolder()

@@ -1,9 +1,5 @@
-using System;
 using System.Diagnostics;
-using System.IO;
 using System.Text;
-using System.Text.RegularExpressions;
-using System.Threading.Tasks;
 using Xunit;
 
 /// <summary>
@@ -25,23 +21,10 @@ public class StoreTests
     public void APassedAgeGateSendsThePurchaseToTheBillingWhichDeclinesItAndTheBotStaysLocked()
     {
         var output = new StringBuilder();
-        using (Process player = Start(SavedPlayer(), output))
-        {
-            player.StandardInput.Write(TO_GATE + "show\n");
-            Match question = Regex.Match(ReadUntil(player, output, " = ?\""), "Prompt \"(\\d+) x (\\d+) = \\?\"");
-            Assert.True(question.Success);
-            string answer = (int.Parse(question.Groups[1].Value) * int.Parse(question.Groups[2].Value)).ToString();
-            foreach (char digit in answer)
-            {
-                player.StandardInput.Write("press Key" + digit + "\n");
-            }
-            player.StandardInput.Write("wait 2\npress Back\nwait 4\npress Boulder\nwait 3\nquit\n");
-            player.StandardInput.Close();
-            string rest = player.StandardOutput.ReadToEnd();
-            player.WaitForExit();
-            output.Append(rest);
-        }
-        string text = output.ToString();
+        Process player = PlayerProcess.Start(SavedPlayer(), output);
+        player.StandardInput.Write(TO_GATE);
+        PlayerProcess.AnswerAgeGate(player, output);
+        string text = PlayerProcess.Finish(player, output, "wait 2\npress Back\nwait 4\npress Boulder\nwait 3\nquit\n");
 
         Assert.Contains("[Flow] action SUCCESS: AGE_GATE_POPUP -> STORE", text);
         Assert.Contains(PURCHASE + " failed: unpaid", text);
@@ -65,39 +48,5 @@ public class StoreTests
     {
         string data = PlayerProcess.NewDataFolder(SAVE);
         return data;
-    }
-
-    static Process Start(string dataPath, StringBuilder output)
-    {
-        string player = typeof(GameHost).Assembly.Location;
-        var info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
-        foreach (string arg in new[] { "exec", "--runtimeconfig", Path.ChangeExtension(player, ".runtimeconfig.json"), player, "--data", dataPath })
-        {
-            info.ArgumentList.Add(arg);
-        }
-        Process process = Process.Start(info);
-        process.StandardInput.AutoFlush = true;
-        process.ErrorDataReceived += (sender, e) => { lock (output) { output.AppendLine(e.Data); } };
-        process.BeginErrorReadLine();
-        return process;
-    }
-
-    // The output line that holds the text, read as the program prints it (the run fails after a minute without it).
-    static string ReadUntil(Process process, StringBuilder output, string text)
-    {
-        while (true)
-        {
-            Task<string> read = process.StandardOutput.ReadLineAsync();
-            if (!read.Wait(TimeSpan.FromMinutes(1)) || read.Result == null)
-            {
-                process.Kill();
-                throw new Exception("no line with " + text + " in:\n" + output);
-            }
-            lock (output) { output.AppendLine(read.Result); }
-            if (read.Result.Contains(text))
-            {
-                return read.Result;
-            }
-        }
     }
 }
