@@ -13,6 +13,7 @@ public static partial class Scenes
         SceneManager.RegisterScene(GameHost.FIRST_SCENE, () => new GameObject("FlowManager", typeof(FlowManager)));
         Resources.RegisterPrefab("Prefabs/Cameras/BlackCamera", () => new GameObject("BlackCamera", typeof(Camera)));
         RegisterStartScenes();
+        RegisterStartPathScenes();
         RegisterMissionScenes();
         RegisterHookPrefabs();
         RegisterRacePrefabs();
@@ -31,6 +32,8 @@ public static partial class Scenes
     }
 
     static partial void RegisterStartScenes();
+
+    static partial void RegisterStartPathScenes();
 
     static partial void RegisterMissionScenes();
 

@@ -93,7 +93,7 @@ static class StartBuild
             "m_CloseButton", DialogButton("Close", root, 400f, 250f), "m_Overlay", Go("Overlay", root));
     }
 
-    static BUIButton DialogButton(string name, GameObject parent, float x, float y = -200f)
+    public static BUIButton DialogButton(string name, GameObject parent, float x, float y = -200f)
     {
         BUIButton button = Add<BUIButton>(Go(name, parent, x, y));
         Add<BUIText>(Go("Text", button.gameObject));

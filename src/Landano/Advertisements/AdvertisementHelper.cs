@@ -175,12 +175,24 @@ namespace Landano.Advertisements
 				shown => OnAdvertisementFinished(location, shown));
 		}
 
+		/// <summary>
+		/// A service whose ad is already cached answers at once: it reports the cache success then,
+		/// as a service that caches one reports it when it arrives.
+		/// </summary>
 		public static void PreloadAdvertisement(string location)
 		{
 			if (CanAttempt(location))
 			{
 				int attempt = GetAttempts(location);
-				RequestFromServices(0, ServiceOrder(), (wrapper, callback) => wrapper.PreLoadAdvertisement(location, string.Empty, attempt, callback), null);
+				bool isRequesting = true;
+				RequestFromServices(0, ServiceOrder(), (wrapper, callback) => wrapper.PreLoadAdvertisement(location, string.Empty, attempt, callback), cached =>
+				{
+					if (cached && isRequesting)
+					{
+						CurrentProcessingAdService.Listener.SendServiceStatus(AdStatusListener.eAdvertisementServiceStatus.AD_CACHE_SUCCESS);
+					}
+				});
+				isRequesting = false;
 			}
 		}
 

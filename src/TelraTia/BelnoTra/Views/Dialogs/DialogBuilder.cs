@@ -45,7 +45,7 @@ namespace TelraTia.BelnoTra.Views.Dialogs
 		public Action Closed { get; set; }
 
 		/// <summary>
-		/// A button shows only when it has a text.
+		/// A button shows when it has a text or a handler.
 		/// </summary>
 		public void ShowDialog()
 		{
@@ -55,8 +55,8 @@ namespace TelraTia.BelnoTra.Views.Dialogs
 			parameters.Add(Keys.MESSAGE, MessageText);
 			parameters.Add(Keys.CANCEL_BUTTON, CancelButtonText);
 			parameters.Add(Keys.CONFIRM_BUTTON, ConfirmButtonText);
-			parameters.Add(Keys.IS_CANCEL_BUTTON_ENABLED, !string.IsNullOrEmpty(CancelButtonText));
-			parameters.Add(Keys.IS_CONFIRM_BUTTON_ENABLED, !string.IsNullOrEmpty(ConfirmButtonText));
+			parameters.Add(Keys.IS_CANCEL_BUTTON_ENABLED, !string.IsNullOrEmpty(CancelButtonText) || Cancelled != null);
+			parameters.Add(Keys.IS_CONFIRM_BUTTON_ENABLED, !string.IsNullOrEmpty(ConfirmButtonText) || Confirmed != null);
 			parameters.Add(Keys.IS_CLOSE_BUTTON_ACTIVE, IsCloseButtonActive);
 			parameters.Add(Keys.CANCELLED, Cancelled);
 			parameters.Add(Keys.CONFIRMED, Confirmed);
