@@ -17,7 +17,7 @@ public class BossTests
     {
         string data = PlayerProcess.NewDataFolder(FIRST_BOSS);
 
-        string output = PlayerProcess.Run(data, "wait 12\ntap 1560 640\nwait 1\npress Hazard1\nwait 5\npress Hazard1\nwait 6\nshow\npress Hazard1\nquit\n");
+        string output = PlayerProcess.Run(data, PlayerProcess.FIRST_START + "wait 12\ntap 1560 640\nwait 1\npress Hazard1\nwait 5\npress Hazard1\nwait 6\nshow\npress Hazard1\nquit\n");
         string[] marks = output.Split(NOT_YET);
 
         Assert.Equal("active missions: MORBOTS BF6 [LIFT RACE]", PlayerProcess.Line(output, "active missions:"));

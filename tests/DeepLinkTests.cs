@@ -7,7 +7,7 @@ public class DeepLinkTests
     [Fact]
     public void ALinkTriggersItsActionOnTheDisasterMap()
     {
-        string output = PlayerProcess.Run(PlayerProcess.NewDataFolder(), "wait 12\nlink landano://TriggerAction/go_to_character_selection\nwait 3\nquit\n");
+        string output = PlayerProcess.Run(PlayerProcess.NewDataFolder(), PlayerProcess.FIRST_START + "wait 12\nlink landano://TriggerAction/go_to_character_selection\nwait 3\nquit\n");
 
         Assert.Contains(TO_CHARACTER_SELECTION, output);
     }
@@ -15,7 +15,7 @@ public class DeepLinkTests
     [Fact]
     public void ALinkAskingForTheAgeGateWaitsForItAndAnUnknownLinkDoesNothing()
     {
-        string output = PlayerProcess.Run(PlayerProcess.NewDataFolder(), "wait 12\nlink landano://NoSuchLink\nlink landano://TriggerAction/go_to_character_selection/true\nwait 3\nquit\n");
+        string output = PlayerProcess.Run(PlayerProcess.NewDataFolder(), PlayerProcess.FIRST_START + "wait 12\nlink landano://NoSuchLink\nlink landano://TriggerAction/go_to_character_selection/true\nwait 3\nquit\n");
 
         Assert.Contains("[DeepLink] no handler takes landano://NoSuchLink", output);
         Assert.Contains("GO_TO_AGE_GATE_POPUP", output);

@@ -14,7 +14,7 @@ public class DigTests
         + "\\\"MissionType\\\":\\\"RescueBots.Progression.MissionData\\\",\\\"DisasterType\\\":\\\"VOLCANO\\\",\\\"MissionId\\\":\\\"M3\\\","
         + "\\\"Requirements\\\":[\\\"HOOK\\\",\\\"DIG\\\"]}]}\"}";
     // VOLCANO's button (world -600, 100), the team, the dig (Boulder's, the second hazard), a vehicle's slider, the intro.
-    const string TO_DIG = "wait 12\ntap 360 640\nwait 4\npress Blades\nwait 2\npress Boulder\nwait 2\npress Play\nwait 3\n"
+    const string TO_DIG = PlayerProcess.FIRST_START + "wait 12\ntap 360 640\nwait 4\npress Blades\nwait 2\npress Boulder\nwait 2\npress Play\nwait 3\n"
         + "press Hazard2\nwait 2\ndrag 1660 840 1660 240 0.5\nwait 10\n";
     const string GROUND = "/VOLCANO_DIG/Controller/Grid/Tile_";
     const string END = "/VOLCANO_DIG/Controller/Grid/Tile_EN(Clone)/Ground";

@@ -4,8 +4,9 @@ using Xunit;
 
 /// <summary>
 /// From the boot to the disaster map, each job run from the start program's start. The map opens about 2 s after
-/// the start (the static screen's time); on a first run it takes taps from about 11 s (intro, Cody's welcome,
-/// the disaster machine's reveal). Screen points are those of a 1920x1080 screen (world = screen - (960, 540)).
+/// the start (the static screen's time), on a first start once its screens are passed (PlayerProcess.FIRST_START);
+/// on a first run it takes taps about 9 s after it opens (intro, Cody's welcome, the disaster machine's reveal).
+/// Screen points are those of a 1920x1080 screen (world = screen - (960, 540)).
 /// </summary>
 public class FlowTests
 {
@@ -17,10 +18,10 @@ public class FlowTests
     [Fact]
     public void BootOpensTheStaticScreenThenTheDisasterMapWithAButtonPerActiveMission()
     {
-        string output = PlayerProcess.Run(PlayerProcess.NewDataFolder(), "wait 1\nshow\nwait 2\nshow\nquit\n");
+        string output = PlayerProcess.Run(PlayerProcess.NewDataFolder(), "wait 1\nshow\n" + PlayerProcess.FIRST_START + "wait 1\nshow\nquit\n");
 
         Assert.Equal("active missions: AVALANCHE M1 [LIFT]", PlayerProcess.Line(output, "active missions:"));
-        Assert.True(output.IndexOf("[Flow] view STATIC_SCREEN OPENED") < output.IndexOf("[Flow] action GO_TO_SPLASH_SCREEN: STATIC_SCREEN -> MAIN_MENU"));
+        Assert.True(output.IndexOf("[Flow] view STATIC_SCREEN OPENED") < output.IndexOf("[Flow] action GO_TO_SPLASH_SCREEN: STATIC_SCREEN -> SPLASH"));
         Assert.Contains("[Flow] view MAIN_MENU OPENED", output);
         string[] buttons = output.Split('\n').Where(line => line.StartsWith(MAP_BUTTONS) && line.Trim().EndsWith("]") && line.Count(c => c == '/') == 2).Select(line => line.Trim()).ToArray();
         Assert.Equal(new[] { "[DisasterMap/MainMenu/AVALANCHE]" }, buttons);
@@ -32,7 +33,7 @@ public class FlowTests
     {
         string data = PlayerProcess.NewDataFolder();
 
-        string output = PlayerProcess.Run(data, "wait 4\nshow\nwait 2\nquit\n");
+        string output = PlayerProcess.Run(data, PlayerProcess.FIRST_START + "wait 2\nshow\nwait 2\nquit\n");
 
         // The launch marketing waits for Cody's welcome (a 2 s line from about 2.4 s) to end.
         int shown = output.IndexOf(MAP_BUTTONS + "AVALANCHE]");
@@ -47,7 +48,7 @@ public class FlowTests
     {
         string data = PlayerProcess.NewDataFolder("{\"Disaster_FTUX_Active\": 1}");
 
-        string first = PlayerProcess.Run(data, "wait 3\nshow\npress Confirm\nwait 12\nquit\n");
+        string first = PlayerProcess.Run(data, PlayerProcess.FIRST_START + "wait 1\nshow\npress Confirm\nwait 12\nquit\n");
         Assert.Contains("DialogPrompt/Message \"Welcome back! Your rescue bots are waiting for you.\"", first);
         Assert.True(first.IndexOf(LAUNCH_MARKETING) > first.IndexOf("press Confirm: clicked"));
 
@@ -60,7 +61,7 @@ public class FlowTests
     [Fact]
     public void TappingTheDisasterOnceTheMapIsActiveLeadsToCharacterSelection()
     {
-        string output = PlayerProcess.Run(PlayerProcess.NewDataFolder(), "wait 4\n" + TAP_AVALANCHE + "show\nwait 8\n" + TAP_AVALANCHE + TAP_AVALANCHE + "wait 4\nquit\n");
+        string output = PlayerProcess.Run(PlayerProcess.NewDataFolder(), PlayerProcess.FIRST_START + "wait 2\n" + TAP_AVALANCHE + "show\nwait 8\n" + TAP_AVALANCHE + TAP_AVALANCHE + "wait 4\nquit\n");
 
         string action = "[Flow] action GO_TO_CHARACTER_SELECTION: MAIN_MENU -> CHARACTER_SELECTION";
         Assert.True(output.IndexOf(action) > output.IndexOf(MAP_BUTTONS + "AVALANCHE]"));

@@ -11,7 +11,7 @@ public class HookTests
         + "\\\"MissionType\\\":\\\"RescueBots.Progression.MissionData\\\",\\\"DisasterType\\\":\\\"VOLCANO\\\",\\\"MissionId\\\":\\\"M2\\\","
         + "\\\"Requirements\\\":[\\\"HOOK\\\",\\\"RACE\\\"]}]}\"}";
     // VOLCANO's button (world -600, 100), the team, the hook on the hazard map, the slider, and Blades' intro.
-    const string TO_HOOK = "wait 12\ntap 360 640\nwait 4\npress Blades\nwait 2\npress Chase\nwait 2\npress Play\nwait 3\n"
+    const string TO_HOOK = PlayerProcess.FIRST_START + "wait 12\ntap 360 640\nwait 4\npress Blades\nwait 2\npress Chase\nwait 2\npress Play\nwait 3\n"
         + "press Hazard1\nwait 2\ndrag 1660 240 1660 840 0.5\nwait 6\n";
     // The four flobsters crawl about world (200, -300), (500, 0), (200, 300) and (700, 300).
     const string CATCH_ALL = "tap 1160 240\nwait 2\ntap 1460 540\nwait 2\ntap 1160 840\nwait 2\ntap 1660 840\nwait 2\n";
@@ -38,7 +38,7 @@ public class HookTests
         }
         Assert.Contains("[Flow] action GO_TO_HAZARD_MAP: MINI_GAME -> HAZARD_MAP", output);
         Assert.Contains("press Hazard1: ignored", output);
-        Assert.DoesNotContain("GO_TO_MAIN_MENU", output);
+        Assert.DoesNotContain("GO_TO_MAIN_MENU: HAZARD_MAP", output);
     }
 
     [Fact]

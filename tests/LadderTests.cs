@@ -11,7 +11,7 @@ public class LadderTests
         + "\\\"MissionType\\\":\\\"RescueBots.Progression.MissionData\\\",\\\"DisasterType\\\":\\\"VOLCANO\\\",\\\"MissionId\\\":\\\"M3\\\","
         + "\\\"Requirements\\\":[\\\"LADDER\\\",\\\"HOOK\\\"]}]}\"}";
     // VOLCANO's button (world -600, 100), the team, the ladder on the hazard map, the slider, and the truck backing in.
-    const string TO_LADDER = "wait 12\ntap 360 640\nwait 4\npress Heatwave\nwait 2\npress Blades\nwait 2\npress Play\nwait 3\n"
+    const string TO_LADDER = PlayerProcess.FIRST_START + "wait 12\ntap 360 640\nwait 4\npress Heatwave\nwait 2\npress Blades\nwait 2\npress Play\nwait 3\n"
         + "press Hazard1\nwait 2\ndrag 1660 840 1660 240 0.5\nwait 8\n";
     // The finger held for 3 s, ending on a window: the ladder reaches it before the release. The humans wait at world
     // (-100, 100), (300, -100) and (600, 100).
@@ -45,7 +45,7 @@ public class LadderTests
         Assert.DoesNotContain(LEVEL + "Humans/Anchor", screens[3]);
         Assert.Contains("[Flow] action GO_TO_HAZARD_MAP: MINI_GAME -> HAZARD_MAP", output);
         Assert.Contains("press Hazard1: ignored", output);
-        Assert.DoesNotContain("GO_TO_MAIN_MENU", output);
+        Assert.DoesNotContain("GO_TO_MAIN_MENU: HAZARD_MAP", output);
     }
 
     [Fact]

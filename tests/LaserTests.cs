@@ -14,7 +14,7 @@ public class LaserTests
     const string HOLD_ABOVE = "drag 960 1000 961 1000 5\ndrag 960 1000 961 1000 5\ndrag 960 1000 961 1000 5\n"
         + "drag 960 1000 961 1000 5\ndrag 960 1000 961 1000 5\ndrag 960 1000 961 1000 5\n";
     // The boss's button, the video and the roll-out; the laser is the first hazard; a bot's slider goes from bottom to top.
-    const string TO_LASER = "wait 12\ntap 1560 640\nwait 12\npress Hazard1\nwait 2\ndrag 1660 240 1660 840 0.5\nwait 4\n";
+    const string TO_LASER = PlayerProcess.FIRST_START + "wait 12\ntap 1560 640\nwait 12\npress Hazard1\nwait 2\ndrag 1660 240 1660 840 0.5\nwait 4\n";
     const string LIT = "MORBOTS_LASER/ProgressionBar/Objective";
 
     static string Play(string commands, params string[] paid)

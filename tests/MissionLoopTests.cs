@@ -9,7 +9,7 @@ using Xunit;
 public class MissionLoopTests
 {
     // The new player's first mission is AVALANCHE's lift: tap its button (world 300, 100) once the map takes taps.
-    const string CHOOSE = "wait 12\ntap 1260 640\nwait 4\n";
+    const string CHOOSE = PlayerProcess.FIRST_START + "wait 12\ntap 1260 640\nwait 4\n";
     const string EQUIP_AND_PLAY = "press Blades\nwait 2\npress Play\nwait 3\n";
     const string PICK_LIFT = "press Hazard1\nwait 2\n";
     const string TRANSFORM = "drag 1660 240 1660 840 0.5\nwait 4\n";

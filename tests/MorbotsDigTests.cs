@@ -11,7 +11,7 @@ public class MorbotsDigTests
 {
     static readonly string FIRST_BOSS = PlayerProcess.FirstBossSave("DIG", "LIFT");
     // The boss's button, the video and the roll-out, the dig, a vehicle's slider, the intro.
-    const string TO_DIG = "wait 12\ntap 1560 640\nwait 13\npress Hazard1\nwait 2\ndrag 1660 840 1660 240 0.5\nwait 10\n";
+    const string TO_DIG = PlayerProcess.FIRST_START + "wait 12\ntap 1560 640\nwait 13\npress Hazard1\nwait 2\ndrag 1660 840 1660 240 0.5\nwait 10\n";
     const string GROUND = "/MORBOTS_DIG/Controller/Grid/Tile_";
 
     static int Undug(string screen)

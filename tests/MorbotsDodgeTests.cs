@@ -11,7 +11,7 @@ public class MorbotsDodgeTests
 {
     static readonly string SAVE = PlayerProcess.FirstBossSave("DODGE");
     // The Morbots button (world 600, 100), the video, the dodge on the hazard map, the slider; then up to the first shot.
-    const string TO_DODGE = "wait 12\ntap 1560 640\nwait 13\npress Hazard1\nwait 2\ndrag 1660 240 1660 840 0.5\nwait 2.8\nwait 1.17\n";
+    const string TO_DODGE = PlayerProcess.FIRST_START + "wait 12\ntap 1560 640\nwait 13\npress Hazard1\nwait 2\ndrag 1660 240 1660 840 0.5\nwait 2.8\nwait 1.17\n";
     const string UP = "drag 960 400 960 700 0.2\n";
     const string DOWN = "drag 960 700 960 400 0.2\n";
     const string LIT = "MORBOTS_DODGE/ProgressionBar/Objective";

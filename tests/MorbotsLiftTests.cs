@@ -9,7 +9,7 @@ using Xunit;
 public class MorbotsLiftTests
 {
     static readonly string FIRST_BOSS = PlayerProcess.FirstBossSave("LIFT", "RACE");
-    const string TO_LIFT = "wait 12\ntap 1560 640\nwait 13\npress Hazard1\nwait 2\ndrag 1660 240 1660 840 0.5\nwait 4\n";
+    const string TO_LIFT = PlayerProcess.FIRST_START + "wait 12\ntap 1560 640\nwait 13\npress Hazard1\nwait 2\ndrag 1660 240 1660 840 0.5\nwait 4\n";
     // The helicopter (at world -400, 100 after its intro) over the first morbot, to the hole, over the second, to the hole.
     const string CARRY_BOTH = "drag 560 640 960 540 1\nwait 5\nshow\ndrag 960 540 360 540 1\nwait 6\ndrag 360 540 1360 540 1\nwait 5\n"
         + "drag 1360 540 360 540 1\nwait 3\nshow\n";
@@ -34,6 +34,6 @@ public class MorbotsLiftTests
         Assert.Contains("[Flow] action GO_TO_HAZARD_MAP: MINI_GAME -> HAZARD_MAP", screens[3]);
         Assert.Contains("press Hazard1: ignored", screens[3]);
         Assert.Contains("press Hazard2: fired", screens[3]);
-        Assert.DoesNotContain("GO_TO_MAIN_MENU", output);
+        Assert.DoesNotContain("GO_TO_MAIN_MENU: HAZARD_MAP", output);
     }
 }

@@ -11,7 +11,7 @@ public class MorbotsRaceTests
 {
     static readonly string FIRST_BOSS = PlayerProcess.FirstBossSave("LIFT", "RACE");
     // The boss's button, the video and the roll-out; the race is the second hazard; its slider goes from top to bottom.
-    const string TO_RACE = "wait 12\ntap 1560 640\nwait 12\npress Hazard2\nwait 2\ndrag 1660 840 1660 240 0.5\n";
+    const string TO_RACE = PlayerProcess.FIRST_START + "wait 12\ntap 1560 640\nwait 12\npress Hazard2\nwait 2\ndrag 1660 840 1660 240 0.5\n";
     const string UP = "drag 960 500 960 540 0.1\n";
     const string DOWN = "drag 960 540 960 500 0.1\n";
     // The first swipe once the intro is over; the shots come faster with each dodge.

@@ -12,7 +12,7 @@ using Xunit;
 public class MorbotsSprayTests
 {
     static readonly string FIRST_BOSS = PlayerProcess.FirstBossSave("SPRAY", "LIFT");
-    const string TO_SPRAY = "wait 12\ntap 1560 640\nwait 13\npress Hazard1\nwait 2\ndrag 1660 240 1660 840 0.5\nwait 4\n";
+    const string TO_SPRAY = PlayerProcess.FIRST_START + "wait 12\ntap 1560 640\nwait 13\npress Hazard1\nwait 2\ndrag 1660 240 1660 840 0.5\nwait 4\n";
     // A finger held on each line in turn (the first touch on a morbot waits a moment before it sprays: 6 s are enough).
     const string ROUND = "drag 1260 240 1360 240 6\nwait 0.5\ndrag 1260 490 1360 490 6\nwait 0.5\ndrag 1260 740 1360 740 6\nwait 0.5\n";
 

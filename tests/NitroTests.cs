@@ -13,7 +13,7 @@ public class NitroTests
     const string PREFS = "{\"RescueBots_Progression\": \"{\\\"CompletedCount\\\":2,\\\"BossCountdown\\\":-1,\\\"ActiveMissions\\\":[{"
         + "\\\"MissionType\\\":\\\"RescueBots.Progression.MissionData\\\",\\\"DisasterType\\\":\\\"VOLCANO\\\",\\\"MissionId\\\":\\\"M3\\\","
         + "\\\"Requirements\\\":[\\\"HOOK\\\",\\\"NITRO\\\"]}]}\"}";
-    const string TO_NITRO = "wait 12\ntap 360 640\nwait 4\npress Blades\nwait 2\npress Bumblebee\nwait 2\npress Play\nwait 3\n"
+    const string TO_NITRO = PlayerProcess.FIRST_START + "wait 12\ntap 360 640\nwait 4\npress Blades\nwait 2\npress Bumblebee\nwait 2\npress Play\nwait 3\n"
         + "press Hazard2\nwait 2\ndrag 1660 840 1660 240 0.5\nwait 4\n";
     const string BOOST_AND_TAP_NITRO = "press Tap\ntap 810 640\n";
     // The same boosts, with taps far below the nitro's path.

@@ -7,7 +7,14 @@ using System.Linq;
 /// </summary>
 static class PlayerProcess
 {
-    public static string Run(string dataPath, string commands, int seed = 1)
+    /// <summary>
+    /// A first start's screens before the map, passed as a player would: the intro ad closes by itself, the legal popup
+    /// is confirmed and an adult's birth year is typed; the map opens as they end. On a later start (or for a paid
+    /// player, whom the gate lets through) the presses find nothing.
+    /// </summary>
+    public const string FIRST_START = "wait 2.5\npress Confirm\nwait 0.2\npress Key1\npress Key9\npress Key8\npress Key0\n";
+
+    public static string Run(string dataPath, string commands, int seed = 1, string network = "wifi")
     {
         string player = typeof(GameHost).Assembly.Location;
         var info = new ProcessStartInfo("dotnet")
@@ -17,7 +24,7 @@ static class PlayerProcess
             RedirectStandardError = true,
             UseShellExecute = false,
         };
-        foreach (string arg in new[] { "exec", "--runtimeconfig", Path.ChangeExtension(player, ".runtimeconfig.json"), player, "--data", dataPath, "--seed", seed.ToString() })
+        foreach (string arg in new[] { "exec", "--runtimeconfig", Path.ChangeExtension(player, ".runtimeconfig.json"), player, "--data", dataPath, "--seed", seed.ToString(), "--network", network })
         {
             info.ArgumentList.Add(arg);
         }

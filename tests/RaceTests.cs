@@ -10,7 +10,7 @@ using Xunit;
 public class RaceTests
 {
     // VOLCANO's button is at world (-600, 100); the race is the mission's second hazard; its slider goes from top to bottom.
-    const string TO_RACE = "wait 12\ntap 360 640\nwait 4\npress Blades\nwait 1\npress Chase\nwait 2\npress Play\nwait 3\n"
+    const string TO_RACE = PlayerProcess.FIRST_START + "wait 12\ntap 360 640\nwait 4\npress Blades\nwait 1\npress Chase\nwait 2\npress Play\nwait 3\n"
         + "press Hazard2\nwait 2\ndrag 1660 840 1660 240 0.5\nwait 4\n";
     const string UP = "drag 960 500 960 540 0.1\n";
     const string DOWN = "drag 960 540 960 500 0.1\n";

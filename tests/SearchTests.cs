@@ -12,7 +12,7 @@ public class SearchTests
         + "'IsUpsell':false,'MissionType':'RescueBots.Progression.MissionData'}],'CompletedCount':2,'LastCompletedDisaster':'VOLCANO',"
         + "'BossCountdown':-1,'Version':0,'CompletionBreakdown':{}}";
     // The WILDFIRE button stands at world (-300, 100); the search is the first hazard (Chase's), the lift the second.
-    const string TO_SEARCH = "wait 12\ntap 660 640\nwait 4\npress Blades\nwait 1\npress Chase\nwait 2\npress Play\nwait 3\n"
+    const string TO_SEARCH = PlayerProcess.FIRST_START + "wait 12\ntap 660 640\nwait 4\npress Blades\nwait 1\npress Chase\nwait 2\npress Play\nwait 3\n"
         + "press Hazard1\nwait 2\ndrag 1660 240 1660 840 0.5\nwait 6\n";
     // The light held on each human (a short drag ending 60 units below them) finds them; each walks off to the rescue.
     static readonly string[] FIND = { "drag 230 680 260 680 0.3\nwait 6\n", "drag 580 780 610 780 0.3\nwait 6\n", "drag 930 580 960 580 0.3\nwait 6\n",

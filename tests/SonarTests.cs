@@ -14,7 +14,7 @@ public class SonarTests
         + "\\\"MissionType\\\":\\\"RescueBots.Progression.MissionData\\\",\\\"DisasterType\\\":\\\"EARTHQUAKE\\\",\\\"MissionId\\\":\\\"M3\\\","
         + "\\\"Requirements\\\":[\\\"SONAR\\\"]}]}\"}";
     // EARTHQUAKE's button (world (0, 100)), Boulder, the sonar on the hazard map, the slider, and the tutorial's repair.
-    const string TO_SONAR = "wait 12\ntap 960 640\nwait 4\npress Boulder\nwait 2\npress Play\nwait 3\n"
+    const string TO_SONAR = PlayerProcess.FIRST_START + "wait 12\ntap 960 640\nwait 4\npress Boulder\nwait 2\npress Play\nwait 3\n"
         + "press Hazard1\nwait 2\ndrag 1660 240 1660 840 0.5\nwait 21\nshow\n";
     const string REPAIR = "tap 960 150\nwait 12\nshow\nwait 10\n";
     const string LIT = "EARTHQUAKE_SONAR/ProgressionBar/Objective";

@@ -12,7 +12,7 @@ public class SprayTests
         + "\\\"ActiveMissions\\\":[{\\\"MissionType\\\":\\\"RescueBots.Progression.MissionData\\\",\\\"DisasterType\\\":\\\"{0}\\\","
         + "\\\"MissionId\\\":\\\"M3\\\",\\\"Requirements\\\":[\\\"SPRAY\\\",\\\"LIFT\\\"]}]}\"}";
     // The disaster's button, the team, the spray on the hazard map, the slider, Heatwave's walk in; the fires are full.
-    const string TO_SPRAY = "wait 12\ntap {0} 640\nwait 4\npress Heatwave\nwait 1\npress Blades\nwait 2\npress Play\nwait 3\n"
+    const string TO_SPRAY = PlayerProcess.FIRST_START + "wait 12\ntap {0} 640\nwait 4\npress Heatwave\nwait 1\npress Blades\nwait 2\npress Play\nwait 3\n"
         + "press Hazard1\nwait 2\ndrag 1660 240 1660 840 0.5\nwait 10\n";
     // A slow drag held on each fire, the source in the middle first.
     const string FIRE1 = "drag 540 620 580 660 5\nwait 1\n", FIRE2 = "drag 940 720 980 760 5\nwait 1\n", FIRE3 = "drag 1340 620 1380 660 5\nwait 1\n";

@@ -17,7 +17,7 @@ public class StoreTests
     const string SAVE = "{\"RescueBots_Progression\": \"{\\\"ActiveMissions\\\":[{\\\"Requirements\\\":[\\\"HOOK\\\",\\\"RACE\\\"],\\\"MissionId\\\":\\\"M3\\\","
         + "\\\"DisasterType\\\":\\\"VOLCANO\\\",\\\"MissionType\\\":\\\"RescueBots.Progression.MissionData\\\"}],\\\"CompletedCount\\\":2}\"}";
     // The VOLCANO button stands at world (-600, 100); Boulder is a paid bot.
-    const string TO_GATE = "wait 12\ntap 360 640\nwait 4\npress Boulder\nwait 5\npress Buy\nwait 2\n";
+    const string TO_GATE = PlayerProcess.FIRST_START + "wait 12\ntap 360 640\nwait 4\npress Boulder\nwait 5\npress Buy\nwait 2\n";
     const string TO_STORE = "[Flow] action GO_TO_STORE: CHARACTER_SELECTION -> STORE";
     const string PURCHASE = "Purchasing stand-in: purchase of UNLOCK_ALL";
 

@@ -16,7 +16,7 @@ public class ZalvimexTests
         + "\\\"MissionType\\\":\\\"RescueBots.Progression.MissionData\\\",\\\"DisasterType\\\":\\\"VOLCANO\\\",\\\"MissionId\\\":\\\"M3\\\","
         + "\\\"Requirements\\\":[\\\"DODGE\\\"]}]}\"}";
     // VOLCANO's button (world -600, 100), Zalvimex Prime alone in the team, the dodge on the hazard map, the slider.
-    const string TO_DODGE = "wait 12\ntap 360 640\nwait 4\npress ZalvimexPrime\nwait 2\npress Play\nwait 3\npress Hazard1\nwait 2\n"
+    const string TO_DODGE = PlayerProcess.FIRST_START + "wait 12\ntap 360 640\nwait 4\npress ZalvimexPrime\nwait 2\npress Play\nwait 3\npress Hazard1\nwait 2\n"
         + "drag 1660 240 1660 840 0.5\nwait 2.8\n";
     const string UP = "drag 960 400 960 700 0.2\n";
     const string DOWN = "drag 960 700 960 400 0.2\n";
@@ -26,7 +26,7 @@ public class ZalvimexTests
 
     static readonly string SMASH_SAVE = PlayerProcess.FirstBossSave("SMASH", "LIFT");
     // The Morbots button (world 600, 100), the smash on the hazard map, the slider; the vehicle drives in to the centre lane.
-    const string TO_SMASH = "wait 12\ntap 1560 640\nwait 13\npress Hazard1\nwait 2\ndrag 1660 840 1660 240 0.5\nwait 3.1\n";
+    const string TO_SMASH = PlayerProcess.FIRST_START + "wait 12\ntap 1560 640\nwait 13\npress Hazard1\nwait 2\ndrag 1660 840 1660 240 0.5\nwait 3.1\n";
     // The vehicle (screen y 240) from the centre lane to the left one and back, each as the rocks near it.
     const string TO_LEFT = "drag 960 240 560 240 0.5\n";
     const string TO_CENTRE = "drag 560 240 960 240 0.5\n";
