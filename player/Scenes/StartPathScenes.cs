@@ -33,7 +33,7 @@ static class StartPathBuild
         Add<BUIButton>(link);
         Add<LegalLink>(link, "m_Text", text, "m_ButtonEffect", Add<OpenLinkButtonEffect>(link, "m_Text", text));
         Add<LegalPromptView>(root, "m_Title", Add<BUIText>(Go("Title", root, 0f, 200f)), "m_Message", Add<BUIText>(Go("Message", root)),
-            "m_ConfirmButton", StartBuild.DialogButton("Confirm", root, 0f), "m_CloseButton", StartBuild.DialogButton("Close", root, 400f, 250f),
+            "m_ConfirmButton", StartBuild.DialogButton("Confirm", root, 0f),
             "m_LinkParent", links.transform, "m_LinkAnchor", Go("Anchor", links).transform, "m_LinkPrefab", link.GetComponent<LegalLink>());
     }
 
