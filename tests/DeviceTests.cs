@@ -31,6 +31,6 @@ public class DeviceTests
 
     static string Run(string server, string network)
     {
-        return PlayerProcess.Run(PlayerProcess.NewDataFolder(), "wait 12\nshow\nquit\n", 1, "--server", server, "--network", network);
+        return PlayerProcess.Run(PlayerProcess.NewDataFolder(), PlayerProcess.FIRST_START + "wait 12\nshow\nquit\n", 1, "--server", server, "--network", network);
     }
 }

@@ -8,7 +8,7 @@ using Xunit;
 public class MoreAppsTests
 {
     const string BUTTON = "[MoreAppsManager/MoreApps(Clone)/MoreAppsButton]";
-    const string TO_GATE = "wait 12\nshow\npress MoreAppsButton\nwait 1\n";
+    const string TO_GATE = PlayerProcess.FIRST_START + "wait 12\nshow\npress MoreAppsButton\nwait 1\n";
 
     [Fact]
     public void TheButtonShowsTheServersImagesAndAPassedGateOpensTheEnglishPage()
@@ -31,10 +31,10 @@ public class MoreAppsTests
         using (var server = new LoopbackServer(LoopbackServer.MoreAppsImages()))
         {
             string data = PlayerProcess.NewDataFolder();
-            PlayerProcess.Run(data, "wait 12\nquit\n", 1, "--server", server.Url);
+            PlayerProcess.Run(data, PlayerProcess.FIRST_START + "wait 12\nquit\n", 1, "--server", server.Url);
             server.Requests.Clear();
 
-            Assert.Contains(BUTTON, PlayerProcess.Run(data, "wait 12\nshow\nquit\n", 1, "--server", server.Url));
+            Assert.Contains(BUTTON, PlayerProcess.Run(data, PlayerProcess.FIRST_START + "wait 12\nshow\nquit\n", 1, "--server", server.Url));
             Assert.Contains("HEAD /CachedMoreApps/MainMenu/app1/button.png", server.Requests);
             Assert.DoesNotContain("GET /CachedMoreApps/MainMenu/app1/button.png", server.Requests);
         }

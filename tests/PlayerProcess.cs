@@ -11,6 +11,13 @@ using System.Threading.Tasks;
 /// </summary>
 static class PlayerProcess
 {
+    /// <summary>
+    /// A first start's screens before the map, passed as a player would: the intro ad closes by itself, the legal popup
+    /// is confirmed and an adult's birth year is typed; the map opens as they end. On a later start (or for a paid
+    /// player, whom the gate lets through) the presses find nothing.
+    /// </summary>
+    public const string FIRST_START = "wait 8.5\npress Confirm\nwait 0.2\npress Key1\npress Key9\npress Key8\npress Key0\n";
+
     public static string Run(string dataPath, string commands, int seed = 1, params string[] options)
     {
         using (Process process = Start(dataPath, new[] { "--seed", seed.ToString() }.Concat(options).ToArray()))
@@ -51,7 +58,7 @@ static class PlayerProcess
         return output.ToString();
     }
 
-    static Process Start(string dataPath, params string[] options)
+    internal static Process Start(string dataPath, params string[] options)
     {
         string player = typeof(GameHost).Assembly.Location;
         var info = new ProcessStartInfo("dotnet")

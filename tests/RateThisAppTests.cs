@@ -34,9 +34,9 @@ public class RateThisAppTests
     [Fact]
     public void TheLinkOpensTheStorePageAtOnceOrPastTheGate()
     {
-        Assert.Contains(STORE_PAGE, PlayerProcess.Run(PlayerProcess.NewDataFolder(), "wait 12\nlink landano://RateThisApp\nquit\n"));
+        Assert.Contains(STORE_PAGE, PlayerProcess.Run(PlayerProcess.NewDataFolder(), PlayerProcess.FIRST_START + "wait 12\nlink landano://RateThisApp\nquit\n"));
 
-        string gated = PlayerProcess.RunThroughGate(PlayerProcess.NewDataFolder(), "wait 12\nlink landano://RateThisApp/true\nwait 1\n", "wait 2\n");
+        string gated = PlayerProcess.RunThroughGate(PlayerProcess.NewDataFolder(), PlayerProcess.FIRST_START + "wait 12\nlink landano://RateThisApp/true\nwait 1\n", "wait 2\n");
         Assert.Contains("[Flow] action SUCCESS: AGE_GATE_POPUP -> MAIN_MENU", gated);
         Assert.Contains(STORE_PAGE, gated);
     }

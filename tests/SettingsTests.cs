@@ -11,7 +11,7 @@ public class SettingsTests
     // A player past the first two missions, whose map shows the volcano and the earthquake.
     const string SAVE = "{\"RescueBots_Progression\": \"{\\\"ActiveMissions\\\":[{\\\"Requirements\\\":[\\\"HOOK\\\",\\\"RACE\\\"],\\\"MissionId\\\":\\\"M3\\\","
         + "\\\"DisasterType\\\":\\\"VOLCANO\\\",\\\"MissionType\\\":\\\"RescueBots.Progression.MissionData\\\"}],\\\"CompletedCount\\\":2}\"}";
-    const string TO_GATE = "wait 12\npress Settings\nwait 2\n";
+    const string TO_GATE = PlayerProcess.FIRST_START + "wait 12\npress Settings\nwait 2\n";
     const string OPENED = "[Flow] view INFO OPENED";
 
     [Fact]
@@ -44,7 +44,7 @@ public class SettingsTests
     {
         string data = PlayerProcess.NewDataFolder(SAVE);
         string output = PlayerProcess.RunThroughGate(data, TO_GATE, "wait 3\npress French\nwait 1\nshow\n");
-        string next = PlayerProcess.Run(data, "wait 12\nshow\nquit\n");
+        string next = PlayerProcess.Run(data, PlayerProcess.FIRST_START + "wait 12\nshow\nquit\n");
 
         Assert.Contains("DisasterMap/MainMenu/VOLCANO/Name \"Volcan\"", output);
         Assert.Contains("DisasterMap/MainMenu/EARTHQUAKE/Name \"Tremblement de terre\"", next);

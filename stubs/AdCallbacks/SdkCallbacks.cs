@@ -1,6 +1,6 @@
 // Stand-in helper for the SDK stand-ins: raises their callbacks on a later frame, as the SDKs do from their native side, and puts a
 // shown ad on the screen as an object with a button named for its network ("<Network>Ad"): a press on it is the player's click; it
-// closes by itself after AD_FRAMES, as a video ad ends.
+// closes by itself after AD_FRAMES, as a video ad ends (frames while the SDK holds a click don't count: the ad waits for the answer).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -32,9 +32,10 @@ internal sealed class SdkCallbacks : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows the ad; returns the action that closes it (once: onClosed runs on the first close only).
+	/// Shows the ad; returns the action that closes it (once: onClosed runs on the first close only). While isHeld says so, the
+	/// ad's time stands still.
 	/// </summary>
-	public static Action ShowAd(string sdk, string ad, Action onClick, Action onClosed)
+	public static Action ShowAd(string sdk, string ad, Action onClick, Action onClosed, Func<bool> isHeld = null)
 	{
 		var go = new GameObject(sdk + "Ad");
 		DontDestroyOnLoad(go);
@@ -55,7 +56,24 @@ internal sealed class SdkCallbacks : MonoBehaviour
 				onClosed();
 			}
 		};
-		Later(AD_FRAMES, close);
+		int framesLeft = AD_FRAMES;
+		Action play = null;
+		play = () =>
+		{
+			if (isHeld == null || !isHeld())
+			{
+				framesLeft--;
+			}
+			if (framesLeft <= 0)
+			{
+				close();
+			}
+			else if (go != null)
+			{
+				Later(0, play);
+			}
+		};
+		Later(0, play);
 		return close;
 	}
 

@@ -144,7 +144,7 @@ namespace ChartboostSDK
 					Raise(rewarded ? didCloseRewardedVideo : didCloseInterstitial, location);
 				}
 				Raise(rewarded ? didDismissRewardedVideo : didDismissInterstitial, location);
-			});
+			}, () => s_PausedClick != null);
 		}
 	}
 }
