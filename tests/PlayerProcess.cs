@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Threading.Tasks;
 
 /// <summary>
@@ -37,6 +38,14 @@ static class PlayerProcess
     /// </summary>
     public static string RunThroughGate(string dataPath, string before, string after, params string[] options)
     {
+        return RunThroughGate(dataPath, before, after, TimeSpan.Zero, "", options);
+    }
+
+    /// <summary>
+    /// As above, then lets the pause go by in real time (the ads' timers count real seconds) and plays the commands later.
+    /// </summary>
+    public static string RunThroughGate(string dataPath, string before, string after, TimeSpan pause, string later, params string[] options)
+    {
         var output = new StringBuilder();
         using (Process process = Start(dataPath, options))
         {
@@ -49,11 +58,13 @@ static class PlayerProcess
             {
                 process.StandardInput.Write("press Key" + digit + "\n");
             }
-            process.StandardInput.Write(after + "quit\n");
+            process.StandardInput.Write(after);
+            Task<string> rest = process.StandardOutput.ReadToEndAsync();
+            Thread.Sleep(pause);
+            process.StandardInput.Write(later + "quit\n");
             process.StandardInput.Close();
-            string rest = process.StandardOutput.ReadToEnd();
             process.WaitForExit();
-            lock (output) { output.Append(rest); }
+            lock (output) { output.Append(rest.Result); }
         }
         return output.ToString();
     }
