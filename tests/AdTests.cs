@@ -56,7 +56,7 @@ public class AdTests
     }
 
     [Fact]
-    public void OnceTheGapHasPassedAMissionBringsTheMainMenuInterstitialAndASpentChartboostAdAtHomeButtonIsCachedAgainAndFallsToAppLovinPastItsFirstLaunchAndTheFreeLoop()
+    public async Task OnceTheGapHasPassedAMissionBringsTheMainMenuInterstitialAndASpentChartboostAdAtHomeButtonIsCachedAgainAndFallsToAppLovinPastItsFirstLaunchAndTheFreeLoop()
     {
         const string NOT_FIRST = "\"APPLOVIN_FirstLaunch\": 0, ";
         // These runs wait side by side with the mission's: the first HomeButton ad, then the gap, then the next.
@@ -82,7 +82,7 @@ public class AdTests
         Assert.True(text.IndexOf("[Flow] view MAIN_MENU OPENED") < text.LastIndexOf("[Chartboost] showInterstitial Interstitial"));
         Assert.Contains("AdvertisementHelper: ad shown at MainMenu", text);
 
-        string[] outputs = homeButton.Result;
+        string[] outputs = await homeButton;
         foreach (string home in outputs)
         {
             int chartboost = home.IndexOf("[Chartboost] showInterstitial Interstitial"), expired = home.IndexOf(EXPIRED);
