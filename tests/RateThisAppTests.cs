@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 /// <summary>
@@ -14,10 +15,12 @@ public class RateThisAppTests
     [Fact]
     public void AfterACompletedMissionRateOpensTheStorePageAndCancelOnlyCloses()
     {
-        string rated = PlayerProcess.Run(PlayerProcess.NewDataFolder(), AFTER_MISSION + "press Confirm\nwait 2\nquit\n");
+        string data = PlayerProcess.NewDataFolder();
+        string rated = PlayerProcess.Run(data, AFTER_MISSION + "press Confirm\nwait 2\nquit\n");
         Assert.Contains(PROMPT, rated);
         Assert.Contains("[Flow] action CLOSE: DIALOG_PROMPT -> MAIN_MENU", rated);
         Assert.Contains(STORE_PAGE, rated);
+        Assert.Contains("\"RateThisApp_Rated\": 1", File.ReadAllText(Path.Combine(data, "PlayerPrefs.json")));
 
         string cancelled = PlayerProcess.Run(PlayerProcess.NewDataFolder(), AFTER_MISSION + "press Cancel\nwait 2\nquit\n");
         Assert.Contains("[Flow] action CLOSE: DIALOG_PROMPT -> MAIN_MENU", cancelled);
