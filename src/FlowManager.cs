@@ -179,6 +179,21 @@ public class FlowManager : SingletonComponent<FlowManager>
         return true;
     }
 
+    /// <summary>
+    /// True when the scene holds a view under the top one: the overlays above it cover the screen.
+    /// </summary>
+    public bool IsCovered(Scene scene)
+    {
+        for (int i = 0; i < m_Views.Count - 1; i++)
+        {
+            if (m_Views[i] != null && m_Views[i].gameObject.scene == scene)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
     public void OnViewOpenedOrFocusGained()
     {
         LogViewState();

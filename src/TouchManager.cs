@@ -12,6 +12,8 @@ using UnityEngine;
 /// 3. the enabled touch handlers of the loaded scenes whose object has no collider (a minigame's
 ///    or a slider's TouchableComponent), which take touches anywhere on the screen.
 /// A button claims a touch when OnButtonDown returns true; it fires when the touch ends over it.
+/// Nothing in the scene of a view that an overlay covers (FlowManager.IsCovered) takes a touch, as
+/// the overlay's full-screen background takes it on the device.
 /// </summary>
 public class TouchManager : SingletonComponent<TouchManager>
 {
@@ -84,14 +86,14 @@ public class TouchManager : SingletonComponent<TouchManager>
         Behaviour behaviour = button as Behaviour;
         TouchEvent evt = new TouchEvent { fingerId = MOUSE_FINGER_ID, tapCount = 1, phase = TouchPhase.Began };
 
-        if (!m_IsHandlingTouches || IsFlowBusy || button == null || (behaviour != null && !behaviour.isActiveAndEnabled))
+        if (!m_IsHandlingTouches || IsFlowBusy || button == null || (behaviour != null && !behaviour.isActiveAndEnabled) || IsCovered(button))
         {
             return false;
         }
 
         foreach (ITouchHandler handler in m_TouchHandlers)
         {
-            if (IsAlive(handler) && handler.FingerBegin(evt))
+            if (IsAlive(handler) && !IsCovered(handler) && handler.FingerBegin(evt))
             {
                 evt.phase = TouchPhase.Ended;
                 handler.FingerEnd(evt);
@@ -196,7 +198,7 @@ public class TouchManager : SingletonComponent<TouchManager>
 
         foreach (object candidate in candidates)
         {
-            if (IsAlive(candidate) && Claim(candidate, evt))
+            if (IsAlive(candidate) && !IsCovered(candidate) && Claim(candidate, evt))
             {
                 m_TouchOwners[evt.fingerId] = candidate;
                 return;
@@ -323,6 +325,12 @@ public class TouchManager : SingletonComponent<TouchManager>
         }
 
         return receivers;
+    }
+
+    private static bool IsCovered(object receiver)
+    {
+        Component component = receiver as Component;
+        return component != null && !FlowManager.IsInstanceNull && FlowManager.Instance.IsCovered(component.gameObject.scene);
     }
 
     private static bool IsAlive(object receiver)

@@ -8,7 +8,7 @@ using Xunit;
 
 /// <summary>
 /// Ads, from the start program's start. The Chartboost stand-in shows the intro ad (ChartboostAd) for 5 s while the intro
-/// waits; a press on it is a click, which Chartboost holds until the parental age gate is answered. The ads' timers count
+/// waits, covering the screen; a press or a tap on it is a click, which Chartboost holds until the parental age gate is answered. The ads' timers count
 /// real seconds (90 between two interstitials), as a phone's clock does. The networks are asked in the order of
 /// ListOfAdServices (no PriorityType: Chartboost first, AppLovin when Chartboost shows nothing); AppLovin shows no ad on
 /// its first launch nor before the free loop (two missions) is done. A player who saved the ad toggle off gets no intro
@@ -41,11 +41,13 @@ public class AdTests
     [Fact]
     public void AFailedAgeGateDropsTheClickAndTheIntroAdPlaysOnThenTheMapTakesTapsAgain()
     {
-        // Ones are never an answer: whatever the questions' lengths, the second wrong answer comes within four presses.
-        string output = PlayerProcess.Run(PlayerProcess.NewDataFolder(), CLICK + "press Key1\npress Key1\npress Key1\npress Key1\nwait 1\nshow\n"
+        // The ad covers the screen: a tap anywhere on it is the click. Ones are never an answer: whatever the questions'
+        // lengths, the second wrong answer comes within four presses.
+        string output = PlayerProcess.Run(PlayerProcess.NewDataFolder(), "wait 4\ntap 200 900\nwait 2\npress Key1\npress Key1\npress Key1\npress Key1\nwait 1\nshow\n"
             + PlayerProcess.FIRST_START + "wait 12\ntap 1260 640\nwait 2\nquit\n");
 
-        Assert.True(output.IndexOf("[Chartboost] didPassAgeGate False") < output.LastIndexOf(INTRO_AD));
+        int failed = output.IndexOf("[Chartboost] didPassAgeGate False");
+        Assert.True(failed >= 0 && failed < output.LastIndexOf(INTRO_AD));
         Assert.DoesNotContain(LINK, output);
         Assert.Contains("[Flow] action GO_TO_CHARACTER_SELECTION: MAIN_MENU -> CHARACTER_SELECTION", output);
     }

@@ -74,6 +74,19 @@ public class MissionLoopTests
     }
 
     [Fact]
+    public void WhilePausedADragMovesNothingAndATapOnTheOverlayResumes()
+    {
+        string paused = "press Pause\nwait 1\n";
+        string output = PlayerProcess.Run(PlayerProcess.NewDataFolder(), TO_LIFT + paused + LIFT_FIRST + "show\n" + paused + "tap 960 540\nwait 2\n" + LIFT_FIRST + "show\nquit\n");
+        string[] screens = PlayerProcess.MinigameScreens(output);
+
+        Assert.Equal(3, screens.Length);
+        Assert.Contains("/AVALANCHE_LIFT/Humans/Anchor1/Human", screens[1]);
+        Assert.Contains("/AVALANCHE_LIFT/Helicopter/Hook/HumanAnchor/Human", screens[2]);
+        Assert.True(output.LastIndexOf("logEvent ContinueButton.Tapped") > output.LastIndexOf("logEvent PauseButton.Tapped"));
+    }
+
+    [Fact]
     public void ADropAwayFromTheZoneLeavesTheHumanOnTheHook()
     {
         string output = PlayerProcess.Run(PlayerProcess.NewDataFolder(), TO_LIFT + LIFT_FIRST + "drag 960 540 1700 640 1\nwait 5\nshow\nquit\n");

@@ -29,6 +29,17 @@ public class SettingsTests
     }
 
     [Fact]
+    public void ATapOnTheMapUnderTheGateStartsNothingAndTheGateStays()
+    {
+        // The button of the first mission's disaster, the avalanche, lies under the gate.
+        string output = PlayerProcess.Run(PlayerProcess.NewDataFolder(), TO_GATE + "tap 1260 640\nwait 3\nshow\nquit\n");
+
+        Assert.DoesNotContain("GO_TO_CHARACTER_SELECTION", output);
+        Assert.DoesNotContain("[Flow] view AGE_GATE_POPUP CLOSED", output);
+        Assert.Contains("AgeGate/UI/Labels/Prompt", output);
+    }
+
+    [Fact]
     public void AWrongAnswerTwiceOpensNothing()
     {
         // Ones are never an answer: whatever the questions' lengths, the second wrong answer comes within four presses.

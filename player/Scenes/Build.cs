@@ -99,6 +99,14 @@ public static class Build
         return Add<T>(go, fields);
     }
 
+    // A full-screen overlay at the given depth (nearer the camera as it is lower): its thin box takes the touches before anything behind it.
+    public static GameObject Cover(GameObject go, float z)
+    {
+        go.transform.localPosition = new Vector3(0f, 0f, z);
+        go.AddComponent<BoxCollider>().size = new Vector3(1920f, 1080f, 1f);
+        return go;
+    }
+
     public static UIPanel Panel(string name, GameObject parent, float x = 0f, float y = 0f)
     {
         return Add<UIPanel>(Go(name, parent, x, y));

@@ -126,7 +126,9 @@ static class MissionBuild
         UIPanel pausePanel = Panel("PausePanel", root, 850, 450);
         UIPanel top = Panel("PausePanelTop", root, 0, 300);
         UIPanel bottom = Panel("PausePanelBottom", root, 0, -300);
-        GameObject overlay = Sprite("Overlay", root).gameObject;
+        GameObject overlay = Cover(Sprite("Overlay", root).gameObject, -50f);
+        top.transform.localPosition += Vector3.back * 60f;
+        bottom.transform.localPosition += Vector3.back * 60f;
         var minigames = new List<ResourceAssetLoader.AssetBundleTable.AssetPath>();
         foreach (string key in Scenes.MinigameKeys)
         {

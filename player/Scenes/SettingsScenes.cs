@@ -1,4 +1,4 @@
-// The settings menu's scene (the flow's INFO view): the language section, the sound and ad toggles, Reset, EULA, the store and close.
+// The settings menu's scene (the flow's INFO view): the language section, the sound and ad toggles, Reset, EULA, the store, close and the internal device's line.
 using Landano.Localization;
 using TelraTia.BelnoTra;
 using TelraTia.Settings.Languages;
@@ -33,6 +33,8 @@ static class SettingsBuild
         Button<EULAButton>("EULA", root, -100f, -200f);
         Button<ActionUIButton>("StoreButton", root, 100f, -200f, "m_ActionKey", "GO_TO_STORE");
         Button<ActionUIButton>("Close", root, 850f, 450f, "m_ActionKey", "CLOSE");
+        GameObject internalDevice = Go("InternalDevice", root, 0f, -400f);
+        Add<InternalDeviceText>(internalDevice, "m_Text", Add<BUIText>(internalDevice));
     }
 
     // A language's toggle: its label shows the language's name.

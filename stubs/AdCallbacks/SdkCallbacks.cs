@@ -1,6 +1,7 @@
 // Stand-in helper for the SDK stand-ins: raises their callbacks on a later frame, as the SDKs do from their native side, and puts a
 // shown ad on the screen as an object with a button named for its network ("<Network>Ad"): a press on it is the player's click; it
 // closes by itself after AD_FRAMES, as a video ad ends (frames while the SDK holds a click don't count: the ad waits for the answer).
+// It covers the screen: a tap anywhere is a click, and the game gets no touch, except while a click is held for the game's gate.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -40,16 +41,19 @@ internal sealed class SdkCallbacks : MonoBehaviour
 		var go = new GameObject(sdk + "Ad");
 		DontDestroyOnLoad(go);
 		go.AddComponent<Text>().text = sdk + " " + ad;
-		go.AddComponent<Button>().onClick.AddListener(() =>
+		Action click = () =>
 		{
 			Log(sdk, "clicked " + ad);
 			onClick();
-		});
+		};
+		go.AddComponent<Button>().onClick.AddListener(() => click());
+		Input.CoverTapped = click;
 		Log(sdk, "showing " + ad);
 		Action close = () =>
 		{
 			if (go != null)
 			{
+				Input.CoverTapped = null;
 				Destroy(go);
 				go = null;
 				Log(sdk, "closed " + ad);
@@ -60,9 +64,14 @@ internal sealed class SdkCallbacks : MonoBehaviour
 		Action play = null;
 		play = () =>
 		{
-			if (isHeld == null || !isHeld())
+			bool held = isHeld != null && isHeld();
+			if (!held)
 			{
 				framesLeft--;
+			}
+			if (go != null)
+			{
+				Input.CoverTapped = held ? null : click;
 			}
 			if (framesLeft <= 0)
 			{

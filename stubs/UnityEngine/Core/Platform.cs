@@ -93,8 +93,16 @@ namespace UnityEngine
         public static bool GetKeyDown(string name) { return false; }
         public static bool GetKeyUp(string name) { return false; }
 
+        // A native view over the player's screen (a shown ad): while it is up the game reads no touch, and a touch that ends taps it.
+        internal static System.Action CoverTapped;
+
         public static void SetTouches(params Touch[] touches)
         {
+            if (CoverTapped != null)
+            {
+                if (touches.Length > 0 && touches[0].phase == TouchPhase.Ended) CoverTapped();
+                touches = new Touch[0];
+            }
             s_Touches.Clear();
             foreach (Touch t in touches) if (multiTouchEnabled || s_Touches.Count == 0) s_Touches.Add(t);
             if (simulateMouseWithTouches && s_Touches.Count > 0)
