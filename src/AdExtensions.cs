@@ -27,10 +27,10 @@ public static class AdExtensions
     public static AdConfig.AdType AdType(this AdConfig.AdEntry adEntry)
     {
         AdConfig.AdType CurrentAdType = AdConfig.AdType.None;
-        object adType = Enum.Parse(typeof(AdConfig.AdType), adEntry.Type);
-        if (adType is AdConfig.AdType)
+        AdConfig.AdType adType;
+        if (Enum.TryParse(adEntry.Type, out adType))
         {
-            CurrentAdType = (AdConfig.AdType)adType;
+            CurrentAdType = adType;
         }
 
         return CurrentAdType;
