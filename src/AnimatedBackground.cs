@@ -27,7 +27,7 @@ public class AnimatedBackground : MonoBehaviour
 
 				m_Animator.Play(ANIMATION_NAME, -1, normalizedTime);
 
-				if (normalizedTime > 0.6f && normalizedTime < 0.4f)
+				if (normalizedTime > 0.4f && normalizedTime < 0.6f)
 				{
 					Vector3 newPos = transform.localPosition;
 					newPos.z = 0.01f;
