@@ -152,8 +152,10 @@ public class AnimationDataController : MonoBehaviour, IPausable
 
 	public virtual void PlayAnimationSequence(List<PlayerAnimationData> animationSequence, System.Action OnDone = null)
 	{
+		float sequenceTime = 0;
 		for (int i = 0; i < animationSequence.Count; ++i)
 		{
+			sequenceTime += Mathf.Abs(GetAnimationTime(animationSequence[i]));
 			//only queue the subsequent animations
 			if (i >= 1)
 			{
@@ -165,6 +167,12 @@ public class AnimationDataController : MonoBehaviour, IPausable
 			if (OnDone != null && i == animationSequence.Count - 1)
 			{
 				PlayAnimation(animationSequence[i], OnDone);
+				if (gameObject.activeSelf)
+				{
+					// The timer covers the whole sequence rather than only the last clip.
+					m_AnimationTimer.Stop();
+					m_AnimationTimer.Start(sequenceTime);
+				}
 			}
 			else
 			{
@@ -252,7 +260,10 @@ public class AnimationDataController : MonoBehaviour, IPausable
 	#region Internal Implementation
 	private void InternalOnAnimationComplete(string animName)
 	{
-		m_AnimationDone();
+		if (m_AnimationDone != null)
+		{
+			m_AnimationDone();
+		}
 	}
 
     public void OnPause()
