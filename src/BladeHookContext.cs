@@ -294,7 +294,7 @@ public class BladeHookContext : CommonContext
   {
     // During the intro the hint is held back and the timer restarts. In any other state the state
     // plays the hint, and the timer restarts when the hint ends.
-    if (m_CurrentState != null && m_CurrentState.StateId != eHelicopterStateId.INTRO_STATE)
+    if (m_CurrentState != null && m_CurrentState.StateId != eBladeHookStateId.INTRO_STATE)
     {
       (m_CurrentState as BladeHookState).PlayVOHint();
     }
