@@ -15,11 +15,10 @@ public class BoulderSonarIntroState : MinigameIntroState
     {
         base.OnEnd();
 
-        // The loop bound is the echo-line count but it indexes the general intro lines, so both
-        // collections must be at least that long.
-        for (int i = 0; i < CodyVOs.m_SonarEchoVOs.Count; ++i)
+        // Every general intro line is played in order.
+        foreach (var vo in CodyVOs.m_SonarGeneralIntroVOs)
         {
-            SingletonComponent<CodyController>.Instance.Play(CodyVOs.m_SonarGeneralIntroVOs[i], CodyController.eAnimationType.Idle, false);
+            SingletonComponent<CodyController>.Instance.Play(vo, CodyController.eAnimationType.Idle, false);
         }
     }
 }
