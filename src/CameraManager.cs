@@ -126,7 +126,10 @@ public class CameraManager : MonoBehaviour
 
     protected void OnDestroy()
     {
-        m_Instance = null;
+        if (m_Instance == this)
+        {
+            m_Instance = null;
+        }
     }
 
     private void Update()
