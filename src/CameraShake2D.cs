@@ -61,20 +61,19 @@ public class CameraShake2D : MonoBehaviour
             switch (m_ShakeDimensions)
             {
                 case eShakeDimensions.X_AND_Y:
-                    // Offset is relative to the origin rather than m_InitialPosition, unlike the
-                    // single-axis cases below.
-                    m_TempTranslation = UnityEngine.Random.insideUnitCircle * (m_TraumaLevel * m_Amplitutde);
+                    // Offset is relative to m_InitialPosition, like the single-axis cases below.
+                    m_TempTranslation = (Vector2)m_InitialPosition + UnityEngine.Random.insideUnitCircle * (m_TraumaLevel * m_Amplitutde);
                     break;
 
                 case eShakeDimensions.X_ONLY:
                     // Single-axis offsets come from Random.value, so they only ever push in the
                     // positive direction.
                     m_TempTranslation.x = m_InitialPosition.x + (UnityEngine.Random.value * (m_TraumaLevel * m_Amplitutde));
-                    m_TempTranslation.y = 0;
+                    m_TempTranslation.y = m_InitialPosition.y;
                     break;
 
                 case eShakeDimensions.Y_ONLY:
-                    m_TempTranslation.x = 0;
+                    m_TempTranslation.x = m_InitialPosition.x;
                     m_TempTranslation.y = m_InitialPosition.y + (UnityEngine.Random.value * (m_TraumaLevel * m_Amplitutde));
                     break;
             }
