@@ -37,7 +37,7 @@ public class CircuitConnection : MonoBehaviour {
 
 	public virtual void SetAsRepaired() {
 		m_BrokenSprite.gameObject.SetActive(false);
-		m_RepairedSprite.gameObject.SetActive(false);
+		m_RepairedSprite.gameObject.SetActive(true);
 		m_CurrentRepairedRatio = 1f;
 		StopEmit();
 	}
