@@ -136,8 +136,9 @@ public class CustomStoreView : StoreView
 
         if (m_ScreenButton != null)
         {
-            // This is subscribed on each load but only removed in OnDestroy, so loading the same
-            // instance twice attaches the handler twice.
+            // This is subscribed on each load, so any earlier subscription is removed first and
+            // loading the same instance twice still attaches the handler once.
+            m_ScreenButton.ButtonFiredResponse -= OnScreenButtonPressed;
             m_ScreenButton.ButtonFiredResponse += OnScreenButtonPressed;
         }
 
