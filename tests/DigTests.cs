@@ -61,4 +61,16 @@ public class DigTests
         Assert.Contains(END, screens[2]);
         Assert.DoesNotContain("GO_TO_HAZARD_MAP", output);
     }
+
+    [Fact]
+    public void AWideTileIsNextOnlyToTheTilesAlongItsEdges()
+    {
+        // Down the first column; then the wide tile right of its foot (two cells, at 410 and 539), then the tile at
+        // (798, 216), two cells right of it: the Boulder digs the tile between (668, 216) on the way.
+        string output = Play("drag 701 864 280 216 1\nwait 12\nshow\ntap 539 216\nwait 4\ntap 798 216\nwait 4\nshow\n");
+        string[] screens = PlayerProcess.MinigameScreens(output);
+
+        Assert.Equal(41, Undug(screens[1]));
+        Assert.Equal(38, Undug(screens[2]));
+    }
 }

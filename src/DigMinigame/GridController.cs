@@ -60,6 +60,19 @@ namespace DigMinigame
 				return false;
 			}
 			
+			for(int i = 0; i < MAX_COLUMNS; ++i)
+			{
+				for(int j = 0; j < MAX_ROWS; ++j)
+				{
+					if(m_TileGrid[i, j] != null)
+					{
+						Destroy(m_TileGrid[i, j].gameObject);
+					}
+				}
+			}
+			System.Array.Clear(Filled, 0, Filled.Length);
+			m_TargettableTiles.Clear();
+
 			// Cells are visited column by column from the top-left, so a multi-cell tile is always
 			// created at its first cell and its other cells are then skipped through Filled.
 			for(int i = 0; i < m_TileConfiguration.GetLength(0); ++i)
@@ -98,7 +111,10 @@ namespace DigMinigame
 			{
 				for(int j = 0; j < MAX_ROWS; ++j)
 				{
-					AssignNeighbours(i, j, m_TileGrid[i, j]);
+					if((int)m_TileGrid[i, j].Coordinates.x == i && (int)m_TileGrid[i, j].Coordinates.y == j)
+					{
+						AssignNeighbours(i, j, m_TileGrid[i, j]);
+					}
 				}
 			}
 
