@@ -323,7 +323,7 @@ namespace DigMinigame
                 for (int i = 0; i < neighbour.Value.Count; i++)
                 {
                     // Switch on/off dirt pile if this tile reveal state affects neighours
-                    if (!neighbour.Value[i].IsRevealed && IsRevealed)
+                    if (!neighbour.Value[i].IsRevealed && IsRevealed && m_DirtPiles[neighbour.Key].Count > 0)
                     {
                         // Select random available dirt pile
                         m_DirtPiles[neighbour.Key][Random.Range(0, m_DirtPiles[neighbour.Key].Count)].SetActive(true);
