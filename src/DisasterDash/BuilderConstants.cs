@@ -18,7 +18,7 @@ namespace DisasterDash
 		protected static readonly Dictionary<string, string> MALE_HAIR_UNDERLAY_DICTIONARY = new Dictionary<string, string>()
 		{
 			{"Male_Hair07_Gray","Male_Hair07UL_Gray"},
-			{"male_Hair5OL_Gray","Male_Hair05UL_Gray"},
+			{"Male_Hair05OL_Gray","Male_Hair05UL_Gray"},
 		};
 		
 		protected static readonly Dictionary<string, string> FEMALE_HAIR_UNDERLAY_DICTIONARY = new Dictionary<string, string>()
