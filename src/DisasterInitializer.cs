@@ -45,7 +45,7 @@ public class DisasterInitializer : GameInitializer
     // Setup the callbacks needed for the advertisement helper
     AdvertisementHelper.IsFreeLoopCompleted = IsFreeLoopCompleted;
 
-    BackgroundColorCameraManager.InitializeBackgroundCamera(m_BlackCameraPrefab, Color.white);
+    BackgroundColorCameraManager.InitializeBackgroundCamera(m_BlackCameraPrefab, Color.black);
   }
 
   #endregion
