@@ -83,9 +83,9 @@ public class Flipper : MonoBehaviour
             return;
         }
 
-        // The comparison can fail for angles outside 0–360, since eulerAngles reads back in that
-        // range.
-        if (!Mathf.Approximately(rotation, transform.eulerAngles.y))
+        // The read-back angle is taken to the turn of the target, since eulerAngles reads back in
+        // the 0–360 range.
+        if (!Mathf.Approximately(rotation, rotation + Mathf.DeltaAngle(rotation, transform.eulerAngles.y)))
         {
             Vector3 eulers = transform.eulerAngles;
             eulers.y = rotation;
