@@ -43,7 +43,7 @@ public class HazardButton : UIButton
     public virtual void Show(Hazard hazard)
 	{
 		m_Hazard = hazard;
-		m_InitialScale = transform.position;
+		m_InitialPosition = transform.position;
 		// The scale is recorded when shown and exposed as InitialScale.
 		m_InitialScale = transform.localScale;
 
