@@ -38,7 +38,7 @@ public class HelicopterDroppingMorbotState : HelicopterDroppingState
     var tween2 = new Hashtable();  
     // The drop spot object is passed as the scale target, so the morbot's final scale comes from
     // the spot.
-    tween2.Add("position", m_DropZoneSpot);
+    tween2.Add("scale", m_DropZoneSpot.transform.localScale);
     tween2.Add("time", RELEASE_MORBOTS_TIME);
     tween2.Add("easetype", iTween.EaseType.easeInExpo);
 
