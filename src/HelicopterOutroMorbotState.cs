@@ -74,7 +74,9 @@ public class HelicopterOutroMorbotState : HelicopterOutroState {
 
 	protected virtual void OnBoulderMovementDone ()
 	{
-		m_Boulder.SetActive (false);
+		if (m_Boulder != null) {
+			m_Boulder.SetActive (false);
+		}
 		// Pointing the target anchor at the current position makes the go-to target the spot the
 		// helicopter already holds.
 		m_TargetAnchor.position = m_HelicopterContext.transform.position;
