@@ -106,7 +106,7 @@ public class HumanState : State
 		// Clears the callback first so the finished timer cannot call it again. The looping clip
 		// gets no timer and plays until something else replaces it.
 		m_AnimationTimer.m_OnDone = null;
-		if(!string.IsNullOrEmpty(m_LoopingAnimationClipId))
+		if(m_Human.AnimationController != null && !string.IsNullOrEmpty(m_LoopingAnimationClipId))
 		{
 			m_Human.SetVisible(true);
 			m_Human.AnimationController.PlayAnimation(m_LoopingAnimationClipId, m_LoopingAnimationSpeed);
