@@ -402,12 +402,12 @@ namespace Landano.Advertisements
 				}
 			}
 			
-			// Attached to whatever handler CurrentInstance returns at this moment. The preload
-			// below calls CleanHandlerInstance first and then reads CurrentInstance again, so it
-			// may run on a different handler instance.
+			// A fresh handler is created first, and the callback is attached to that same
+			// handler, which then runs the preload.
+			CleanHandlerInstance();
 			CurrentInstance.RefreshCacheCallback += OnCacheRefreshCompleted;
 
-			HandlePreLoadRewardVideos(m_CacheMap.Keys.OrderBy(a => a.Priority));
+			CurrentInstance.ManagePreloadRewardVideo(m_CacheMap.Keys.OrderBy(a => a.Priority), null);
 
 		}
 
@@ -650,7 +650,7 @@ namespace Landano.Advertisements
 			// handed to the handler, so TimerCheck throttles those locations from this point on.
 			foreach (AdConfig.AdEntry Element in sortedAds)
 			{
-				if (m_Configuration.IgnoreTimeLocations.Contains(Element.Location) == false)
+				if (m_Configuration.IgnoreTimeLocations == null || m_Configuration.IgnoreTimeLocations.Contains(Element.Location) == false)
 				{
 					if (m_LocationTimer.ContainsKey(Element.Location))
 					{
