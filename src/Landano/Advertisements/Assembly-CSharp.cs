@@ -70,12 +70,12 @@ namespace Landano.Advertisements
                 var wrapper = new ArrayList();
                 var container = new Dictionary<string, object>
                 {
-                    { "Enabled", Empty.Enabled }, 
-                    { "Id", Empty.Id }, 
-                    { "Location", Empty.Location }, 
-                    { "PaidFrequency", Empty.PaidFrequency },
-                    { "UnpaidFrequency", Empty.UnpaidFrequency },
-                    { "UseAgeGate", Empty.UseAgeGate }
+                    { "Enabled", this.Enabled }, 
+                    { "Id", this.Id }, 
+                    { "Location", this.Location }, 
+                    { "PaidFrequency", this.PaidFrequency },
+                    { "UnpaidFrequency", this.UnpaidFrequency },
+                    { "UseAgeGate", this.UseAgeGate }
                 };
 
                 wrapper.Add(container);
@@ -582,10 +582,11 @@ namespace Landano.Advertisements
             }
 
             // The flags are cleared so the next entry starts clean and the Update loop resumes.
+            // In refresh mode a preload success is kept so OnDestroy can report it.
             m_AdFailed = false;
             m_PreloadFailed = false;
             m_AdSuccess = false;
-            m_PreloadSuccess = false;
+            if (!m_Listener.RefreshRequested) m_PreloadSuccess = false;
             m_IsCurrentlyProcessingAd = false;
         }
 
@@ -621,7 +622,10 @@ namespace Landano.Advertisements
                 // cache failure logs one.
                 case AdStatusListener.eAdvertisementServiceStatus.AD_DISPLAY_TIME_OUT:
                 case AdStatusListener.eAdvertisementServiceStatus.AD_DISPLAY_FAILED:
+                    AttemptNextAdEntry();
+                    break;
                 case AdStatusListener.eAdvertisementServiceStatus.AD_CACHE_TIME_OUT:
+                    m_PreloadFailed = true;
                     AttemptNextAdEntry();
                     break;
                 case AdStatusListener.eAdvertisementServiceStatus.AD_CACHE_FAILED:
