@@ -94,21 +94,20 @@ namespace Landano.Advertisements.Configurations
         private bool m_RemoveAdvertisementOnAgeGateFail = Defaults.REMOVE_ADVERTISEMENT_ON_AGE_GATE_FAIL;
         private bool m_AdvertisementWarningShowOnce = Defaults.ADVERTISEMENT_WARNING_SHOW_ONCE;
         /// <summary>
-        /// The int and string fields without an initializer stay 0 or null until a load sees a
-        /// non-empty table, so callers get 0, not the Defaults value, before that.
+        /// Fields start at their Defaults value until a load sees a non-empty table.
         /// </summary>
-        private int m_AdvertisementWarningFrequency;
+        private int m_AdvertisementWarningFrequency = Defaults.ADVERTISEMENT_WARNING_FREQUENCY;
         private List<string> m_AdServices = new List<string>();
-        private ArrayList m_ListOfDisabledLocations;
-        private ArrayList m_ListOfEnabledTelemetryLocations;
-        private Hashtable m_FilterActions;
+        private ArrayList m_ListOfDisabledLocations = Defaults.LIST_OF_DISABLED_LOCATIONS;
+        private ArrayList m_ListOfEnabledTelemetryLocations = Defaults.LIST_OF_ENABLED_TELEMETRY_LOCATIONS;
+        private Hashtable m_FilterActions = Defaults.FILTER_ACTIONS;
         private bool m_RemoveStoreAdvertisementText = Defaults.REMOVE_STORE_ADVERTISEMENT_TEXT;
         private bool m_CheckCacheStatusEverySession = Defaults.CHECK_CACHE_STATUS_EVERY_SESSION;
-        private string m_PriorityType;
+        private string m_PriorityType = Defaults.PRIORITY_TYPE;
         private double m_HourlyIntervalToCheckCacheStatus = Defaults.HOURLY_INTERVAL_TO_CHECK_CACHE_STATUS;
-        private int m_AdulthoodAge;
-        private string m_RemoveAdsBannerOverrideKey;
-        private int m_IntroAdvertisementTimeOutTime;
+        private int m_AdulthoodAge = Defaults.ADULTHOOD_AGE;
+        private string m_RemoveAdsBannerOverrideKey = Defaults.REMOVE_ADS_BANNER_OVERRIDE_KEY;
+        private int m_IntroAdvertisementTimeOutTime = Defaults.INTRO_ADVERTISEMENT_TIME_OUT_TIME;
         private AdvertisementAdConfig.ConditionalRule[] m_ConditionalLocations;
         private AdvertisementAdConfig.eWarningViewAction m_WarningViewAction = Defaults.WARNING_VIEW_ACTION;
         
@@ -130,12 +129,12 @@ namespace Landano.Advertisements.Configurations
         {
             get
             {
-                // WATERFALL is kept only if the parse result is not a PriorityType, which
-                // Enum.Parse never returns; a bad or null string throws here instead.
+                // WATERFALL is kept when m_PriorityType is null or not a PriorityType name.
                 PriorityType priorityType = PriorityType.WATERFALL;
+                if (m_PriorityType != null && System.Enum.IsDefined(typeof(PriorityType), m_PriorityType))
                 {
                     // m_PriorityType is upper-cased on load, so a value such as "cycle" parses to
-                    // CYCLE; it is null until a non-empty table is loaded.
+                    // CYCLE.
                     object parsed = System.Enum.Parse(typeof(PriorityType), m_PriorityType);
                     if (parsed is PriorityType)
                     {
