@@ -58,6 +58,7 @@ namespace Landano.Advertisements.Services
         public AdStatusListener(string serviceName)
         {
             m_AdInfo.ServiceName = serviceName;
+            m_AdInfo.LocationsServed = new LinkedList<string>(AdService.Info.Empty.LocationsServed);
         }
 
         public event Action<AdStatusListener> OnAdStatusReceived
