@@ -70,6 +70,8 @@ namespace Landano.Advertisements.Utilities
 
         private void OnTimerDone()
         {
+            UpdateRunner.UpdateCallback -= OnUpdate;
+
             AdStatusListener.eAdvertisementServiceStatus status = AdStatusListener.eAdvertisementServiceStatus.UNKNOWN;
 
             // The timeout goes to the currently processing service's listener, which may not be
