@@ -38,6 +38,8 @@ namespace Landano.Advertisements.Views
 
         private bool m_SkipAdCheck = false;
 
+        private bool m_SkipHandled = false;
+
         [SerializeField]
         [FormerlySerializedAs("m_AgeGate")]
         private GameObject m_AgeGateObject;
@@ -77,12 +79,12 @@ namespace Landano.Advertisements.Views
 
         private void LateUpdate()
         {   
-            // This runs on every LateUpdate while the condition holds, saving a pass and
-            // triggering the next view each frame until this view goes away.
-            if(AdStoreInfo.IsPaidUser() || m_SkipAdCheck)
+            // While the condition holds, this saves a pass and triggers the next view until the
+            // flow takes the action once.
+            if(!m_SkipHandled && (AdStoreInfo.IsPaidUser() || m_SkipAdCheck))
             {
                 SaveManager.Instance.Save(PASSED_ADVERTISEMENT_AGEGATE_KEY, true);
-                FlowManager.Instance.TriggerAction(NextViewKey, null, null, LoadSceneMode.Additive);                
+                m_SkipHandled = FlowManager.Instance.TriggerAction(NextViewKey, null, null, LoadSceneMode.Additive);                
             }
         }
 
