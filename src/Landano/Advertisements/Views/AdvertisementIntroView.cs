@@ -114,6 +114,7 @@ namespace Landano.Advertisements.Views
             // the timeout running.
             if(location.Contains("IntroVideo"))
             {
+                StopTimer();
                 GoToNextScene();
             }            
         }
