@@ -250,6 +250,7 @@ using Advertisements.Services;
 			if (!handled)
 			{
 				m_AdSuccess = true;
+				m_DidClickCloseAd = false;
 				m_Listener.SendServiceStatus (AdStatusListener.eAdvertisementServiceStatus.AD_DISMISSED);
 			}
 		}
