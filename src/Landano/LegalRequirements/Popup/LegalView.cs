@@ -87,6 +87,10 @@ namespace Landano.LegalRequirements.Popup
 			bool shouldShow = false;
 
 			shouldShow = LegalRequirementsInitializer.Configuration != null;
+			if (!shouldShow)
+			{
+				return false;
+			}
 			shouldShow &= LegalRequirementsInitializer.Configuration.Enabled;
 			shouldShow &= HasLocalizedString(LegalRequirementsInitializer.Configuration.MessageKey);
 			shouldShow &= ShouldShowCurrentPopup();
