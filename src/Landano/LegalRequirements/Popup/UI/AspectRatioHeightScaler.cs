@@ -16,7 +16,7 @@ namespace Landano.LegalRequirements.Popup.UI
 				float difference = Screen.height / (float)Screen.width;
 				// Height is multiplied by height/width, e.g. 1920/1080 ≈ 1.78 on a 1080×1920
 				// screen.
-				size = Vector3.Scale(size, Vector3.up * difference);
+				size = Vector3.Scale(size, new Vector3(1f, difference, 1f));
 				rt.sizeDelta = size;
 			}
 		}
