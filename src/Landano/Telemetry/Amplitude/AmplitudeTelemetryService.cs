@@ -113,7 +113,7 @@ namespace Landano.Telemetry.Amplitude
             bool canLogEvent = true;
 
             // An empty whitelist allows every event.
-            if (whiteList.Count > 0)
+            if (whiteList != null && whiteList.Count > 0)
             {
                 canLogEvent = whiteList.Contains(eventName);
             }
@@ -126,7 +126,7 @@ namespace Landano.Telemetry.Amplitude
             List<string> blackList = AmplitudeWrapper.Configuration.TelemetryBlacklist;
             bool cannotLogEvent = false;
 
-            if (blackList.Count > 0)
+            if (blackList != null && blackList.Count > 0)
             {
                 cannotLogEvent = blackList.Contains(eventName);
             }
