@@ -93,7 +93,7 @@ public class LandanoCommonDeepLinkHandler : TelraTia.Utilities.DeepLinks.IDeepLi
         if (parts != null && parts.Length > 1)
         {
             var protocol = parts[0];
-            var address = parts[1];
+            var address = string.Join(SLASH.ToString(), parts, 1, parts.Length - 1);
             OpenUrl(protocol, address);
         }
     }
@@ -108,7 +108,7 @@ public class LandanoCommonDeepLinkHandler : TelraTia.Utilities.DeepLinks.IDeepLi
         if (args.Length > 1)
         {
             var protocol = args[0];
-            var address = args[1];
+            var address = string.Join(SLASH.ToString(), args, 1, args.Length - 1);
             OpenUrlWithAgeGate(protocol, address);
         }
     }

@@ -21,4 +21,12 @@ public class DeepLinkTests
         Assert.Contains("GO_TO_AGE_GATE_POPUP", output);
         Assert.DoesNotContain(TO_CHARACTER_SELECTION, output);
     }
+
+    [Fact]
+    public void ALinkToAnAddressOpensTheWholeAddress()
+    {
+        string output = PlayerProcess.Run(PlayerProcess.NewDataFolder(), PlayerProcess.FIRST_START + "wait 12\nlink landano://OpenURL/https/www.example.com/help/page\nwait 1\nquit\n");
+
+        Assert.Contains("OpenURL: https://www.example.com/help/page", output);
+    }
 }
