@@ -189,6 +189,8 @@ public class LiftController : MinigameController
 	public virtual void ShowHint ()
 	{
 		StopGPSArrow ();
+		if (m_HumanController == null)
+			return;
 		// Falls back to the first human if none needs help; this indexes without checking the list
 		// is empty.
 		HumanContext needHelpHuman = m_HumanController.Humans [0];
