@@ -121,15 +121,14 @@ namespace LorreLin
         }
 
         /// <summary>
-        /// SetInitialPosition plays the sound again for the same position, so both calls play for
-        /// one direction change unless the origin update in between lets the second call's distance
-        /// fall under the small threshold.
+        /// Plays the sound once for the distance from the origin, then makes this position the
+        /// new origin.
         /// </summary>
         private void OnDirectionChanged(float xPosition)
         {
             PlayLaneChangeSFX(xPosition);
 
-            SetInitialPosition(xPosition);
+            m_InitialPosition = xPosition;
         }
 
     }
