@@ -128,9 +128,9 @@ namespace LorreLin
             //Locked yAxis
             dest.y = transform.position.y;
 
-            // Fed the distance moved this frame, so a stationary frame drives the move animation
-            // with zero.
-            m_Animation.UpdateMoveAnimation((dest - transform.position).magnitude);
+            // Fed the signed horizontal distance moved this frame, so a stationary frame drives the
+            // move animation with zero.
+            m_Animation.UpdateMoveAnimation((dest - transform.position).x);
 
             transform.position = dest;
         }
