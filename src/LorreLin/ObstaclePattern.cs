@@ -250,7 +250,7 @@ namespace LorreLin
                 }
 
                 // or if center is free
-                return (UnityEngine.Random.Range(0, 2) == 0) ? 1 : 0;
+                return (UnityEngine.Random.Range(0, 2) == 0 && !freeLaneRight) ? 1 : 0;
             }
 
             // if center is taken
@@ -267,8 +267,8 @@ namespace LorreLin
                 return (UnityEngine.Random.Range(0, 2) == 0) ? -1 : 1;
             }
 
-            // else pick left or right
-            return (UnityEngine.Random.Range(0, 2) == 0) ? -1 : 1;
+            // else pick left or right, or left or center when right is taken
+            return (UnityEngine.Random.Range(0, 2) == 0) ? -1 : (freeLaneRight ? 0 : 1);
 
         }
 
