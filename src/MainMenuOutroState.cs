@@ -28,8 +28,9 @@ public class MainMenuOutroState : MainMenuState
 
 		foreach (UIPanel panel in m_Context.Panels)
 		{
-			// Each panel reports once when its hide animation completes; the handler is never
-			// removed here, so entering this state again adds a second subscription.
+			// Each panel reports once when its hide animation completes; any earlier
+			// subscription is removed first, so entering this state again adds no second one.
+			panel.PanelAnimationComplete -= OnPanelsHidden;
 			panel.PanelAnimationComplete += OnPanelsHidden;
 			panel.Hide();
 		}
