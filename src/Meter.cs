@@ -57,7 +57,7 @@ public class Meter : MonoBehaviour
 
 	public virtual void DecreasingLevel()
 	{
-		if (m_CurrentPositionIndex < m_LevelAnchor.Count)
+		if (m_CurrentPositionIndex > 0 && m_CurrentPositionIndex < m_LevelAnchor.Count)
 		{
 			System.Collections.Hashtable tranformArgs = new System.Collections.Hashtable();
 			// The index is decremented before use, so the arrow moves one anchor down from its
