@@ -351,6 +351,7 @@ public class MiniGameView : View
         m_PauseButton.ButtonFiredResponse -= OnPauseButtonFired;
 
         m_ResumeButton.ButtonFiredResponse -= OnResumeButtonFired;
+        m_HomeButton.ButtonFiredResponse -= OnHomeButtonFired;
         m_PausePanelBottom.PanelAnimationComplete -= OnPausePanelMovedInOrOut;
     }
 
