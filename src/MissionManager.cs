@@ -156,17 +156,16 @@ public class MissionManager : Singleton<MissionManager>
     public bool HasAccessibleMission()
     {
         IList<MissionData> activeMissions = m_MissionProgression.GetActiveMissions();
-        // Returns false as soon as any active mission needs more bots than are available, even if
-        // another mission could be played.
+        // Returns true as soon as any active mission can be played with the bots available.
         for ( int i = 0; i < activeMissions.Count; ++i )
         {
             // The bot count is fetched again on every pass of the loop.
-            if ( activeMissions[i].CharacterRequirementCount > StoreUtilities.GetNumberOfBotsAvailable() )
+            if ( activeMissions[i].CharacterRequirementCount <= StoreUtilities.GetNumberOfBotsAvailable() )
             {
-                return false;
+                return true;
             }
         }
-        return activeMissions.Count > 0;
+        return false;
     }
 
     public void SetCurrentMission(MissionData missionData)
