@@ -29,9 +29,9 @@ public class MorbotFlyState : MorbotState
   protected virtual void PlayFlyingSFX()
   {
     // The list holds groups of three clips; r picks among them. For example, 6 clips give r as 0
-    // or 1, read as r, r+1 and r+2. Fewer than 3 clips indexes past the end.
-    int r = (int)Random.Range( 0f, m_FlyingSFXs.Count/3f );
-    AudioManager.Instance.PlayLoopingSFX( "Fly"+gameObject.GetInstanceID(), m_FlyingSFXs[ r ], m_FlyingSFXs[ 1+r ], m_FlyingSFXs[ 2+r ] );
+    // or 1, read as 3r, 3r+1 and 3r+2. Fewer than 3 clips indexes past the end.
+    int r = Random.Range( 0, m_FlyingSFXs.Count/3 );
+    AudioManager.Instance.PlayLoopingSFX( "Fly"+gameObject.GetInstanceID(), m_FlyingSFXs[ 3*r ], m_FlyingSFXs[ 3*r+1 ], m_FlyingSFXs[ 3*r+2 ] );
   }
 
   //------------------------------------------------------------------------
