@@ -209,8 +209,7 @@ public class MorbotSpraySpot : SpraySpot
     {
         for (int i = 0 ; i < NB_PROJECTIL ; i++)
         {
-            // The loop only ever examines the first projectile: if it is in use the robot walks on
-            // and does not shoot, so later pool entries are never reached.
+            // If every pooled projectile is in use the robot walks on and does not shoot.
             if (!m_Projectiles[i].IsBeingUsed)
             {
                 // The chosen pooled projectile replaces the template reference; later calls use
@@ -219,12 +218,17 @@ public class MorbotSpraySpot : SpraySpot
                 break;
             }
 
-            WalkToShootingRange();
-            return;
+            if (i == NB_PROJECTIL - 1)
+            {
+                WalkToShootingRange();
+                return;
+            }
         }
 
-        m_Protectile.gameObject.SetActive(true);
-        m_Protectile.m_OnProjectileDone = OnProjectileHit;
+        // Each shot hides itself when it lands, as more than one can be in flight.
+        RaceBlastProjectile shot = m_Protectile;
+        shot.gameObject.SetActive(true);
+        shot.m_OnProjectileDone = (type) => { shot.gameObject.SetActive(false); OnProjectileHit(type); };
 
         Vector3 startingPoint = m_Target.position;
 
@@ -259,8 +263,6 @@ public class MorbotSpraySpot : SpraySpot
     /// </summary>
     public virtual void OnProjectileHit(RaceBlastProjectile.eProjectileType projectileType = RaceBlastProjectile.eProjectileType.LASER)
     {
-        m_Protectile.gameObject.SetActive(false);
-
         if (m_OnShootHit != null && m_IsSuccessHit)
         {
             ((MorbotSprayController)MinigameController.Instance).HeatwaveIsTouchable = false;
@@ -281,11 +283,14 @@ public class MorbotSpraySpot : SpraySpot
     /// </summary>
     public virtual void OnStun()
     {
-        if (m_Protectile != null)
+        foreach (RaceBlastProjectile projectile in m_Projectiles)
         {
             // Detaches the callback so a shot still in flight does not restart the shoot state
             // after the stun.
-            m_Protectile.m_OnProjectileDone = null;
+            if (projectile != null)
+            {
+                projectile.m_OnProjectileDone = null;
+            }
         }
 
         if (m_ShootTimer != null)
