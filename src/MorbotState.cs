@@ -92,7 +92,7 @@ public class MorbotState : CommonState
   protected virtual void OnStartAnimationDone()
   {
     m_AnimationTimer.m_OnDone = null;
-    if (!string.IsNullOrEmpty(m_LoopingAnimationClipId))
+    if (m_Morbot.Animation != null && !string.IsNullOrEmpty(m_LoopingAnimationClipId))
     {
       m_Morbot.SetVisible(true);
       m_Morbot.Animation.Play(m_LoopingAnimationClipId);
