@@ -138,7 +138,8 @@ public class MorbotsRace : MonoBehaviour
 					// The target lane is saved so the obstacle lands in the lane the car was in at
 					// the moment of the shot, even if the car changes lane before impact.
 					Vector3 targetPosition = m_Car.GetCurrentLane().GetPoint(0.9f);
-					m_CurrentLane = m_Car.GetCurrentLane();
+					Lane shotLane = m_Car.GetCurrentLane();
+					projectile.m_OnProjectileDone = (type) => { m_CurrentLane = shotLane; OnProjectileDone(type); };
 					projectile.StartProjectile(transform.position + PROJECTILE_OFFSET, targetPosition + PROJECTILE_OFFSET, m_CurrentProjectileType);
 					// If every pooled projectile is in use, no projectile is fired, but recoil and
 					// sound still play.
