@@ -127,8 +127,9 @@ namespace ObviMex.Metadata
       {
         Regex numberOnlyMatch = new Regex(@"^[\d.]*$");
 
-        // The last segment made only of digits and dots wins. A whole-number segment is first
-        // formatted with two decimals, so 7 becomes "7.00" where the decimal separator is a dot.
+        // The last segment made only of digits and dots wins. A whole-number segment is used only
+        // when no dotted version came before it, and is first formatted with two decimals, so 7
+        // becomes "7.00" where the decimal separator is a dot.
         for (int i = 0; i < split.Length; i++)
         {
           string splitAtIndexWithoutDots = split[i];
@@ -136,6 +137,11 @@ namespace ObviMex.Metadata
 
           if (int.TryParse(splitAtIndexWithoutDots, out buildNumber))
           {
+            if (fullValue.Contains(".") && numberOnlyMatch.IsMatch(fullValue))
+            {
+              continue;
+            }
+
             splitAtIndexWithoutDots = ((float)buildNumber).ToString("F2");
           }
 
