@@ -172,7 +172,9 @@ public class BackgroundParallaxController : MonoBehaviour
             // The panel is looked up among this controller's children. The handler is added with
             // +=, not assigned.
             m_BotPanel = GetComponentInChildren<UIPanel>();
-            m_BotPanel.PanelAnimationComplete += OnBotShown;
+            if (m_BotPanel != null) {
+                m_BotPanel.PanelAnimationComplete += OnBotShown;
+            }
             m_BotAnimation = botObject.GetComponentInChildren<Animation>();
             if (m_BotAnimation != null) {
                 // The bot is posed at 0.25 seconds and frozen with speed 0 until OnBotShown sets
@@ -296,7 +298,7 @@ public class BackgroundParallaxController : MonoBehaviour
 		if (m_BotPanel != null) {
 			m_BotPanel.Show (true, true, false);
 		} else {
-			OnBotShown (true);
+			OnBotShown (false);
 		}
 	}
 
