@@ -86,7 +86,13 @@ public class Probe : MonoBehaviour {
 
 		// Points the incoming lightning at the connector just reached.
 		if(m_PathIndex > 0) {
-			m_Path.Connections[m_PathIndex - 1].Lightning[m_Path.Connections[m_PathIndex]].SetLightning(m_Path.Connections[m_PathIndex].gameObject);
+			CircuitConnector previousConnector = m_Path.Connections[m_PathIndex - 1];
+			CircuitConnector currentConnector = m_Path.Connections[m_PathIndex];
+			if(previousConnector.Lightning.ContainsKey(currentConnector)) {
+				previousConnector.Lightning[currentConnector].SetLightning(currentConnector.gameObject);
+			} else {
+				currentConnector.Lightning[previousConnector].SetLightning(previousConnector.gameObject);
+			}
 		}
 
 		++m_PathIndex;
