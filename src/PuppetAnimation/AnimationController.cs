@@ -101,7 +101,8 @@ namespace PuppetAnimation
             {
                 // Saved before recomputing so a change can be detected within this frame.
                 m_PreviousDirection = m_CurrenDirection;
-                m_CurrenDirection = GetDirectionFromAngle(m_AnimationControllerType.Update(transform));
+                eDirections _direction = GetDirectionFromAngle(m_AnimationControllerType.Update(transform));
+                if (_direction != eDirections.NONE) m_CurrenDirection = _direction;
 
                 // A NONE on either side never swaps puppets; the current puppet stays shown.
                 if (m_PreviousDirection != eDirections.NONE && m_CurrenDirection != eDirections.NONE && m_CurrenDirection != m_PreviousDirection)
