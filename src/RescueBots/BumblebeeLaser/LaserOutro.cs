@@ -28,8 +28,9 @@ namespace RescueBots.BumblebeeLaser
 
             m_BotAnimator.Play(CHEER_ANIMATION, 0);
             m_BotAnimator.speed = 1f;
-            // Reads the clip right after Play; this relies on the clip info for layer 0 being
-            // filled that same frame.
+            m_BotAnimator.Update(0f);
+            // Reads the clip right after Play; the zero-time update above applies the state
+            // change so the clip info for layer 0 is filled that same frame.
             m_TargetTime = m_BotAnimator.GetCurrentAnimatorClipInfo(0)[0].clip.length;
 
             // The int Range upper bound is exclusive, so any list entry can be picked; an empty

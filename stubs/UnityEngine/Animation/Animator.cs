@@ -82,11 +82,13 @@ namespace UnityEngine
         public float GetFloat(string name) { object v; return m_Parameters.TryGetValue(name, out v) ? (float)v : 0f; }
         public int GetInteger(string name) { object v; return m_Parameters.TryGetValue(name, out v) ? (int)v : 0; }
 
-        private void Update()
+        private void Update() { Update(Time.deltaTime); }
+
+        public void Update(float deltaTime)
         {
             AnimationClip clip = State;
             if (clip == null) return;
-            m_Time += Time.deltaTime * speed;
+            m_Time += deltaTime * speed;
             if (clip.wrapMode != WrapMode.Loop) m_Time = Mathf.Clamp(m_Time, 0f, clip.length);
         }
     }
