@@ -94,15 +94,15 @@ namespace RescueBots.Progression
         }
 
         /// <summary>
-        /// Upsell IDs reuse the current mission counter without advancing it and bump only the
-        /// upsell counter. With missionCounter 3, an upsell gets "UPM3", and the next normal
-        /// mission still gets "M3".
+        /// Upsell IDs count on from the current mission counter without advancing it and bump only
+        /// the upsell counter. With missionCounter 3, an upsell gets "UPM3", the next upsell
+        /// "UPM4", and the next normal mission still gets "M3".
         /// </summary>
         public void SetMissionId(ref int missionCounter, ref int upsellCounter)
         {
             if (m_IsUpsell)
             {
-                MissionId = "UPM" + missionCounter;
+                MissionId = "UPM" + (missionCounter + upsellCounter);
                 upsellCounter++;
             }
             else if (IsBossFight)
