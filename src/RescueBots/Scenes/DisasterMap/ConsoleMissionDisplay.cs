@@ -125,7 +125,7 @@ namespace RescueBots.Scenes.DisasterMap
                 }
                 case eState.FADE_IN_COLOUR:
                 {
-                    m_TargetDisplay.SetBackLightAlpha(1.0f - ratio);
+                    m_TargetDisplay.SetBackLightAlpha(ratio);
                     m_TargetDisplay.SetIconAlpha     (Mathf.LerpUnclamped(0.5f, 1.0f, ratio));
 
                     break;
