@@ -227,7 +227,11 @@ namespace RescueBots.Utilities
             SetupCamera(parameters.ScreenshotCam, bounds, parameters.BoundsMultiplier);
             SetupRenderer(parameters.ScreenshotCam, parameters.TargetRenderer, bounds, parameters.ResultMultiplier);
             
-            parameters.ScreenshotCam.Render();
+            // Without a texture the camera would render to the screen.
+            if (renderTexture != null)
+            {
+                parameters.ScreenshotCam.Render();
+            }
             parameters.ScreenshotCam.targetTexture = null;
             
             if (parameters.ScreenshotOffset.HasValue)
@@ -247,7 +251,7 @@ namespace RescueBots.Utilities
             
             parameters.ResetRendererLayers();
             
-            if (parameters.ConvertedTexture != null)
+            if (parameters.ConvertedTexture != null && renderTexture != null)
             {
                 ConvertTexture(renderTexture, parameters.ConvertedTexture);
             }
@@ -360,9 +364,9 @@ namespace RescueBots.Utilities
         private static void SetupCamera(Camera camera, Bounds bounds, float boundsMultiplier)
         {
             camera.orthographicSize = (bounds.size.y / 2f) * boundsMultiplier;
-            // The multiplier is applied to both size and aspect, so width grows by the multiplier
-            // squared. At 1 the framing is exact.
-            camera.aspect = (bounds.size.x / bounds.size.y) * boundsMultiplier;
+            // The multiplier is applied to the size only, so width and height grow by the same
+            // factor. At 1 the framing is exact.
+            camera.aspect = bounds.size.x / bounds.size.y;
             Vector3 newCamPos = bounds.center;
             newCamPos.z = camera.transform.position.z;
             camera.transform.position = newCamPos;
@@ -380,8 +384,8 @@ namespace RescueBots.Utilities
             scale.x = scale.y * camera.aspect;
             scale.z = 1f;
             // Only the parent's y scale is divided out, which assumes uniform parent scaling. A
-            // renderer without a parent throws here.
-            float parentScaleY = targetRenderer.transform.parent.lossyScale.y;
+            // renderer without a parent uses a scale of 1.
+            float parentScaleY = targetRenderer.transform.parent != null ? targetRenderer.transform.parent.lossyScale.y : 1f;
             if (parentScaleY == 0) // dont want to divide by 0, which happens when the parent first gets set inactive, before it gets re-enabled in Activate()
             {
                 parentScaleY = 1;
