@@ -81,7 +81,7 @@ namespace RescueBots.ZalvimexPrimeDodge
 
 		public override void Resume()
 		{
-			base.Pause();
+			base.Resume();
 			m_Morbot.Resume();
 		}
 
