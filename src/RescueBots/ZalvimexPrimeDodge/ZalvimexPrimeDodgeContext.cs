@@ -117,13 +117,13 @@ namespace RescueBots.ZalvimexPrimeDodge
 			base.OnTouchBegan( evt );
 			// Restarts the swipe clock; Update accumulates it until the touch ends.
 			m_CurrentTime = 0f;
-			m_TouchStartPosition = CameraManager.Instance.MainCamera.ScreenToWorldPoint( evt.position );
+			m_TouchStartPosition = CameraManager.Instance.MainCamera.ScreenToWorldPoint( new Vector3( evt.position.x, evt.position.y, CAMERA_DISTANCE ) );
 		}
 		
 		public override void OnTouchEnded(TouchEvent evt)
 		{
 			base.OnTouchEnded(evt);
-			m_OnTouchEndPosition = CameraManager.Instance.MainCamera.ScreenToWorldPoint( evt.position );
+			m_OnTouchEndPosition = CameraManager.Instance.MainCamera.ScreenToWorldPoint( new Vector3( evt.position.x, evt.position.y, CAMERA_DISTANCE ) );
 			// A swipe must finish within 1 second and move more than 100 world units vertically;
 			// up jumps, down slides.
 			if( m_CurrentTime < SWIPE_MAX_TIME )
