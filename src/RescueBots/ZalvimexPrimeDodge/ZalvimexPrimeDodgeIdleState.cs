@@ -113,6 +113,8 @@ namespace RescueBots.ZalvimexPrimeDodge
       // The hit clip can interrupt a slide transition, so the collider scale is reset here as
       // well.
       m_ZalvimexPrimeDodgeContext.SlideScaleTransform.localScale = Vector3.one;
+
+      PlayRunAnimation(previousClip);
     }
 
     private void PlayRunAnimation(string previousClip)
