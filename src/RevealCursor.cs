@@ -38,9 +38,10 @@ public class RevealCursor : MonoBehaviour
 	{
 		if ( m_OnTargetReached != null )
 		{
-			m_OnTargetReached();
+			Action onTargetReached = m_OnTargetReached;
 			// Clearing it here keeps each callback to at most one call per move.
 			m_OnTargetReached = null;
+			onTargetReached();
 		}
 	}
 }
