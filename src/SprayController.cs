@@ -179,6 +179,7 @@ public class SprayController : MinigameController
 
             UnRegisterSpraySpot();
             SetHeatwaveIdleState();
+            m_HintTimer.Stop();
             AudioManager.Instance.StopLoopingSFX("Fire", _isSmoothStop: true);
         }
     }
@@ -253,7 +254,10 @@ public class SprayController : MinigameController
         m_HeatwaveContext.Target.gameObject.SetActive(false);
 
         StopSpray();
-        m_HintTimer.Start();
+        if (!HaveAllSpraySpotsReachedLevel0())
+        {
+            m_HintTimer.Start();
+        }
 
         AudioManager.Instance.StopLoopingSFX("FireDecreassingSFX", false);
     }
