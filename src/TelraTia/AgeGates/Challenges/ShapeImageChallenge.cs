@@ -95,7 +95,7 @@ namespace TelraTia.AgeGates.Challenges
 			// Materials are copied so the colour changes don't alter the shared material used
 			// elsewhere.
 			ui.BackgroundGrayscaleImage.material = UnityEngine.Object.Instantiate( ui.BackgroundGrayscaleImage.material );
-			ui.BackgroundGrayscaleImage.material.SetColor( "_GrayscaleBaseColor", new Color( 255, 255, 255 ) );
+			ui.BackgroundGrayscaleImage.material.SetColor( "_GrayscaleBaseColor", new Color( 1f, 1f, 1f ) );
 			
 			ui.KeypadBackground.enabled = true;
 			ui.KeypadBackground.material = UnityEngine.Object.Instantiate( ui.KeypadBackground.material );
