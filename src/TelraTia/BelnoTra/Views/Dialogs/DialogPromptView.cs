@@ -259,8 +259,8 @@ namespace TelraTia.BelnoTra.Views.Dialogs
 		}
 
 		/// <summary>
-		/// A value that is not an Action gives null. Cancel and close handlers are added to those
-		/// already subscribed, while the confirm handler replaces the previous one.
+		/// A value that is not an Action gives null. Cancel, close and confirm handlers each
+		/// replace the previous one.
 		/// </summary>
 		private void InitializeActions(IDictionary<string, object> parameters)
 		{
@@ -268,12 +268,12 @@ namespace TelraTia.BelnoTra.Views.Dialogs
 			{
 				if (parameters.ContainsKey(FlowParameterKeys.Actions.CANCELLED))
 				{
-					m_Cancelled += parameters[FlowParameterKeys.Actions.CANCELLED] as Action;
+					m_Cancelled = parameters[FlowParameterKeys.Actions.CANCELLED] as Action;
 				}
 
 				if (parameters.ContainsKey(FlowParameterKeys.Actions.CLOSED))
 				{
-					m_Closed += parameters[FlowParameterKeys.Actions.CLOSED] as Action;
+					m_Closed = parameters[FlowParameterKeys.Actions.CLOSED] as Action;
 				}
 
 				if (parameters.ContainsKey(FlowParameterKeys.Actions.CONFIRMED))
