@@ -31,9 +31,9 @@ namespace TelraTia.MoreApps
             destTex = new Texture2D((int)resolution.x, (int)resolution.y, TextureFormat.ARGB32, false);
             colors = destTex.GetPixels32();
 
-            // The sampling grid is based on the destination size, so texel centres are in
-            // destination pixel units.
-            textureDimensions = resolution;
+            // The sampling grid is based on the source size, so texel centres are in
+            // source pixel units.
+            textureDimensions = new Vector2(texture.width, texture.height);
             invTextureDimensions.x = 1 / textureDimensions.x;
             invTextureDimensions.y = 1 / textureDimensions.y;
 
@@ -55,7 +55,7 @@ namespace TelraTia.MoreApps
                     Vector2 w1 = 1.5f * f3 - 2.5f * f2 + Vector2.one;
                     Vector2 w3 = 0.5f * (f3 - f2);
                     Vector2 w2 = Vector2.one - w0 - w1 - w3;
-                    Vector2 w12 = w1 + w2;
+                    Vector2 w12 = w0 + w1;
                     Vector2 offset12 = w2 + w3;
                     // Folding two weights into one offset lets one bilinear fetch stand in for two
                     // bicubic taps.
