@@ -142,14 +142,12 @@ namespace TelraTia.MoreApps
         }
 
         /// <summary>
-        /// Fields keep their zero values when the file is null or holds no values, so none of the
-        /// defaults are applied in that case.
+        /// When the file is null or holds no values, every field takes its default.
         /// </summary>
         protected override void LoadFromJsonFile(JSONFile jsonFile)
         {
-            if (jsonFile != null && jsonFile.Values.Count > 0)
             {
-                Hashtable savedConfig = jsonFile.Values;
+                Hashtable savedConfig = (jsonFile != null && jsonFile.Values != null) ? jsonFile.Values : new Hashtable();
                 if (savedConfig != null)
                 {
                     m_UseButtonAgeGate = savedConfig.GetValue(Keys.USE_BUTTON_AGE_GATE, Defaults.USE_BUTTON_AGE_GATE);
