@@ -49,7 +49,7 @@ namespace TelraTia.MoreApps
                 else
                 {
                     m_ManifestJson.Initialize(m_MoreAppsImageManifestPath);
-                    m_ImageManifestTable = LandanoJson.jsonDecode(m_ManifestJson.ToJson()) as Hashtable;
+                    m_ImageManifestTable = (LandanoJson.jsonDecode(m_ManifestJson.ToJson()) as Hashtable) ?? new Hashtable();
                     if (!m_ManifestJson.ToJson().isValidJson())
                     {
                         File.Delete(m_MoreAppsImageManifestPath);
