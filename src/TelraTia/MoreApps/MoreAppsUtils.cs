@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 
 using UnityEngine;
@@ -46,9 +47,8 @@ namespace TelraTia.MoreApps
         /// <returns>The unix timestamp.</returns>
         public static double GetUnixTimestamp(string value)
         {
-            // Parses with no time zone and subtracts an unspecified-kind epoch, so the result
-            // depends on how Parse treats the zone in the string.
-            return (DateTime.Parse(value) - new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Unspecified)).TotalSeconds;
+            // Parses as UTC (strings without a zone are taken as UTC) and subtracts the epoch.
+            return (DateTime.Parse(value, null, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal) - new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Unspecified)).TotalSeconds;
         }
 
         public static T GetComponentInObject<T>(GameObject obj)
