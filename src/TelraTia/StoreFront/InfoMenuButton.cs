@@ -36,6 +36,7 @@ namespace TelraTia.StoreFront
 
         private void OnEnable()
         {
+            m_IsMoreAppsNotOpened = true;
             RegisterDelegates();
         }
 
