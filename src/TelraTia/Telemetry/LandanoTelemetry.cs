@@ -519,6 +519,8 @@ namespace TelraTia.Telemetry
                     m_TelemetryEventNames[eventName] = ignoreWhitelist ? 1 : 0;
                 }
 
+                m_TelemetryEventCurrentSession.Add(eventName);
+
                 // The whole table is rewritten to disk on every call while collection is enabled.
                 string jsonString = LandanoJson.jsonEncode(m_TelemetryEventNames, true);
                 File.WriteAllText(GetTelemetryEventsFilePath(), jsonString);
