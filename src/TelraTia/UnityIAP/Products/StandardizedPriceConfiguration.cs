@@ -1,4 +1,6 @@
+using System;
 using System.Collections;
+using System.Globalization;
 using TelraTia.Configurations;
 using TelraTia.JsonUtilities;
 using TelraTia.UnityIAP.Debugging;
@@ -55,7 +57,7 @@ namespace TelraTia.UnityIAP.Products
 				{
 					// The entry is parsed from its string form, so the matrix may hold either
 					// numbers or numeric strings.
-					price = decimal.Parse(m_PriceMatrix[productId].ToString());
+					price = decimal.Parse(Convert.ToString(m_PriceMatrix[productId], CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
 				}
 				else
 				{
