@@ -177,6 +177,7 @@ public class TrackSliceController : MonoBehaviour {
 			sliceInGroup.m_OnTrackSliceMouvementCompleted = OnTrackSliceMouvementCompleted;
 			sliceInGroup.StartMouvement();
 		}
+		m_LastSliceMoved = referenceSlice;
 	}
 
 	//----------------------------------------------------
