@@ -44,9 +44,9 @@ public class TransformersSidePackController : TransformersPackController
 		base.SetPackAsCurrentDisplayedPack (current);
 		if(current)
 		{
-			// Assumes LoadBot has already assigned m_BotAnimation; called before that, this throws
-			// on a null reference.
-			m_BotAnimation[BOT_STATIC_ANIM].speed = 1;
+			// The bot animation is only driven once LoadBot has assigned m_BotAnimation.
+			if(m_BotAnimation != null)
+				m_BotAnimation[BOT_STATIC_ANIM].speed = 1;
 			if(m_PulseAnimation != null)
 			{
 				m_PulseAnimation.Play();
@@ -54,7 +54,8 @@ public class TransformersSidePackController : TransformersPackController
 		}
 		else
 		{
-			m_BotAnimation[BOT_STATIC_ANIM].speed = 0;
+			if(m_BotAnimation != null)
+				m_BotAnimation[BOT_STATIC_ANIM].speed = 0;
 			if(m_PulseAnimation != null)
 			{
 				m_PulseAnimation.Stop();
