@@ -129,8 +129,7 @@ public class UndergroundGenerator : SubjectObserver
         {
             m_PowerFailureSymbol.SwitchSprite(m_IsMiddleGenerator ? GENERATOR_POWER_DOWN_INACTIVE_SYMBOL_FRONT : GENERATOR_POWER_DOWN_INACTIVE_SYMBOL);
         }
-        // This is never hidden again in ShutDown, so the lightning stays visible after power is
-        // lost.
+        // ShutDown hides this again when power is lost.
         m_Lightning.gameObject.SetActive(true);
     }
 
@@ -158,6 +157,7 @@ public class UndergroundGenerator : SubjectObserver
             {
                 m_PowerFailureSymbol.SwitchSprite(m_IsMiddleGenerator ? GENERATOR_POWER_DOWN_ACTIVATED_SYMBOL_FRONT : GENERATOR_POWER_DOWN_ACTIVATED_SYMBOL);
             }
+            m_Lightning.gameObject.SetActive(false);
         }
     }
 
