@@ -544,7 +544,7 @@ public class VOController : MonoBehaviour
                 // If we have a do not play time, add the last played vo and the time
 				if(m_VOInfoToPlay.m_DoNotPlayTime > 0.0f)
 				{
-                    m_CurrentDoNotPlays.Add(m_VOInfoToPlay.m_VOPath, m_VOInfoToPlay.m_DoNotPlayTime);
+                    m_CurrentDoNotPlays[m_VOInfoToPlay.m_VOPath] = m_VOInfoToPlay.m_DoNotPlayTime;
                 }
             }
             else
