@@ -17,7 +17,10 @@ public class MorbotShootingState : MorbotState
     {
       // The faster speed changes how the clip looks, but the timer in PlayAnimation still waits
       // the clip's full length at normal speed.
-      m_Morbot.Animation[m_LoopingAnimationClipId].speed = 1.5f;
+      if (m_Morbot.Animation != null)
+      {
+        m_Morbot.Animation[m_LoopingAnimationClipId].speed = 1.5f;
+      }
       PlayAnimation(m_LoopingAnimationClipId, OnLoopAnimationDone);
     }
   }
