@@ -421,18 +421,18 @@ public class ZalvimexSmashController : MinigameController
                     int freeLaneIndex = m_Spawner.CurrentlySpawnedGroups[0].GetFreeLane(hitObject);
 
                     // The free lane decides which warning position goes to the character: -1 gives
-                    // the left one, 0 the right one, and anything else the centre one.
+                    // the left one, 0 the centre one, and anything else the right one.
                     if(freeLaneIndex == -1)
                     {
                         m_Character.EnableSlowMotion(true, m_Warnings.LeftWarning);
                     }
                     else if(freeLaneIndex == 0)
                     {
-                        m_Character.EnableSlowMotion(true, m_Warnings.RightWarning);
+                        m_Character.EnableSlowMotion(true, m_Warnings.CenterWarning);
                     }
                     else
                     {
-                        m_Character.EnableSlowMotion(true, m_Warnings.CenterWarning);
+                        m_Character.EnableSlowMotion(true, m_Warnings.RightWarning);
                     }
 
                     // The first obstacle that allows slow motion decides; the rest are ignored.
