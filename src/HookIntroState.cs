@@ -28,7 +28,7 @@ public class HookIntroState : MinigameIntroState
     public override void UpdateState()
     {
         // The intro is done when the blade hook is in idle state
-        m_IsDone = (m_MinigameContext.MinigameController as HookController).BladeHookContext.CurrentState.StateId == eHelicopterStateId.IDLE_STATE;
+        m_IsDone = (m_MinigameContext.MinigameController as HookController).BladeHookContext.CurrentState.StateId == eBladeHookStateId.IDLE_STATE;
 
         // Call base method
         base.UpdateState();
