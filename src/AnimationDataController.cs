@@ -106,7 +106,7 @@ public class AnimationDataController : MonoBehaviour, IPausable
 
 	public virtual void PlayAnimation(PlayerAnimationData animation, System.Action onDone = null, bool useTimer = true)
 	{
-		// Issue 30532 fix: 101 error when the Play() is being called even though the object is not active in the hierarchy
+		// Avoids the 101 error when Play() is called while the object is not active in the hierarchy
         if (!gameObject.activeSelf)
         {
             return;
