@@ -26,13 +26,7 @@ public static class AdExtensions
 
     public static AdConfig.AdType AdType(this AdConfig.AdEntry adEntry)
     {
-        AdConfig.AdType CurrentAdType = AdConfig.AdType.None;
         AdConfig.AdType adType;
-        if (Enum.TryParse(adEntry.Type, out adType))
-        {
-            CurrentAdType = adType;
-        }
-
-        return CurrentAdType;
+        return Enum.TryParse(adEntry.Type, out adType) ? adType : AdConfig.AdType.None;
     }
 }

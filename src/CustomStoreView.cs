@@ -161,7 +161,7 @@ public class CustomStoreView : StoreView
         }
 
         m_VideoPlayer.SetVideoList(m_SidePanelPacks);
-        m_VideoPlayer.CurrentPack = m_StoreItemSelected.ToString().EnumToAssetName();
+        m_VideoPlayer.CurrentPack = m_StoreItemSelected.EnumToAssetName();
         m_CurrentDisplayedPack = m_StoreItemSelected;
 
         // The flag is saved before the telemetry timer is ended, so the timer end is sent at most
@@ -396,7 +396,7 @@ public class CustomStoreView : StoreView
         }
 
 
-        m_VideoPlayer.CurrentPack = m_CurrentDisplayedPack.ToString().EnumToAssetName();
+        m_VideoPlayer.CurrentPack = m_CurrentDisplayedPack.EnumToAssetName();
 
         SetCurrentPack();
         m_VideoPlayer.StartVideo(OnVideoFinished, false);

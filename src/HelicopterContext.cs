@@ -153,7 +153,7 @@ public class HelicopterContext : CommonContext
   {
   	base.Init();
 
-  	SetCurrentState((string)eHelicopterStateId.INTRO_STATE);
+  	SetCurrentState(eHelicopterStateId.INTRO_STATE);
     
     // Lets the timer follow the game's pause state so hints do not fire while paused.
     m_VOHintTimer.IsHandlingPauseManager = true;
@@ -170,7 +170,7 @@ public class HelicopterContext : CommonContext
   {
     m_IsPatrolling = true;
     AudioManager.Instance.PlayLoopingSFX("TRBGRH_BL_Helicopter_LOOP", "TRBGRH_BL_Helicopter_START", "TRBGRH_BL_Helicopter_LOOP", "TRBGRH_BL_Helicopter_END", 0.4f);
-    SetCurrentState((string)eHelicopterStateId.IDLE_STATE);
+    SetCurrentState(eHelicopterStateId.IDLE_STATE);
   }
 
   /// <summary>

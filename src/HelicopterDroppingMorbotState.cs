@@ -54,11 +54,11 @@ public class HelicopterDroppingMorbotState : HelicopterDroppingState
     // registration and state change must come before it.
     m_DropZone.Add(m_HelicopterContext.Morbot.gameObject, m_DropZoneSpot);
 
-    m_HelicopterContext.Morbot.SetCurrentState((string)eMorbotsLiftStateId.DROPPED_STATE);
+    m_HelicopterContext.Morbot.SetCurrentState(eMorbotsLiftStateId.DROPPED_STATE);
 
     m_HelicopterContext.OnMorbotDropped();
 
-    m_NextStateID = (string)eHelicopterStateId.IDLE_STATE;
+    m_NextStateID = eHelicopterStateId.IDLE_STATE;
     m_IsDone = true;
 	}
 }

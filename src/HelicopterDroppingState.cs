@@ -84,7 +84,7 @@ public class HelicopterDroppingState : HelicopterState
     // Human must still be set here; it is cleared only in OnHookLiftUp, after the hook is back up.
     m_DropZone.Add(m_HelicopterContext.Human.gameObject, m_DropZoneSpot);
 
-    m_HelicopterContext.Human.SetCurrentState((string)eHumanStateId.RESCUED_STATE);
+    m_HelicopterContext.Human.SetCurrentState(eHumanStateId.RESCUED_STATE);
 
     LiftHookUp();
 
@@ -115,7 +115,7 @@ public class HelicopterDroppingState : HelicopterState
     // fully raised.
     m_HelicopterContext.OnHumanDropped(); 
 
-    m_NextStateID = (string)eHelicopterStateId.IDLE_STATE;
+    m_NextStateID = eHelicopterStateId.IDLE_STATE;
     m_IsDone = true;
 
     AudioManager.Instance.StopLoopingSFX("TRBGRH_BL_HookUp_LOOP");

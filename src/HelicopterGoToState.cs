@@ -249,7 +249,7 @@ public class HelicopterGoToState : HelicopterState
         {
           m_HelicopterContext.HideHelpingTarget();
           m_HelicopterContext.Human = human;
-	      	m_NextStateID = (string)eHelicopterStateId.LIFTING_STATE;
+	      	m_NextStateID = eHelicopterStateId.LIFTING_STATE;
 	        m_IsDone = true;
         }
         else
@@ -259,7 +259,7 @@ public class HelicopterGoToState : HelicopterState
           {
             m_HelicopterContext.HideHelpingTarget();
             m_HelicopterContext.Morbot = morbot;
-            m_NextStateID = (string)eHelicopterStateId.LIFTING_STATE;
+            m_NextStateID = eHelicopterStateId.LIFTING_STATE;
             m_IsDone = true;
           }
           else
@@ -267,7 +267,7 @@ public class HelicopterGoToState : HelicopterState
             // Refreshes the marker one last time because UpdateState returns on arrival before
             // reaching it.
             OnLookingForNearTarget();
-            m_NextStateID = (string)eHelicopterStateId.IDLE_STATE;
+            m_NextStateID = eHelicopterStateId.IDLE_STATE;
             m_IsDone = true;
             if (m_OnMovementDone != null)
               m_OnMovementDone();
@@ -281,15 +281,15 @@ public class HelicopterGoToState : HelicopterState
         {
           // The dropping state must be told the zone before it begins, because its OnBegin asks
           // that zone for a free spot right away.
-          HelicopterDroppingState droppingState = (m_HelicopterContext.GetState((string)eHelicopterStateId.DROPPING_STATE) as HelicopterDroppingState);
+          HelicopterDroppingState droppingState = (m_HelicopterContext.GetState(eHelicopterStateId.DROPPING_STATE) as HelicopterDroppingState);
           droppingState.DropZone = dropzone;
           
-          m_NextStateID = (string)eHelicopterStateId.DROPPING_STATE;
+          m_NextStateID = eHelicopterStateId.DROPPING_STATE;
           m_IsDone = true;
         }
         else
         {
-          m_NextStateID = (string)eHelicopterStateId.IDLE_STATE;
+          m_NextStateID = eHelicopterStateId.IDLE_STATE;
           m_IsDone = true;
           if (m_OnMovementDone != null)
             m_OnMovementDone();
@@ -302,7 +302,7 @@ public class HelicopterGoToState : HelicopterState
       // The automatic flag is cleared on arrival so the next GoTo is manual unless it is set
       // again.
       m_IsAutomatic = false;
-      m_NextStateID = (string)eHelicopterStateId.IDLE_STATE;
+      m_NextStateID = eHelicopterStateId.IDLE_STATE;
       m_IsDone = true;
       if (m_OnMovementDone != null)
         m_OnMovementDone();

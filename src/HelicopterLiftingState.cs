@@ -61,7 +61,7 @@ public class HelicopterLiftingState : HelicopterState
     m_HelicopterContext.OnHumanLifted();
     m_HelicopterContext.LiftController.ShowGPSArrow();
 
-    m_NextStateID = (string)eHelicopterStateId.IDLE_STATE;
+    m_NextStateID = eHelicopterStateId.IDLE_STATE;
     m_IsDone = true;
 
     AudioManager.Instance.StopLoopingSFX("TRBGRH_BL_HookUp_LOOP");

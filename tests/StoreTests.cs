@@ -49,7 +49,6 @@ public class StoreTests
 
     static string SavedPlayer()
     {
-        string data = PlayerProcess.NewDataFolder(SAVE);
-        return data;
+        return PlayerProcess.NewDataFolder(SAVE);
     }
 }

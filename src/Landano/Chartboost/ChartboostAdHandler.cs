@@ -245,14 +245,9 @@ using Advertisements.Services;
 
 			OnUnityUnpause();
 
-			bool handled = false;
-
-			if (!handled)
-			{
-				m_AdSuccess = true;
-				m_DidClickCloseAd = false;
-				m_Listener.SendServiceStatus (AdStatusListener.eAdvertisementServiceStatus.AD_DISMISSED);
-			}
+			m_AdSuccess = true;
+			m_DidClickCloseAd = false;
+			m_Listener.SendServiceStatus (AdStatusListener.eAdvertisementServiceStatus.AD_DISMISSED);
 		}
         
 		/// <summary>

@@ -393,8 +393,7 @@ namespace RescueBots.ZalvimexPrimeDodge
 				// shows.
 				if( !VOController.Instance.IsVOPlaying )
 				{
-					VOController.sVOInfo da = new VOController.sVOInfo( SWIPE_UP_VO );
-					VOController.Instance.PlayVO( da, null );
+					VOController.Instance.PlayVO( new VOController.sVOInfo( SWIPE_UP_VO ), null );
 				}
 
 				m_SwipeHint.StartHint( m_BottomSwipeHintAnchor.position, m_TopSwipeHintAnchor.position );
@@ -403,8 +402,7 @@ namespace RescueBots.ZalvimexPrimeDodge
 			{
 				if( !VOController.Instance.IsVOPlaying )
 				{
-					VOController.sVOInfo da = new VOController.sVOInfo( SWIPE_DOWN_VO );
-					VOController.Instance.PlayVO( da, null );
+					VOController.Instance.PlayVO( new VOController.sVOInfo( SWIPE_DOWN_VO ), null );
 				}
 
 				m_SwipeHint.StartHint( m_TopSwipeHintAnchor.position, m_BottomSwipeHintAnchor.position );

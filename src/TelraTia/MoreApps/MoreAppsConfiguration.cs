@@ -146,24 +146,19 @@ namespace TelraTia.MoreApps
         /// </summary>
         protected override void LoadFromJsonFile(JSONFile jsonFile)
         {
-            {
-                Hashtable savedConfig = (jsonFile != null && jsonFile.Values != null) ? jsonFile.Values : new Hashtable();
-                if (savedConfig != null)
-                {
-                    m_UseButtonAgeGate = savedConfig.GetValue(Keys.USE_BUTTON_AGE_GATE, Defaults.USE_BUTTON_AGE_GATE);
-                    m_UseContentAgeGate = savedConfig.GetValue(Keys.USE_CONTENT_AGE_GATE, Defaults.USE_CONTENT_AGE_GATE);
-                    m_WebViewCaching = savedConfig.GetValue(Keys.WEB_VIEW_CACHING, Defaults.WEB_VIEW_CACHING);
-                    m_EnableStorePreview = savedConfig.GetValue(Keys.ENABLE_STORE_PREVIEW, Defaults.ENABLE_STORE_PREVIEW);
+            Hashtable savedConfig = (jsonFile != null && jsonFile.Values != null) ? jsonFile.Values : new Hashtable();
+            m_UseButtonAgeGate = savedConfig.GetValue(Keys.USE_BUTTON_AGE_GATE, Defaults.USE_BUTTON_AGE_GATE);
+            m_UseContentAgeGate = savedConfig.GetValue(Keys.USE_CONTENT_AGE_GATE, Defaults.USE_CONTENT_AGE_GATE);
+            m_WebViewCaching = savedConfig.GetValue(Keys.WEB_VIEW_CACHING, Defaults.WEB_VIEW_CACHING);
+            m_EnableStorePreview = savedConfig.GetValue(Keys.ENABLE_STORE_PREVIEW, Defaults.ENABLE_STORE_PREVIEW);
 
-                    // Button image size in pixels, 128 by default.
-                    m_StandardImageResolution = savedConfig.GetValue(Keys.STANDARD_IMAGE_RESOLUTION, Defaults.STANDARD_IMAGE_RESOLUTION);
-                    // Hours between server fetches, 24 by default.
-                    m_FetchFromServerInHours = savedConfig.GetValue(Keys.FETCH_FROM_SERVER_IN_HOURS, Defaults.FETCH_FROM_SERVER_IN_HOURS);
+            // Button image size in pixels, 128 by default.
+            m_StandardImageResolution = savedConfig.GetValue(Keys.STANDARD_IMAGE_RESOLUTION, Defaults.STANDARD_IMAGE_RESOLUTION);
+            // Hours between server fetches, 24 by default.
+            m_FetchFromServerInHours = savedConfig.GetValue(Keys.FETCH_FROM_SERVER_IN_HOURS, Defaults.FETCH_FROM_SERVER_IN_HOURS);
 
-                    m_ContentUrl = savedConfig.GetValue(Keys.CONTENT_URL, Defaults.CONTENT_URL);
-                    m_Locations = savedConfig.GetValue(Keys.LOCATIONS, LOCATIONS);
-                }
-            }
+            m_ContentUrl = savedConfig.GetValue(Keys.CONTENT_URL, Defaults.CONTENT_URL);
+            m_Locations = savedConfig.GetValue(Keys.LOCATIONS, LOCATIONS);
         }
     }
 }

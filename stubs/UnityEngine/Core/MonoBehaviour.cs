@@ -90,8 +90,7 @@ namespace UnityEngine
 
         internal static ScriptableObject CreateRaw(Type type)
         {
-            ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
-            return so;
+            return (ScriptableObject)Activator.CreateInstance(type, true);
         }
     }
 }

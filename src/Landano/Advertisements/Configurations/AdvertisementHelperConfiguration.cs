@@ -135,11 +135,7 @@ namespace Landano.Advertisements.Configurations
                 {
                     // m_PriorityType is upper-cased on load, so a value such as "cycle" parses to
                     // CYCLE.
-                    object parsed = System.Enum.Parse(typeof(PriorityType), m_PriorityType);
-                    if (parsed is PriorityType)
-                    {
-                        priorityType = (PriorityType)parsed;
-                    }
+                    priorityType = (PriorityType)System.Enum.Parse(typeof(PriorityType), m_PriorityType);
                 }
                 return priorityType;
             }

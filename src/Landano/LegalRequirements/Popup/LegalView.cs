@@ -84,14 +84,11 @@ namespace Landano.LegalRequirements.Popup
 
 		private bool ShouldShowPopup()
 		{
-			bool shouldShow = false;
-
-			shouldShow = LegalRequirementsInitializer.Configuration != null;
-			if (!shouldShow)
+			if (LegalRequirementsInitializer.Configuration == null)
 			{
 				return false;
 			}
-			shouldShow &= LegalRequirementsInitializer.Configuration.Enabled;
+			bool shouldShow = LegalRequirementsInitializer.Configuration.Enabled;
 			shouldShow &= HasLocalizedString(LegalRequirementsInitializer.Configuration.MessageKey);
 			shouldShow &= ShouldShowCurrentPopup();
 

@@ -102,9 +102,7 @@ namespace Landano.Telemetry.Amplitude
             // Example: with an empty whitelist and a blacklist of ["A"], only "A" is blocked. With
             // a whitelist of ["A", "B"], only those two pass, and the blacklist still overrides
             // them.
-            bool canLogEvent = IsEventWhiteListedInService(eventName) && !IsEventBlackListedInService(eventName);
-
-            return canLogEvent;
+            return IsEventWhiteListedInService(eventName) && !IsEventBlackListedInService(eventName);
         }
 
         private bool IsEventWhiteListedInService(string eventName)
