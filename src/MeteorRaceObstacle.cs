@@ -49,7 +49,7 @@ public class MeteorRaceObstacle : RaceObstacle
         // Falling time shortens as the race progresses, e.g. ratio 0.5 gives 2.0 - 1.0 = 1.0,
         // clamped up to 1.25 seconds.
         m_CurrentFallingTime = FALLING_MOVEMENT_TIME - (completionRatio * FALLING_MOVEMENT_TIME);
-        m_CurrentFallingTime = Mathf.Clamp(m_CurrentFallingTime, 1.25f, 2.0f);
+        m_CurrentFallingTime = Mathf.Clamp(m_CurrentFallingTime, 1.25f, FALLING_MOVEMENT_TIME);
 
         m_BoxCollider = GetComponent<BoxCollider>();
         m_Lane = lane;

@@ -12,7 +12,7 @@ public class ProgressionBar : MonoBehaviour
     #region Inspector - Editable in Unity Editor
 
     [SerializeField] private ObjectiveIcon m_ObjectiveIcon;
-    [SerializeField] protected float m_Spacing = 10;
+    [SerializeField] protected float m_Spacing = SPACING;
 
     [SerializeField] protected LandanoSprite m_BarRightEnd;
     [SerializeField] protected LandanoSprite m_BarMiddle;

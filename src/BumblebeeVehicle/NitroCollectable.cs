@@ -61,7 +61,7 @@ namespace BumblebeeVehicle
         /// <summary>
         /// Overwritten by LoadConfigValues; this value applies only until Initialize runs.
         /// </summary>
-        private float m_SlowMotionTimeScale = 0.1f;
+        private float m_SlowMotionTimeScale = DEFAULT_SLOWMO_TIME_SCALE;
         private bool m_IsInSlowMotion;
         private float m_SpeedFactor;
         private bool m_TimelineIsPlaying;

@@ -42,7 +42,7 @@ namespace DigMinigame
 		/// Marks cells already covered by a multi-cell tile so the generation loop does not place a
 		/// second tile over them.
 		/// </summary>
-		protected bool[ , ] Filled = new bool[9,6];
+		protected bool[ , ] Filled = new bool[MAX_COLUMNS, MAX_ROWS];
 		
 		protected virtual void Awake()
 		{
@@ -217,7 +217,7 @@ namespace DigMinigame
 			Vector3 offset = Vector3.zero;
 			// Shifts the grid up by six tile heights so that, after y is negated below, rows run
 			// downward from the container.
-			Vector3 rootAlignment = new Vector3(0.0f, m_TileDimension.y * 6.0f, 0.0f);
+			Vector3 rootAlignment = new Vector3(0.0f, m_TileDimension.y * MAX_ROWS, 0.0f);
 			
 			switch(tileType)
 			{

@@ -284,7 +284,7 @@ public class BackgroundParallaxController : MonoBehaviour
 		m_Counter = 4;
 
 		// The bot is shown half a second after the layers start moving.
-		StartCoroutine (DelayCall (0.5f, ShowBot));
+		StartCoroutine (DelayCall (SHOW_BOT_DELAY, ShowBot));
     }
 
 	private void OnParallaxCompleted() {
