@@ -36,7 +36,7 @@ public class CameraShake2D : MonoBehaviour
     private float                      m_SmoothStep = 0;
     private eShakeDimensions           m_ShakeDimensions;
     private float                      m_TraumaLevel = 0;
-    private float                      m_Amplitutde = 2f;
+    private float                      m_Amplitude = 2f;
     private float                      m_Duration;
     private float                      m_Recovery = 1f;
     private bool                       m_IsRunning = false;
@@ -62,19 +62,19 @@ public class CameraShake2D : MonoBehaviour
             {
                 case eShakeDimensions.X_AND_Y:
                     // Offset is relative to m_InitialPosition, like the single-axis cases below.
-                    m_TempTranslation = (Vector2)m_InitialPosition + UnityEngine.Random.insideUnitCircle * (m_TraumaLevel * m_Amplitutde);
+                    m_TempTranslation = (Vector2)m_InitialPosition + UnityEngine.Random.insideUnitCircle * (m_TraumaLevel * m_Amplitude);
                     break;
 
                 case eShakeDimensions.X_ONLY:
                     // Single-axis offsets come from Random.value, so they only ever push in the
                     // positive direction.
-                    m_TempTranslation.x = m_InitialPosition.x + (UnityEngine.Random.value * (m_TraumaLevel * m_Amplitutde));
+                    m_TempTranslation.x = m_InitialPosition.x + (UnityEngine.Random.value * (m_TraumaLevel * m_Amplitude));
                     m_TempTranslation.y = m_InitialPosition.y;
                     break;
 
                 case eShakeDimensions.Y_ONLY:
                     m_TempTranslation.x = m_InitialPosition.x;
-                    m_TempTranslation.y = m_InitialPosition.y + (UnityEngine.Random.value * (m_TraumaLevel * m_Amplitutde));
+                    m_TempTranslation.y = m_InitialPosition.y + (UnityEngine.Random.value * (m_TraumaLevel * m_Amplitude));
                     break;
             }
 
@@ -137,7 +137,7 @@ public class CameraShake2D : MonoBehaviour
             // Durations add up across calls, but amplitude, recovery, smoothing and axes are
             // replaced by the latest call.
             m_Duration += shakeValues.Duration;
-            m_Amplitutde = shakeValues.Amplitude;
+            m_Amplitude = shakeValues.Amplitude;
             m_Recovery = shakeValues.Recovery;
             m_SmoothStep = shakeValues.SmoothStep;
             

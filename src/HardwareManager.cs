@@ -312,9 +312,9 @@ public class HardwareManager
 	{
 		// Diagonal in pixels divided by dpi gives inches, e.g. 1080x1920 gives about 2203 px, and
 		// at 400 dpi that is about 5.5 inches.
-		float num1 = Screen.width * Screen.width;
-		float num2 = Screen.height * Screen.height;
-		float screenSize = Mathf.Sqrt(num1 + num2);
+		float widthSquared = Screen.width * Screen.width;
+		float heightSquared = Screen.height * Screen.height;
+		float screenSize = Mathf.Sqrt(widthSquared + heightSquared);
 
 		// A dpi of 0 returns 1.0 so the device is treated as a phone rather than dividing by zero.
 		if(Screen.dpi == 0)
@@ -436,17 +436,17 @@ public class HardwareManager
 			m_ScreenResolutionType = eScreenResolutionType.REZ_4X;	
 		}
 
-		float temp = (float)Screen.width / (float)Screen.height;
+		float widthOverHeight = (float)Screen.width / (float)Screen.height;
 
 		// Ratio is always longer edge over shorter edge, so it is at least 1.0, e.g. 1920x1080
 		// gives 1.7777 in either orientation.
 		if(Screen.width > Screen.height)
 		{
-			m_ScreenRatio = temp;
+			m_ScreenRatio = widthOverHeight;
 		}
 		else
 		{
-			m_ScreenRatio = 1.0f/temp;
+			m_ScreenRatio = 1.0f/widthOverHeight;
 		}
       
 	}

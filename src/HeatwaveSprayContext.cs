@@ -21,7 +21,7 @@ public class HeatwaveSprayContext : CommonContext
     #endregion
 
     #region Protected Fields
-    protected float m_Walkinkframe;
+    protected float m_WalkingFrame;
     #endregion
 
     #region Public Fields
@@ -36,7 +36,7 @@ public class HeatwaveSprayContext : CommonContext
     public LandanoSprite Target { get { return m_Target; } }
     public List<ParticleSystem> SprayParticles { get { return m_SprayParticles; } }
     public Animation HeatwaveAnimation { get { return m_Animation; } }
-    public float WalkingFrame { get { return m_Walkinkframe; } set { m_Walkinkframe = value; } }
+    public float WalkingFrame { get { return m_WalkingFrame; } set { m_WalkingFrame = value; } }
     public Transform ShowPositonAnchor { get { return m_ShowPositonAnchor; } }
     public Transform HidePositonAnchor { get { return m_HidePositonAnchor; } }
     #endregion

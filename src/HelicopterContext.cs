@@ -385,11 +385,11 @@ public class HelicopterContext : CommonContext
     float shortestDistance = float.MaxValue;
     foreach (var object2D in objectsToLiftOverlappingCollider)
     {
-      float distanceBetweenObjectPositionAndHookDrodpAnchor = Vector3.Distance(m_HookDroppedAnchor.position, object2D.transform.position);
-      if (objectToLift == null || distanceBetweenObjectPositionAndHookDrodpAnchor < shortestDistance)
+      float distanceToHookDropAnchor = Vector3.Distance(m_HookDroppedAnchor.position, object2D.transform.position);
+      if (objectToLift == null || distanceToHookDropAnchor < shortestDistance)
       {
         objectToLift = object2D;
-        shortestDistance = distanceBetweenObjectPositionAndHookDrodpAnchor;
+        shortestDistance = distanceToHookDropAnchor;
       }
     }
 
@@ -402,11 +402,11 @@ public class HelicopterContext : CommonContext
     float shortestDistance = float.MaxValue;
     foreach (var object2D in objectsToLiftOverlappingCollider)
     {
-      float distanceBetweenObjectPositionAndHookDrodpAnchor = Vector3.Distance(m_HookDroppedAnchor.position, object2D.transform.position);
-      if (objectToLift == null || distanceBetweenObjectPositionAndHookDrodpAnchor < shortestDistance)
+      float distanceToHookDropAnchor = Vector3.Distance(m_HookDroppedAnchor.position, object2D.transform.position);
+      if (objectToLift == null || distanceToHookDropAnchor < shortestDistance)
       {
         objectToLift = object2D;
-        shortestDistance = distanceBetweenObjectPositionAndHookDrodpAnchor;
+        shortestDistance = distanceToHookDropAnchor;
       }
     }
 

@@ -40,7 +40,7 @@ public class LadderController : MinigameController
     protected Timer m_EventProgressionTimer = new Timer(EVENT_PROGRESSION_TIME, false);
     protected Timer m_FTUXAnimationTimer = new Timer(0.0f, false);
     protected Timer m_FTUXHintTimer = new Timer(FTUX_HINT_FIRST_TIME, false);
-    protected Timer m_DalyForFireSpreading = new Timer(10.0f, false);
+    protected Timer m_DelayForFireSpreading = new Timer(10.0f, false);
     protected bool m_SpreadingVoReady = true;
 
     protected const string NB_STARTING_HUMAN_KEY = "_STARTING_NB_HUMANS_TO_RESCUE";
@@ -96,7 +96,7 @@ public class LadderController : MinigameController
         m_EventProgressionTimer.Update();
         m_FTUXAnimationTimer.Update();
         m_FTUXHintTimer.Update();
-        m_DalyForFireSpreading.Update();
+        m_DelayForFireSpreading.Update();
     }
     #region PlayModeState Methods
 
@@ -476,8 +476,8 @@ public class LadderController : MinigameController
             if (m_SpreadingVoReady)
             {
                 m_SpreadingVoReady = false;
-                m_DalyForFireSpreading.m_OnDone = () => { m_SpreadingVoReady = true; };
-                m_DalyForFireSpreading.Start();
+                m_DelayForFireSpreading.m_OnDone = () => { m_SpreadingVoReady = true; };
+                m_DelayForFireSpreading.Start();
                 CodyController.Instance.Play(new CodyController.sCodyVOData("TUTO_HW_SPRAY_04"), CodyController.eAnimationType.Idle, false, true);
             }
 

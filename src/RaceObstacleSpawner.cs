@@ -174,9 +174,9 @@ public class RaceObstacleSpawner : MonoBehaviour
 
     public virtual void SetRaceObstaclesSpeed(float speed)
     {
-        foreach (RaceObstacle racebstacle in m_RaceObstacles)
+        foreach (RaceObstacle raceObstacle in m_RaceObstacles)
         {
-            racebstacle.MovingObject.MovementSpeed = speed;
+            raceObstacle.MovingObject.MovementSpeed = speed;
         }
     }
 

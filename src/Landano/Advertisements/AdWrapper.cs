@@ -394,8 +394,8 @@ namespace Landano.Advertisements
 			foreach (var element in allLocations)
 			{
 				//now we make sure we have the correct type
-				var otmp = m_CacheMap.Keys.FirstOrDefault(t => t.Id == element.Id);
-				if (otmp.Type == element.Type)
+				var firstWithSameId = m_CacheMap.Keys.FirstOrDefault(t => t.Id == element.Id);
+				if (firstWithSameId.Type == element.Type)
 				{
 					//only remove for repeating IDs if they are the same type
 					m_CacheMap.Remove(element);

@@ -404,16 +404,16 @@ namespace RescueBots.BumblebeeLaser
         {
             // A zero cross product means the two lines are parallel, and the method returns
             // Vector2.zero in that case.
-            float tmp = (B2.x - B1.x) * (A2.y - A1.y) - (B2.y - B1.y) * (A2.x - A1.x);
+            float crossProduct = (B2.x - B1.x) * (A2.y - A1.y) - (B2.y - B1.y) * (A2.x - A1.x);
 
-            if (tmp == 0)
+            if (crossProduct == 0)
             {
                 return Vector2.zero;
             }
 
             // mu is the parameter along B, where 0 is B1 and 1 is B2; values outside 0..1 are not
             // clamped, so the point can lie past the segment.
-            float mu = ((A1.x - B1.x) * (A2.y - A1.y) - (A1.y - B1.y) * (A2.x - A1.x)) / tmp;
+            float mu = ((A1.x - B1.x) * (A2.y - A1.y) - (A1.y - B1.y) * (A2.x - A1.x)) / crossProduct;
             return new Vector2(B1.x + (B2.x - B1.x) * mu, B1.y + (B2.y - B1.y) * mu);
         }
 
