@@ -277,8 +277,8 @@ public class HumansController : MonoBehaviour {
 
       for ( int i = 1; i < humanCount; i++ ) {
 
-         // Clones are created before PreInit has run on them? No: PreInit runs on the base first,
-         // so each clone copies the base in its pre-initialised state.
+         // PreInit has already run on the base, so each clone copies it in its pre-initialised
+         // state.
          HumanContext newHuman = Instantiate( m_BaseHumanContext );
          newHuman.transform.parent = transform;
 
