@@ -170,7 +170,6 @@ public class AnimationDataController : MonoBehaviour, IPausable
 				if (gameObject.activeSelf)
 				{
 					// The timer covers the whole sequence rather than only the last clip.
-					m_AnimationTimer.Stop();
 					m_AnimationTimer.Start(sequenceTime);
 				}
 			}

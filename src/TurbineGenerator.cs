@@ -197,7 +197,7 @@ public class TurbineGenerator : MonoBehaviour
     private void StartOfflineAnimation()
     {
         iTween.Stop(gameObject);
-        m_LightAnimTimer.m_OnDone = delegate { };
+        m_LightAnimTimer.Stop();
         if (OnTurbineIsOffline != null)
         {
             OnTurbineIsOffline();
@@ -290,7 +290,7 @@ public class TurbineGenerator : MonoBehaviour
     private void StartShutDownAnimation()
     {
         iTween.Stop(gameObject);
-        m_LightAnimTimer.m_OnDone = delegate { };
+        m_LightAnimTimer.Stop();
         // Fades alpha to zero so the red swap in EndShutDownAnimation happens while lights are
         // invisible, then they fade back in.
         FadeToColor(m_LightMaterial.color, new Color(1.0f, 1.0f, 1.0f, 0.0f), STARTING_FADE_ANIMATION_DURATION, "EndShutDownAnimation");
