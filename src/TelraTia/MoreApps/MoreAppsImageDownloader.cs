@@ -156,16 +156,16 @@ namespace TelraTia.MoreApps
 
         public static bool HasUnProcessedRequest()
         {
-            bool flag = false;
+            bool hasUnprocessedRequest = false;
             foreach (var item in m_ImagesInfo)
             {
                 if (item.Value.Result == eDownloadResult.NONE)
                 {
-                    flag = true;
+                    hasUnprocessedRequest = true;
                     break;
                 }
             }
-            return flag;
+            return hasUnprocessedRequest;
         }
         
         static void SaveImagesToDisk(MoreAppsImageData imagedata, string path)

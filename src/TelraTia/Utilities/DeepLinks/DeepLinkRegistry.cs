@@ -64,12 +64,12 @@ namespace TelraTia.Utilities.DeepLinks
                 }
                 else if (type == typeof(bool))
                 {
-                    bool flag;
-                    if (!bool.TryParse(arg, out flag))
+                    bool boolArg;
+                    if (!bool.TryParse(arg, out boolArg))
                     {
                         return null;
                     }
-                    values[i] = flag;
+                    values[i] = boolArg;
                 }
                 else
                 {
