@@ -269,9 +269,10 @@ public class GPSArrow : MonoBehaviour
 
     protected virtual void StopAnimation()
     {
+        // Cleared even when the animation has already stopped by itself or with its container.
+        m_IsPlayingAnimation = false;
         if (m_Animation != null && m_Animation.IsPlaying(ARROW_POINTING_ANIMATION_NAME))
         {
-            m_IsPlayingAnimation = false;
             m_Animation.Stop();
             // Resets this object's local offset, which the pointing animation may have moved.
             transform.localPosition = Vector3.zero;

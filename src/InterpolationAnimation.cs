@@ -7,6 +7,8 @@ public class InterpolationAnimation : MonoBehaviour
 {
     protected bool m_IsPaused = false;
 
+    public bool IsPaused { get { return m_IsPaused; } }
+
     public void Pause(bool isPaused)
     {
         m_IsPaused = isPaused;

@@ -204,7 +204,7 @@ public class MainMenuContext : Context
 	/// Sets up buttons for active disasters; with an active boss only the boss mission's button is
 	/// set up.
 	/// </summary>
-	private void InitDisasterButtons()
+	public void InitDisasterButtons()
 	{
 		bool hasActiveBoss = Singleton<MissionManager>.Instance.HasActiveBoss();
 		bool hasBeenRevealed = false;

@@ -67,7 +67,8 @@ public class MoveState : HumanState
 	{
 		base.UpdateState();
 
-		if(m_Path != null)
+		// An empty path completes in OnBegin and leaves no point to move toward.
+		if(m_Path != null && m_NextEscapePoint != null)
 		{
 			MoveTowardNextPoint();
 		}

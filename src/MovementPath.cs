@@ -16,13 +16,13 @@ public class MovementPath : MonoBehaviour
 	#region Methods
 
 	/// <summary>
-	/// Passing null gives the first anchor, which must exist.
+	/// Passing null gives the first anchor, or null when the path has none.
 	/// </summary>
 	public virtual Transform GetNextPointAnchor(Transform previousPointAnchor = null)
 	{
 		if(previousPointAnchor == null)
 		{
-			return m_PointAnchors[0];
+			return m_PointAnchors.Count > 0 ? m_PointAnchors[0] : null;
 		}
 
 		for(int index = 0; index < m_PointAnchors.Count; index++)

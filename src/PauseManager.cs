@@ -208,9 +208,12 @@ public class PauseManager
 
     foreach (InterpolationAnimation interpolationAnimation in interpolationAnimations)
     {
-      // Every interpolation animation is paused and recorded, whether or not it was running.
-      interpolationAnimation.Pause(true);
-      this.m_InterpolationAnimationsPlaying.Add(interpolationAnimation);
+      // One already paused by the game is left out, so Resume does not unpause it.
+      if (!interpolationAnimation.IsPaused)
+      {
+        interpolationAnimation.Pause(true);
+        this.m_InterpolationAnimationsPlaying.Add(interpolationAnimation);
+      }
     }
 
     AudioManager.Instance.PauseSFX();

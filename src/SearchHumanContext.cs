@@ -23,7 +23,7 @@ public class SearchHumanContext : Context
 	#region Variables
 
 	/// <summary>
-	/// Invoked once per OnRescued call; both the escaping and rescued states call it.
+	/// Invoked once per OnRescued call, which the rescued state makes as it begins.
 	/// </summary>
 	public OnRescuedDelegate m_OnRescuedDelegate;
 

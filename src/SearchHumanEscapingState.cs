@@ -18,7 +18,7 @@ public class SearchHumanEscapingState : SearchHumanState
 	{
 		base.OnBegin();
 
-		// A path with no anchors throws here rather than returning null.
+		// A path with no anchors gives null, so the human is rescued at once.
 		m_NextEscapePoint = m_SearchHumanContext.MovementPath.GetNextPointAnchor();
 		if(m_NextEscapePoint == null)
 		{
@@ -34,7 +34,11 @@ public class SearchHumanEscapingState : SearchHumanState
 	{ 
 		base.UpdateState();
 		
-		MoveTowardNextEscapePoint();
+		// An empty path rescues in OnBegin and leaves no point to move toward.
+		if(m_NextEscapePoint != null)
+		{
+			MoveTowardNextEscapePoint();
+		}
 	}
 
 	protected virtual void MoveTowardNextEscapePoint()
@@ -76,7 +80,6 @@ public class SearchHumanEscapingState : SearchHumanState
 	{
 		AudioManager.Instance.StopLoopingSFX("TRBGRH_CR_CivilianIntroSteps_LOOP", false);
 		
-		m_SearchHumanContext.OnRescued();
 		m_NextStateID = eSearchHumanStateId.RESCUED_STATE;
 		m_IsDone = true;
 	}

@@ -24,6 +24,13 @@ public class SubjectObserver : Subject, IObserver
 
     if(m_SubjectsList != null)
     {
+      foreach (Subject subject in m_SubjectsList)
+      {
+        if (subject != null)
+        {
+          subject.UnregisterObserver(this);
+        }
+      }
       m_SubjectsList.Clear();
       m_SubjectsList = null;
     }

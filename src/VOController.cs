@@ -35,8 +35,8 @@ public class VOController : MonoBehaviour
     // Queued VO info
     protected Dictionary<string, float> m_CurrentDoNotPlays = new Dictionary<string, float>(); // <path, timeLeft>
     /// <summary>
-    /// Keyed by the whole struct, so two equal infos cannot wait at once: Dictionary.Add throws on
-    /// the second.
+    /// Keyed by the whole struct, so an equal info asked again while waiting restarts its delay and
+    /// plays once.
     /// </summary>
     protected Dictionary<sVOInfo, float> m_CurrentDelayedVOs = new Dictionary<sVOInfo, float>(); // <VO info, secondsLeftToPlay>
 
@@ -263,7 +263,7 @@ public class VOController : MonoBehaviour
         {
             // Overwrites any earlier delayed callback; only the latest one is kept.
             m_OnDelayedQueuedVOsEnded = onQueuedVoEnded;
-            m_CurrentDelayedVOs.Add(vo, vo.m_DelayPlayTime);
+            m_CurrentDelayedVOs[vo] = vo.m_DelayPlayTime;
             // False although the VO is scheduled; it plays from Update when its delay runs out.
             return false;
         }

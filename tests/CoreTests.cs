@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using TelraTia.JsonUtilities;
 using UnityEngine;
 using Xunit;
 
@@ -21,6 +22,16 @@ public class CoreTests
         {
             Log.Add("end " + StateId);
             base.OnEnd();
+        }
+    }
+
+    class CountingObserver : SubjectObserver
+    {
+        public int Told;
+
+        public override void OnNotify(ISubject subject, object args)
+        {
+            Told++;
         }
     }
 
@@ -86,5 +97,62 @@ public class CoreTests
         Assert.Equal("ACTIVE_STATE", id);
         Assert.Same(eMainMenuStateId.ACTIVE_STATE, back);
         Assert.Null((eMainMenuStateId)"NO_SUCH_STATE");
+    }
+
+    [Fact]
+    public void ADestroyedObserverIsNoLongerToldByTheSubjectsItObserved()
+    {
+        EngineHost.Reset();
+        Subject subject = Build.Add<Subject>(Build.Go("Button"));
+        CountingObserver observer = Build.Add<CountingObserver>(Build.Go("Screen"), "m_SubjectsList", new[] { subject });
+        EngineHost.Step();
+        subject.NotifyObservers();
+
+        Object.Destroy(observer.gameObject);
+        EngineHost.Step();
+        subject.NotifyObservers();
+
+        Assert.Equal(1, observer.Told);
+    }
+
+    [Fact]
+    public void AJsonFileDecodesHexadecimalAndDecimalCharacterEntities()
+    {
+        JSONFile file = ScriptableObject.CreateInstance<JSONFile>();
+
+        file.ParseFromString("{\"text\": \"&#x41;&#66;\"}");
+
+        Assert.Equal("AB", file.GetStringValue("text"));
+    }
+
+    [Fact]
+    public void TheGlobalPauseResumesOnlyTheInterpolationAnimationsItPaused()
+    {
+        EngineHost.Reset();
+        InterpolationAnimation pausedByTheGame = Build.Add<InterpolationAnimation>(Build.Go("Held"));
+        InterpolationAnimation running = Build.Add<InterpolationAnimation>(Build.Go("Running"));
+        pausedByTheGame.Pause(true);
+
+        PauseManager.Instance.Pause();
+        Assert.True(running.IsPaused);
+        PauseManager.Instance.Resume();
+
+        Assert.True(pausedByTheGame.IsPaused);
+        Assert.False(running.IsPaused);
+    }
+
+    [Fact]
+    public void ADelayedVoiceOverAskedAgainWhileItWaitsPlaysOnce()
+    {
+        EngineHost.Reset();
+        var played = new List<string>();
+        var vo = new VOController.sVOInfo("HINT_CIV_01_F", false, true, 0f, path => played.Add(path), 0.5f);
+        Assert.NotNull(AudioManager.Instance);
+
+        VOController.Instance.PlayVO(vo);
+        VOController.Instance.PlayVO(vo);
+        EngineHost.Run(1f);
+
+        Assert.Equal(new[] { "HINT_CIV_01_F" }, played);
     }
 }

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -58,5 +59,25 @@ public class LadderTests
         Assert.Contains(LEVEL + "Humans/Anchor2/Human \"\"", screens[1]);
         Assert.DoesNotContain("/Ladder/", screens[1]);
         Assert.Contains(LEVEL + "SafeSpot/Human \"\"", screens[2]);
+    }
+
+    [Fact]
+    public void AnArrowStartedAgainAfterItsPointingAnimationEndedGoesToItsNewTarget()
+    {
+        EngineHost.Reset();
+        GameObject root = Build.Go("Hint");
+        GameObject container = Build.Go("Arrow", root);
+        Animation pointing = Build.Add<Animation>(container);
+        pointing.AddClip(new AnimationClip { name = "GPSArrow", length = 0.5f }, "GPSArrow");
+        GPSArrow arrow = Build.Add<GPSArrow>(Build.Go("GPSArrow", root), "m_ArrowContainer", container, "m_Animation", pointing,
+            "m_GameCamera", Build.Add<Camera>(Build.Go("Camera", root)), "m_IgnoreEdges", true);
+
+        // On screen, the arrow hovers over its target and points there once; the animation then ends by itself.
+        arrow.StartArrow(Build.Go("FirstHuman", root));
+        EngineHost.Run(1f);
+        arrow.StopArrow();
+        arrow.StartArrow(Build.Go("SecondHuman", root, 500, 0));
+
+        Assert.Equal(500f, container.transform.position.x);
     }
 }

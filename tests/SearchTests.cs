@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -57,5 +58,36 @@ public class SearchTests
             Assert.Contains(string.Format(HUMAN, human), screens[1]);
             Assert.Equal(human != 3, screens[2].Contains(string.Format(HUMAN, human)));
         }
+    }
+
+    [Fact]
+    public void AHumanWhosePathHasNoPointsIsRescuedAtOnceAndToldOnce()
+    {
+        EngineHost.Reset();
+        GameObject walker = Build.Go("Walker");
+        walker.SetActive(false);
+        HumanContext human = Build.Add<HumanContext>(walker);
+        Build.Add<MoveState>(Build.Go("Move", walker), "m_HumanStateId", "MOVE_STATE", "m_NextState", "RESCUED_STATE",
+            "m_Path", Build.Add<MovementPath>(Build.Go("Path", walker)));
+        Build.Add<State>(Build.Go("Rescued", walker)).StateId = "RESCUED_STATE";
+        GameObject escaper = Build.Go("Escaper");
+        escaper.SetActive(false);
+        SearchHumanContext searchHuman = Build.Add<SearchHumanContext>(escaper, "m_Sprite", Build.Go("Sprite", escaper),
+            "m_MovementPath", Build.Add<MovementPath>(Build.Go("Path", escaper)));
+        Build.Add<SearchHumanEscapingState>(Build.Go("Escaping", escaper), "m_SearchHumanStateId", "ESCAPING_STATE");
+        Build.Add<SearchHumanRescuedState>(Build.Go("Rescued", escaper), "m_SearchHumanStateId", "RESCUED_STATE");
+        walker.SetActive(true);
+        escaper.SetActive(true);
+        int told = 0;
+        searchHuman.m_OnRescuedDelegate += () => told++;
+
+        human.SetCurrentState("MOVE_STATE");
+        searchHuman.SetCurrentState("ESCAPING_STATE");
+        EngineHost.Step();
+        EngineHost.Step();
+
+        Assert.Equal("RESCUED_STATE", human.CurrentState.StateId);
+        Assert.True(searchHuman.IsRescued());
+        Assert.Equal(1, told);
     }
 }

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
+using TelraTia.AgeGates.Challenges;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -82,5 +85,16 @@ public class StartPathTests
         Assert.DoesNotContain("[AdvertisementAgeGate", output);
         Assert.Contains(MAP_OPENED, output);
         Assert.Contains("\"PASSED_ADVERTISEMENT_AGEGATE\": 1", Prefs(data));
+    }
+
+    [Fact]
+    public void AnAgeGateThatAsksTheAgeLetsAnyAgeInItsDefaultRangePass()
+    {
+        EngineHost.Reset();
+        var responses = new List<AgeGateChallenge.eResponse>();
+
+        new MixedAudienceChallenge().Attempt("30", responses.Add);
+
+        Assert.Equal(new[] { AgeGateChallenge.eResponse.SUCCESS }, responses);
     }
 }

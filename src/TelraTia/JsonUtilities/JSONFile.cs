@@ -463,8 +463,8 @@ namespace TelraTia.JsonUtilities
 		// Replaces decimal and hexadecimal entities in the given string with unicode letters.
 		private string DecodeChars(string source)
 		{
-			source = DecodeHtmlChars(source, false);
 			source = DecodeHtmlChars(source, true);
+			source = DecodeHtmlChars(source, false);
 			return source;
 		}
 

@@ -10,10 +10,10 @@ namespace TelraTia.AgeGates.Challenges
 	public class MixedAudienceChallenge : AgeGateChallenge
 	{
 		/// <summary>
-		/// With the defaults, MinAge 114 is above MaxAge 0, so no age passes until both are set.
+		/// With the defaults, any age from 0 to 114 passes until MinAge and MaxAge are set.
 		/// </summary>
-		private int m_MinAge = DEFAULT_MAX_AGE;
-		private int m_MaxAge = 0;
+		private int m_MinAge = DEFAULT_MIN_AGE;
+		private int m_MaxAge = DEFAULT_MAX_AGE;
 		public const int AGE_STRING_LENGTH = 3;
 		public const int MAX_AGE_STRING_LENGTH = 3;
 		public override bool EnableResetInputButton
