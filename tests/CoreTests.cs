@@ -5,7 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The state machine and the timer that every screen and minigame rests on, run on the stand-in engine.
+/// The state machine, the timer, observers, JSON files, the global pause and the voice-over queue that every screen and
+/// minigame rests on, run on the stand-in engine.
 /// </summary>
 public class CoreTests
 {
